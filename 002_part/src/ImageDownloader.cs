@@ -1,0 +1,50 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+public class ImageDownloader : MonoBehaviour {
+
+	//dictionary containing images
+	private static Dictionary<string, Sprite> _imageBuffer = new Dictionary<string, Sprite>();
+	
+	public static Sprite getImage(string URL)
+	{
+		Sprite spr = null; 
+		_imageBuffer.TryGetValue(URL, out spr);
+		return spr;
+	}
+	
+	public static void setImage(string URL, Sprite SPR)
+	{
+		if (!_imageBuffer.ContainsKey(URL))
+		{
+			_imageBuffer.Add(URL,SPR);
+		}
+	}
+	
+	//this method re-draws the image as a circle
+	public static Texture2D CalculateTexture(int HEIGHT, int WIDTH, float RADIUS, float CENTERX, float CENTERY, Texture2D SCRTEX)
+	{
+		Color[] pixels = SCRTEX.GetPixels(0, 0, SCRTEX.width, SCRTEX.height);
+		Texture2D tex = new Texture2D(HEIGHT, WIDTH);
+		
+		for (int i = 0; i < HEIGHT * WIDTH; i++)
+		{
+			int x = Mathf.FloorToInt(i / WIDTH);
+			int y = Mathf.FloorToInt(i - (x * WIDTH));
+			
+			if (( RADIUS * RADIUS ) >= (( y - CENTERX ) * (y - CENTERX) + (x - CENTERY) * (x - CENTERY) ))
+			{
+				tex.SetPixel(y, x, pixels[i]);
+			}
+			else
+			{
+				tex.SetPixel(y, x, Color.clear);
+			}
+		}
+		
+		tex.Apply();
+		return tex;
+	}
+	
+}
