@@ -53,15 +53,15 @@ public class MainManager : MonoBehaviour {
 		if(GlobalSetting._configData._uniqId.Equals(string.Empty)) {
 			// 등록절차
 			string uniqid = SystemInfo.deviceUniqueIdentifier;
-			AMPlus.getUniqID(PlusDefine.Command.GetUniqID, uniqid, string.Empty);
+			AMPlus.getUniqID(PlusDefine.Command.GETUNIQID, uniqid, string.Empty);
 		} else {
 			AMPlus.setUniqID(GlobalSetting._configData._uniqId);
-			AMPlus.login(PlusDefine.Command.Login, GlobalSetting._configData._uniqId, string.Empty, string.Empty);
+			AMPlus.login(PlusDefine.Command.LOGIN, GlobalSetting._configData._uniqId, string.Empty, string.Empty);
 		}
 
-		AMPlus.getAdForExitWindow(PlusDefine.Command.EXIT_WINDOW);
+		AMPlus.getAdForExitWindow(PlusDefine.Command.ADLIST_EXIT);
 		// Posted right away, so the Facebook name and id may still be empty before login finishes.
-		AMPlus.postScore(PlusDefine.Command.PostScore, 20, "score_point", GlobalSetting._configData._neuronTotal, GlobalSetting._configData._level, GlobalSetting._fbUserName, GlobalSetting._fbUserId, string.Empty);
+		AMPlus.postScore(PlusDefine.Command.POSTSCORE, 20, "score_point", GlobalSetting._configData._neuronTotal, GlobalSetting._configData._level, GlobalSetting._fbUserName, GlobalSetting._fbUserId, string.Empty);
 
 
 		GlobalSetting.firebase = Firebase.CreateNew("https://sample-app.firebaseio.example");
@@ -104,7 +104,7 @@ public class MainManager : MonoBehaviour {
 	/// </summary>
 	void AMPlus_OnGetUniqId(string UNIQID) {
 		AMPlus.setUniqID(UNIQID);
-		AMPlus.login(PlusDefine.Command.Login, UNIQID, string.Empty, string.Empty);
+		AMPlus.login(PlusDefine.Command.LOGIN, UNIQID, string.Empty, string.Empty);
 
 		GlobalSetting._configData._uniqId = UNIQID;
 		GlobalSetting.saveConfigData();
@@ -177,7 +177,7 @@ public class MainManager : MonoBehaviour {
 			FB.API("/me/friends", HttpMethod.GET, GetFBUserFriendList);
 
 			// Links the Facebook id to the connector's unique id.
-			AMPlus.bindSNS(PlusDefine.Command.BindSNS, 0x0a, FB.UserId, AMPlus.getUniqID());
+			AMPlus.bindSNS(PlusDefine.Command.BINDSNS, 0x0a, FB.UserId, AMPlus.getUniqID());
 		} else {
 			GlobalSetting._isLoginDone = false;
 			

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using SmartWebLogs;
 
 /// <summary>
 /// Drives the main menu: four tab panels, the option canvas, the exit and update dialogs, and a
@@ -158,10 +157,10 @@ public class MainUIManager : MonoBehaviour {
 
         MainManager.AMPlus.OnDownLoadNewVersion += AMPlus_OnDownLoadNewVersion;
 
-        MainManager.AMPlus.checkUpdate(PlusDefine.Command.client_version_chk);
+        MainManager.AMPlus.checkUpdate(PlusDefine.Command.CHECKUPDATE);
 
         // 상위 20명 첨가
-        MainManager.AMPlus.getRankTime(PlusDefine.Command.rank_list,20);
+        MainManager.AMPlus.getRankTime(PlusDefine.Command.GETRANKTIME,20);
     }    
 
     /// <summary>
@@ -278,7 +277,7 @@ public class MainUIManager : MonoBehaviour {
 
                                 if (AD != null) {
                                     StartCoroutine(loadImage(AD.ad_banner_url));
-                                    MainManager.AMPlus.setAdView(PlusDefine.Command.ad_view, AD.ad_no);
+                                    MainManager.AMPlus.setAdView(PlusDefine.Command.ADVIEW, AD.ad_no);
 
                                     // The listener is reset before the new ad is bound, so each
                                     // click reports only the ad currently shown.
@@ -324,7 +323,7 @@ public class MainUIManager : MonoBehaviour {
     /// </summary>
     void onOpenGooglePlay(string LINK, int AD_NO)
     {
-		MainManager.AMPlus.setAdClick(PlusDefine.Command.ad_click, AD_NO);
+		MainManager.AMPlus.setAdClick(PlusDefine.Command.ADCLICK, AD_NO);
 
     }
     void onOpenGooglePlay()

@@ -144,7 +144,7 @@ public class RankingManager : MonoBehaviour {
 		GlobalSetting._rankRemainingTime = MainManager.AMPlus.getRemainingRankTime();
 	
 		// 0.2초 동안 디폴트 선택 창으로 이동 합니다.
-		iTween.MoveTo(_imgCursor, iTween.Hash("time", 0.2f, "delay", 0, "easeType", iTween.EaseType.easeOutBackC, "oncomplete", "OnCompleteInit", "oncompletetarget", gameObject));
+		iTween.MoveTo(_imgCursor, iTween.Hash("time", 0.2f, "delay", 0, "easeType", iTween.EaseType.easeOutBack, "oncomplete", "OnCompleteInit", "oncompletetarget", gameObject));
 
 
 		LoadRanking("score_point");
@@ -187,11 +187,11 @@ public class RankingManager : MonoBehaviour {
 	/// </summary>
 	void OnCompleteInit()
 	{
-		MainManager.AMPlus.getRankingList(PlusDefine.Command.CMD_GET_RANKLIST, "0", 20, "score_point", 0, 25);
+		MainManager.AMPlus.getRankingList(PlusDefine.Command.RANKINGLIST, "0", 20, "score_point", 0, 25);
 
 		_butWorldBrainP.Pressed(_colore32RankSelected);
 
-		iTween.MoveTo(_imgCursor, iTween.Hash("x", _butRankMainWorld.transform.position.x, "time", 0.2f, "delay", 0, "easeType", iTween.EaseType.easeOutBackC, "oncompletetarget", gameObject));
+		iTween.MoveTo(_imgCursor, iTween.Hash("x", _butRankMainWorld.transform.position.x, "time", 0.2f, "delay", 0, "easeType", iTween.EaseType.easeOutBack, "oncompletetarget", gameObject));
 	}
 
 	/// <summary>
@@ -229,7 +229,7 @@ public class RankingManager : MonoBehaviour {
 			_butWorldNuron.Pressed(_colore32RankSelected);
 		}
 
-		MainManager.AMPlus.getRankingList(PlusDefine.Command.CMD_GET_RANKLIST, "0", 20, KEYWORD, 0, 25);
+		MainManager.AMPlus.getRankingList(PlusDefine.Command.RANKINGLIST, "0", 20, KEYWORD, 0, 25);
 	}
 
 	void LoadResources()
@@ -451,7 +451,7 @@ public class RankingManager : MonoBehaviour {
 		GO.Animate();
 
 		//0.2초 동안 자신이 현재 선택한 창으로 이동 합니다.
-		iTween.MoveTo(_imgCursor, iTween.Hash("x", GO.transform.position.x, "time", 0.2f, "delay", 0, "easeType", iTween.EaseType.easeOutBackC, "oncomplete", "OnCompleteSelectedMenu", "oncompletetarget", gameObject));
+		iTween.MoveTo(_imgCursor, iTween.Hash("x", GO.transform.position.x, "time", 0.2f, "delay", 0, "easeType", iTween.EaseType.easeOutBack, "oncomplete", "OnCompleteSelectedMenu", "oncompletetarget", gameObject));
 
 		switch (RANKST)
 		{
@@ -676,7 +676,7 @@ public class RankingManager : MonoBehaviour {
 
 			// Each row's grow-in takes 0.1 s longer than the one before it, so the rows land in
 			// turn.
-			iTween.ScaleFrom(gameaObject, iTween.Hash("y", 0.0f, "x", 0.0f, "time", 0.7f + (0.1 * i), "easeType", iTween.EaseType.easeOutBackC, "oncompletetarget", gameObject));
+			iTween.ScaleFrom(gameaObject, iTween.Hash("y", 0.0f, "x", 0.0f, "time", 0.7f + (0.1 * i), "easeType", iTween.EaseType.easeOutBack, "oncompletetarget", gameObject));
 		}
 	}
 
@@ -761,11 +761,11 @@ public class RankingManager : MonoBehaviour {
 				// destroyed once, after every row has moved away.
 				if (i == (_matchGameBuffer.Count - 1))
 				{
-					iTween.MoveTo(gameaObject, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBackC, "oncomplete", "OnCompleteThenDestroyGameList", "oncompletetarget", gameObject));
+					iTween.MoveTo(gameaObject, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnCompleteThenDestroyGameList", "oncompletetarget", gameObject));
 				}
 				else
 				{
-					iTween.MoveTo(gameaObject, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBackC, "oncompletetarget", gameObject));
+					iTween.MoveTo(gameaObject, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBack, "oncompletetarget", gameObject));
 				}
 			}
 		}

@@ -60,7 +60,7 @@ public class SecureIO : MonoBehaviour {
 
 			byte[] PlainText = new byte[EncryptedData.Length];
 
-			int DecryptedCount = cryptoStream.Read(PlainText, 0, PlainText.Length);
+			int DecryptedCount = cryptoStream.ReadAtLeast(PlainText, PlainText.Length, false);
 
 			memoryStream.Close();
 			cryptoStream.Close();

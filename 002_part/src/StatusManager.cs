@@ -283,9 +283,9 @@ public class StatusManager : MonoBehaviour
                 break;
         }
 
-        UIGameListTable O = _GameListTableRow.GetComponent<UIGameListTable>();
+        UIGameListTable ROW = _GameListTableRow.GetComponent<UIGameListTable>();
 
-        float H = O.getHeight();
+        float H = ROW.getHeight();
 
         RectTransform RT = (RectTransform)_scrollViewContent.transform;
         // Content height leaves room for one row more than the list plus a 10 unit margin. With 4

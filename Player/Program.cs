@@ -1,0 +1,20 @@
+// The start: builds scene 0 and runs the game, taking one command a line from a script file (if
+// given) and then from standard input. See Host for the commands.
+using System;
+using System.IO;
+
+static class Program {
+	static int Main(string[] args) {
+		Host.Start(Console.Out);
+		foreach (string file in args) {
+			foreach (string line in File.ReadAllLines(file)) {
+				if (!Host.Exec(line)) return 0;
+			}
+		}
+		string input;
+		while ((input = Console.ReadLine()) != null) {
+			if (!Host.Exec(input)) return 0;
+		}
+		return 0;
+	}
+}

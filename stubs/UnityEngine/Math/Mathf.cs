@@ -1,0 +1,48 @@
+// Stand-in for UnityEngine.Mathf (Unity engine): float maths in Unity's names and with its rounding
+// (Round and RoundToInt round halves to even, as Unity does).
+using System;
+
+namespace UnityEngine {
+	public static class Mathf {
+		public const float PI = (float)Math.PI;
+		public const float Deg2Rad = PI * 2F / 360F;
+		public const float Rad2Deg = 1F / Deg2Rad;
+		public const float Epsilon = float.Epsilon;
+		public const float Infinity = float.PositiveInfinity;
+
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static int Abs(int v) { return Math.Abs(v); }
+		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
+		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
+		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
+		public static float Clamp01(float value) { return value < 0F ? 0F : value > 1F ? 1F : value; }
+		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static float MoveTowards(float current, float target, float maxDelta) {
+			if (Math.Abs(target - current) <= maxDelta) return target;
+			return current + Sign(target - current) * maxDelta;
+		}
+		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0F, length); }
+		public static float PingPong(float t, float length) { t = Repeat(t, length * 2F); return length - Abs(t - length); }
+		public static float Sign(float f) { return f >= 0F ? 1F : -1F; }
+		public static bool Approximately(float a, float b) {
+			return Math.Abs(b - a) < Math.Max(0.000001F * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8F);
+		}
+
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Atan(float f) { return (float)Math.Atan(f); }
+		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+
+		public static float Floor(float f) { return (float)Math.Floor(f); }
+		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+		public static float Round(float f) { return (float)Math.Round(f); }
+		public static int RoundToInt(float f) { return (int)Math.Round(f); }
+	}
+}
