@@ -24,7 +24,15 @@ public static class Host {
 		lastLine = null;
 		Application.logMessageReceived += OnLog;
 		Engine.SceneBuilder = Scenes.Build;
+		PlusServer.Reset();
+		PlusServer.Register(new ServerAddress().Url);
+		Facebook.FacebookPictureHost.Register();
 		Engine.LoadSceneNow(firstScene);
+	}
+
+	// The game server's address as the client has it (PlusDefine keeps it protected).
+	class ServerAddress : PlusDefine {
+		public string Url { get { return SERVER_MOBILE_URL; } }
 	}
 
 	static void OnLog(string condition, string stackTrace, LogType type) {
