@@ -40,7 +40,7 @@ public static partial class Scenes {
 	static partial void G15();
 
 	/// <summary>The camera every scene has.</summary>
-	static Camera MainCamera() {
+	public static Camera Camera() {
 		GameObject go = new GameObject("Main Camera", typeof(Camera));
 		go.tag = "MainCamera";
 		go.transform.position = new Vector3(0f, 0f, -10f);
