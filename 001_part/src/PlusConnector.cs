@@ -301,7 +301,7 @@ public class PlusConnector : PlusDefine {
 			
 				PostScoreResult postResult = (PostScoreResult)JsonReader.Deserialize(www.text, typeof(PostScoreResult));
 				if (postResult.result >= 0) {
-				OnMyRankInfo.Invoke(Command.POSTSCORE, postResult.my_score, postResult.my_worldrank);
+				OnMyRankInfo?.Invoke(Command.POSTSCORE, postResult.my_score, postResult.my_worldrank);
 				}
 
 			break;

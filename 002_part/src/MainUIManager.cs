@@ -258,7 +258,7 @@ public class MainUIManager : MonoBehaviour {
                         // Manual Update - 비강제 업데이트
                         iTween.MoveTo(_panDownloadNewVersion, iTween.Hash(
                             "x", -1000,
-                            "oncomplete", "OncompleteDestroy",
+                            "oncomplete", "FinishNewVersionClose",
                             "oncompletetarget", this.gameObject));
                         SetState(_stateMain);
                     }
@@ -345,7 +345,7 @@ public class MainUIManager : MonoBehaviour {
             case State.UPDATE:
                 iTween.MoveTo(_panDownloadNewVersion, iTween.Hash(
                             "x", -1000,
-                            "oncomplete", "OncompleteDestroy",
+                            "oncomplete", "FinishNewVersionClose",
                             "oncompletetarget", this.gameObject));
                 break;
 
