@@ -78,7 +78,12 @@ public static class Host {
 		return Camera.main.WorldToScreenPoint(go.transform.position);
 	}
 
-	static bool TakesMouse(GameObject go) { return go.GetComponent<Collider>() != null || go.GetComponent<Collider2D>() != null; }
+	// Only an enabled collider takes the mouse, as in Unity (G03's face-down cards switch theirs off).
+	static bool TakesMouse(GameObject go) {
+		Collider c = go.GetComponent<Collider>();
+		Collider2D c2 = go.GetComponent<Collider2D>();
+		return (c != null && c.enabled) || (c2 != null && c2.enabled);
+	}
 
 	static void Press(GameObject go) {
 		Input.mousePosition = ScreenPoint(go);
@@ -140,19 +145,27 @@ public static class Host {
 		Engine.Step(FrameTime);
 	}
 
-	/// <summary>Prints the active objects as an indented tree with their texts, images and buttons.</summary>
+	/// <summary>Prints the active objects as an indented tree with their texts (and colour unless white), images and buttons; an object scaled to zero is not seen.</summary>
 	public static void Show() {
 		foreach (GameObject root in Engine.Roots()) Show(root, 0);
 	}
 	static void Show(GameObject go, int depth) {
-		if (!go.activeInHierarchy) return;
+		if (!go.activeInHierarchy || go.transform.localScale.x == 0f || go.transform.localScale.y == 0f) return;  // zero size: not seen
 		string line = new string(' ', depth * 2) + go.name;
 		Text text = go.GetComponent<Text>();
 		if (text != null && text.enabled) line += " \"" + text.text.Replace("\n", "\\n") + "\"";
+		if (text != null && text.enabled && (text.color.r != 1f || text.color.g != 1f || text.color.b != 1f))
+			line += string.Format(CultureInfo.InvariantCulture, " [color {0:0.##},{1:0.##},{2:0.##}]", text.color.r, text.color.g, text.color.b);
+		TextMesh mesh = go.GetComponent<TextMesh>();
+		if (mesh != null && mesh.text != "") line += " \"" + mesh.text + "\"";
 		Image image = go.GetComponent<Image>();
 		if (image != null && image.enabled && image.sprite != null) line += " [image " + image.sprite.name + "]";
+		SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+		if (sprite != null && sprite.enabled && sprite.sprite != null) line += " [image " + sprite.sprite.name + "]";
 		Selectable sel = go.GetComponent<Selectable>();
 		if (sel is Button) line += sel.IsInteractable() ? " [button]" : " [button, off]";
+		float scale = go.transform.localScale.x;  // a swelling or shrinking object is seen (G15's pulsed cards)
+		if (Mathf.Abs(scale - 1f) > 0.05f) line += string.Format(CultureInfo.InvariantCulture, " [scale {0:0.##}]", scale);
 		output.WriteLine(line);
 		foreach (Transform child in go.transform) Show(child.gameObject, depth + 1);
 	}

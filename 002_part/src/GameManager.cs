@@ -73,12 +73,6 @@ public abstract class GameManager : MonoBehaviour {
 			});
 		}
 
-		// A game scene opened without the intro scene has no settings loaded yet.
-		if (GlobalSetting._configData == null) {
-			GlobalSetting.loadConfigData();
-			GlobalSetting.initDairlyHistory();
-		}
-
 		// getGameLevel gives 1 to 3; the subclasses switch on 0 to 2.
 		StartGame(GlobalSetting.getGameLevel(_sceanLevel) - 1);
 	}
