@@ -390,6 +390,10 @@ public class G12GameManager : GameManager
             return;
         }
 
+        // OnMouseUp goes to the pressed card wherever the drag ends, so leaving it marks the press
+        // as a drag, whose release must not undo.
+        _removeSelectedCard = null;
+
         // Entering any non-empty cell, including a block or the other path, ends the current drag.
         if (card._cardType != G12Card.CARD_TYPE.NONE)
         {
@@ -508,36 +512,16 @@ public class G12GameManager : GameManager
             connectPrefab = _connectLineB;
         }
 
-        // The line is placed at half the coordinate farther from the origin; this puts it midway
-        // only because neighbouring grid positions are 1.2 apart and symmetric about zero, e.g.
-        // 0.6 and 1.8 gives 0.9, not 1.2.
+        // The line is placed midway between the two cards.
         if (posA.x == posB.x)
         {
-            float posY;
-
-            if (Mathf.Abs(posB.y) > Mathf.Abs(posA.y))
-            {
-                posY = posB.y / 2.0f;
-            }
-            else
-            {
-                posY = posA.y / 2.0f;
-            }
+            float posY = (posA.y + posB.y) / 2.0f;
 
             connectLine = Instantiate(connectPrefab, new Vector3(posB.x, posY, 0), Quaternion.Euler(0, 0, 90)) as GameObject;
         }
         else if (posA.y == posB.y)
         {
-            float posX;
-
-            if (Mathf.Abs(posB.x) > Mathf.Abs(posA.x))
-            {
-                posX = posB.x / 2.0f;
-            }
-            else
-            {
-                posX = posA.x / 2.0f;
-            }
+            float posX = (posA.x + posB.x) / 2.0f;
 
             connectLine = Instantiate(connectPrefab, new Vector3(posX, posB.y, 0), Quaternion.identity) as GameObject;
         }
