@@ -8,13 +8,22 @@ static class Program {
 		Host.Start(Console.Out);
 		foreach (string file in args) {
 			foreach (string line in File.ReadAllLines(file)) {
-				if (!Host.Exec(line)) return 0;
+				if (!Exec(line)) return 0;
 			}
 		}
 		string input;
 		while ((input = Console.ReadLine()) != null) {
-			if (!Host.Exec(input)) return 0;
+			if (!Exec(input)) return 0;
 		}
 		return 0;
+	}
+
+	// A mistyped command is reported and the game goes on.
+	static bool Exec(string line) {
+		try { return Host.Exec(line); }
+		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) {
+			Console.WriteLine(e.Message);
+			return true;
+		}
 	}
 }
