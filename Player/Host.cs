@@ -66,8 +66,11 @@ public static class Host {
 		return !Engine.quitRequested;
 	}
 
+	// NAME, a path "parent/child", or NAME#N for the N-th (from 1) active object of that name.
 	static GameObject Need(string name) {
-		GameObject go = GameObject.Find(name);
+		int hash = name.LastIndexOf('#');
+		GameObject go = hash < 0 ? GameObject.Find(name) : UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+			.Where(g => g.name == name.Substring(0, hash)).ElementAtOrDefault(int.Parse(name.Substring(hash + 1)) - 1);
 		if (go == null) throw new ArgumentException("no active object named " + name);
 		return go;
 	}

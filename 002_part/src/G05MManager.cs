@@ -694,6 +694,7 @@ public class G05MManager : MonoBehaviour
 
         pausePanelMan._butResume.onClick.AddListener(() =>
         {
+            iTween.Resume(_panBoard, true);
             // This re-enters the pre-pause state through SetState. If that state was PLAY_SETTING,
             // the round is built again.
             SetState(_stateBackup);

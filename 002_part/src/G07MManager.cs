@@ -678,6 +678,7 @@ public class G07MManager : MonoBehaviour {
 		});
 		_MGamePausePanelManager._butResume.onClick.AddListener (() => {
 			// Resuming goes back to whatever state was current when pause was pressed.
+			iTween.Resume (this._panBoard, true);
 			this.SetState(this._stateBackup);
 		});
 	}

@@ -90,6 +90,7 @@ public class G08MManager : MonoBehaviour {
       SetState(State.GOTOMAIN);
     });
     pausePanelManager._butResume.onClick.AddListener(() => {
+      iTween.Resume(_panBoard, true);
       SetState(_stateBackup);
     });
   }

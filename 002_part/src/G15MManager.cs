@@ -743,7 +743,7 @@ public class G15MManager : MonoBehaviour
 		pausePanelMan._butStop.onClick.AddListener(() => {  SetState(State.GOTOMAIN); });
 		// Resume returns to the state saved when the pause began, so play or a pending transition
 		// continues from there.
-		pausePanelMan._butResume.onClick.AddListener(() => {  SetState(_stateBackup); });
+		pausePanelMan._butResume.onClick.AddListener(() => {  iTween.Resume(_panBoard, true); SetState(_stateBackup); });
 		
 	}
 }
