@@ -59,3 +59,13 @@ public static class GameKit {
 
 	public static GameObject FlyingScore() { return Prefab("FlyingScore", typeof(Text), typeof(GameEffectManager)); }
 }
+
+// Names a dealt card by its place ("card3"; G04's by its shape, G12's by its cell "card12"), so a
+// user can click or drag it by name.
+public class CardName : MonoBehaviour {
+	void Start() {
+		G04Shape shape = GetComponent<G04Shape>();
+		G12Card cell = GetComponent<G12Card>();
+		name = "card" + (shape != null ? "" + shape._shapeNum : cell != null ? "" + cell._pos.x + cell._pos.y : "" + transform.GetSiblingIndex());
+	}
+}

@@ -39,7 +39,7 @@ public static partial class Scenes {
 
 	static partial void G03() {
 		G03GameManager gm = Games1Manager<G03GameManager>(out GameObject board);
-		gm._exampleCardPref = Prefab("card", typeof(G03Card), typeof(BoxCollider2D), typeof(Games1CardName));
+		gm._exampleCardPref = Prefab("card", typeof(G03Card), typeof(BoxCollider2D), typeof(CardName));
 		G03Card card = gm._exampleCardPref.GetComponent<G03Card>();
 		card._backSide = Games1Sprite("backSide", card.transform);
 		card._frontSide = Games1Sprite("frontSide", card.transform);
@@ -59,7 +59,7 @@ public static partial class Scenes {
 		gm._exampleCardPref = Games1Sprite("card", null);
 		gm._exampleCardPref.AddComponent<G04Shape>();
 		gm._exampleCardPref.AddComponent<BoxCollider2D>();
-		gm._exampleCardPref.AddComponent<Games1CardName>();
+		gm._exampleCardPref.AddComponent<CardName>();
 		// Every card of a question shows a different picture: levels 1 and 2 deal 2 and 4 cards, level 3 deals 8.
 		gm._level1CardImages = Blanks("shapeA", 6);
 		gm._level2CardImages = Blanks("shapeB", 10);
@@ -123,13 +123,3 @@ public static partial class Scenes {
 	}
 }
 
-/// <summary>
-/// Names a dealt card by its slot when it starts (G04: its shape number; G03: its place under the card
-/// parent), so that `click card3` finds it; the prefab's copies would all share one name.
-/// </summary>
-public class Games1CardName : MonoBehaviour {
-	void Start() {
-		G04Shape shape = GetComponent<G04Shape>();
-		name = "card" + (shape != null ? shape._shapeNum : transform.GetSiblingIndex());
-	}
-}

@@ -1,5 +1,5 @@
 // Scenes 10 (G09 Flip the card), 11 (G10 Color and meaning) and 13 (G12 Link cards): GameManager games.
-// Cards the games instantiate get a Games2CardName, which names each by its place ("card3", "card12") so a
+// Cards the games instantiate get a CardName, which names each by its place ("card3", "card12") so a
 // user can click or drag it by name.
 using System;
 using System.IO;
@@ -16,7 +16,7 @@ public static partial class Scenes {
 		gm._counterCanvas = UI<CanvasGroup>("panCounter", canvas.transform);
 		gm._counterText = Text("textCounter", gm._counterCanvas.transform);
 		gm._cardParent = new GameObject("cards");
-		gm._exampleCardPref = Prefab("card", typeof(G09Card), typeof(BoxCollider2D), typeof(Games2CardName));
+		gm._exampleCardPref = Prefab("card", typeof(G09Card), typeof(BoxCollider2D), typeof(CardName));
 		G09Card card = gm._exampleCardPref.GetComponent<G09Card>();
 		card._frontSide = Games2.Sprite("front", card.transform);
 		card._backSide = Games2.Sprite("back", card.transform);
@@ -47,7 +47,7 @@ public static partial class Scenes {
 	static partial void G12() {
 		G12GameManager gm = new GameObject("@GM").AddComponent<G12GameManager>();
 		Games2.Wire(gm, null);
-		gm._exampleCardPref = Prefab("card", typeof(G12Card), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Games2CardName));
+		gm._exampleCardPref = Prefab("card", typeof(G12Card), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(CardName));
 		G12Card card = gm._exampleCardPref.GetComponent<G12Card>();
 		card._cardImage = card.GetComponent<SpriteRenderer>();
 		card._normalImage = card._cardImage.sprite = Blank("cell");
@@ -100,10 +100,3 @@ static class Games2 {
 	}
 }
 
-/// <summary>Names a card by its place once the game has placed it: G12 by row and column, others by order.</summary>
-public sealed class Games2CardName : MonoBehaviour {
-	void Start() {
-		G12Card cell = GetComponent<G12Card>();
-		name = cell != null ? "card" + cell._pos.x + cell._pos.y : "card" + transform.GetSiblingIndex();
-	}
-}
