@@ -596,6 +596,7 @@ public class GlobalSetting : MonoBehaviour
 				}
 				// Integer average of the first four results: 10, 20, 30 and 41 give 101 / 4 = 25.
 				_configData._dairlyHistoryData[0]._valueTotal = total/4;
+				_miniGameBufferForMasureResult.Clear();
 				
 				_configData._trainingCount = 0;
 				CurrentGameMode = GlobalDefine.GameMode.NONE; 
@@ -784,7 +785,7 @@ public class GlobalSetting : MonoBehaviour
 				{
 					setGameAccessable(SceanLevel.G08, GameDt.AccessType.UNLOCKED);
 				}
-				if(getGameAccessable (SceanLevel.G09) == GameDt.AccessType.LOCKED && (_configData._gExpLevel[(int)SceanLevel.G09-6] >= 3 && _configData._gExpLevel[(int)SceanLevel.G09-4] >= 4))
+				if(getGameAccessable (SceanLevel.G09) == GameDt.AccessType.LOCKED && (_configData._gExpLevel[(int)SceanLevel.G09-4] >= 3 && _configData._gExpLevel[(int)SceanLevel.G09-6] >= 4))
 				{
 					setGameAccessable(SceanLevel.G09, GameDt.AccessType.UNLOCKED);
 				}

@@ -85,7 +85,7 @@ public class SimpleLineGraph : MonoBehaviour {
 		for (int i = 0; i < _dataList.Count; i++)
 		{
 			Data data = _dataList[i] as Data;
-			float thickness = data._value * _border.height / _maxValue;
+			float thickness = data._value == 0 ? 0f : data._value * _border.height / _maxValue;
 			thickness *= 0.8f;
 			GameObject go;
 			if (i == _dataList.Count - 1)
