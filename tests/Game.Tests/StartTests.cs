@@ -82,6 +82,13 @@ public class StartTests : GameTest {
 		Host.Exec("click butMainStatus");
 		Assert.NotNull(GameObject.Find("canvasStatus"));
 		Assert.Null(GameObject.Find("canvasStatistics"));
+		Host.Exec("click butMemory");
+		Host.Exec("wait 1");
+		Transform list = GameObject.Find("canvasGameCategory").transform;
+		Assert.NotEqual(-1000f, list.position.x);
+		Host.Exec("key Escape");
+		Host.Exec("wait 1");
+		Assert.Equal(-1000f, list.position.x);
 		Host.Exec("click butMainRanking");
 		Assert.NotNull(GameObject.Find("canvasRanking"));
 		Host.Exec("click butMainStatistics");
