@@ -17,13 +17,14 @@ public class WWWHelper : MonoBehaviour {
 	/// 싱글톤 인스턴스
 	/// </summary>
 	public static WWWHelper Instance {
-		// Lazily creates its own GameObject, as PlusConnector.Instance does. The object is kept
-		// across scene loads, since the connector made in the intro scene is still used in MAIN.
+		// Lazily creates its own GameObject, as PlusConnector.Instance does, and like the
+		// connector's it goes with the scene: the next scene's connector (made anew, since
+		// MainManager.AMPlus then compares equal to null) gets a new helper, so no answer reaches
+		// the connector of a scene that is gone.
 		get {
 			if (current == null) {
 				container = new GameObject();
 				container.name = "WWWHelper";
-				DontDestroyOnLoad(container);
 				current = container.AddComponent(typeof(WWWHelper)) as WWWHelper;
 			}
 			return current;

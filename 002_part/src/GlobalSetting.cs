@@ -962,8 +962,9 @@ public class GlobalSetting : MonoBehaviour
 
 	public static bool GotoNextBattle()
 	{
-		// A match needs more than three queued games before the next one can be loaded.
-		if (_miniGameBufferForMatch.Count > 3) {
+		// A match needs more than three queued games, one of them not yet played, before the next
+		// one can be loaded.
+		if (_miniGameBufferForMatch.Count > 3 && _miniGameBufferForMatchDone.Count < _miniGameBufferForMatch.Count) {
 			GameDt gd = GlobalSetting._miniGameBufferForMatch [_miniGameBufferForMatchDone.Count] as GameDt;
 			SceneManager.LoadScene (gd.SceanNumber);
 			
