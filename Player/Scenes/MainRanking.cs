@@ -27,7 +27,7 @@ public static partial class Scenes {
 		r._RankingTableRow = RankKit.WorldRow();
 		r._friendTableRow = RankKit.FriendRow();
 		r._gameRowForMatch = RankKit.GameRow();
-		r._windowInfoBox = RankKit.InfoBox();
+		r._windowInfoBox = InfoBox();
 
 		// The VS page: its tab has no listener, so it only ever gets hidden.
 		r._canvasVS = RankKit.Page("canvasVS", t);
@@ -175,24 +175,6 @@ public static partial class Scenes {
 			panel._textUserCountry = Text("textProfileCountry", t);
 			panel._imageCountry = Image("imgProfileFlag", t).gameObject;
 			return panel.gameObject;
-		}
-
-		/// <summary>The rank info box: title, message, icon with its value, and the footers with their buttons.</summary>
-		public static GameObject InfoBox() {
-			return Prefab<UIWindowInfoBox>("rankInfoBox", (go, box) => {
-				Transform b = go.transform;
-				box._title = Text("textRankInfoTitle", b);
-				box._message = Text("textRankInfoMessage", b);
-				box._icon = Image("imgRankInfoIcon", b).gameObject;
-				box._value = Text("textRankInfoValue", box._icon.transform);
-				box._icons = Blanks("rankInfoIcon", 6);
-				box._panTailCenter = UI("panRankInfoTailCenter", b);
-				box._butClose = Button<ToggleButton>("butRankInfoClose", box._panTailCenter.transform, "Close");
-				box._panTailLeft = UI("panRankInfoTailLeft", b);
-				box._butCancel = Button("butRankInfoCancel", box._panTailLeft.transform, "Cancel");
-				box._panTailRight = UI("panRankInfoTailRight", b);
-				box._butOk = Button("butRankInfoOk", box._panTailRight.transform, "OK");
-			});
 		}
 	}
 }

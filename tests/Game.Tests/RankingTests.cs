@@ -85,17 +85,17 @@ public class RankingTests : GameTest {
 
 		// The first rank stored reads as a rise; the same rank again opens nothing.
 		Assert.Single(GameObject.Find("canvasWorld").GetComponentsInChildren<UIWindowInfoBox>());
-		Assert.Equal("Rank Increased", TextOf("textRankInfoTitle").text);
-		Assert.Equal("2", TextOf("textRankInfoValue").text);
-		Host.Exec("click butRankInfoClose");
+		Assert.Equal("Rank Increased", TextOf("textInfoTitle").text);
+		Assert.Equal("2", TextOf("textInfoValue").text);
+		Host.Exec("click butInfoClose");
 		Host.Exec("wait 1");
 		Assert.Null(GameObject.Find("rankInfoBox(Clone)"));
 		// Someone passes me: the list asked again shows the drop.
 		Post("2003", "Bo", "", "jp", 9000, 9);
 		Host.Exec("click butWorldBrainP");
 		Host.Exec("wait 1");
-		Assert.Equal("Rank decreased", TextOf("textRankInfoTitle").text);
-		Assert.EndsWith("my rank decreased(+1)", TextOf("textRankInfoMessage").text);
+		Assert.Equal("Rank decreased", TextOf("textInfoTitle").text);
+		Assert.EndsWith("my rank decreased(+1)", TextOf("textInfoMessage").text);
 		Assert.Equal("3", TextOf("textWorldRankValue").text);
 		Assert.Equal(3, GlobalSetting._configData._neuronPointRank);
 		Assert.Equal(4, Rows("contentWorld").Length);
