@@ -8,10 +8,7 @@ using Xunit;
 public class GameManagerGames1Tests : GameTest {
 	// Opens the scene directly at the player's level (1..3) in TRAINING mode and runs it until a question is ready.
 	T Open<T>(int scene, int level) where T : GameManager {
-		GlobalSetting._configData = new ConfigData();
-		GlobalSetting.initDairlyHistory();
-		GlobalSetting._configData._gLevel[scene] = level;
-		GlobalSetting.CurrentGameMode = GlobalDefine.GameMode.TRAINING;
+		NewPlayerInTraining()._gLevel[scene] = level;
 		Host.Start(log, scene);
 		Host.Exec("wait 2");
 		return GameObject.Find("@GM").GetComponent<T>();

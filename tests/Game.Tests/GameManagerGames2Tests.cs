@@ -10,10 +10,7 @@ using Xunit;
 public class GameManagerGames2Tests : GameTest {
 	// Opens the scene directly at the player's level (1..3) in TRAINING mode, with a fixed seed.
 	void Open(int scene, int level, int seed) {
-		GlobalSetting._configData = new ConfigData();
-		GlobalSetting.initDairlyHistory();
-		GlobalSetting._configData._gLevel[scene] = level;
-		GlobalSetting.CurrentGameMode = GlobalDefine.GameMode.TRAINING;
+		NewPlayerInTraining()._gLevel[scene] = level;
 		UnityEngine.Random.InitState(seed);
 		Host.Start(log, scene);
 		Host.Exec("wait 0.5");

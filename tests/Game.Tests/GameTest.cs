@@ -31,6 +31,14 @@ public abstract class GameTest : IDisposable {
 		Environment.SetEnvironmentVariable(FB.AccountFileVariable, null);
 	}
 
+	// A new player (save data with its daily history) playing in TRAINING mode.
+	protected static ConfigData NewPlayerInTraining() {
+		GlobalSetting._configData = new ConfigData();
+		GlobalSetting.initDairlyHistory();
+		GlobalSetting.CurrentGameMode = GlobalDefine.GameMode.TRAINING;
+		return GlobalSetting._configData;
+	}
+
 	// A copy of a static's first value, so that what one test changes in it never reaches the next.
 	static object Fresh(object value) {
 		if (value == null || value is string || value.GetType().IsValueType || value is UnityEngine.Object || value is Delegate) return value;

@@ -11,9 +11,7 @@ public class MGames1Tests : GameTest {
 	MonoBehaviour gm;
 
 	void Start(int scene) {
-		GlobalSetting._configData = new ConfigData();
-		GlobalSetting.initDairlyHistory();
-		GlobalSetting.CurrentGameMode = GlobalDefine.GameMode.TRAINING;
+		NewPlayerInTraining();
 		Host.Start(log, scene);
 		gm = GameObject.Find("@GM").GetComponents<MonoBehaviour>()[0];
 	}

@@ -12,9 +12,7 @@ public class MGames2Tests : GameTest {
 	MGameTopUIManager top;
 
 	void Start(int scene) {
-		GlobalSetting._configData = new ConfigData();
-		GlobalSetting.initDairlyHistory();
-		GlobalSetting.CurrentGameMode = GlobalDefine.GameMode.TRAINING;
+		NewPlayerInTraining();
 		Host.Start(log, scene);
 		gm = GameObject.Find("@GM").GetComponents<MonoBehaviour>()[0];
 		top = GameObject.Find("panUITop").GetComponent<MGameTopUIManager>();
@@ -23,6 +21,15 @@ public class MGames2Tests : GameTest {
 	string State { get { return F("_state").ToString(); } }
 	static string TextOf(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 	static string Floating() { return GameObject.Find("panBoard").GetComponentsInChildren<Text>().Last(t => t.name.StartsWith("gainedScore_")).text; }
+
+	// The third round left to run out: the timer holds, the X mark shows and the round counts.
+	void TimeOutOfTheThirdRoundIsWrong() {
+		WaitFor("PLAY");
+		Host.Exec("wait 10.1");
+		Assert.Equal("PLAY_HOLDTIMER", State);
+		Assert.NotNull(GameObject.Find("resultX"));
+		Assert.Equal("3/10", TextOf("textQuizCount"));
+	}
 
 	void WaitFor(string state, float max = 12f) {
 		for (float t = 0f; State != state; t += 0.1f) {
@@ -104,11 +111,7 @@ public class MGames2Tests : GameTest {
 		Assert.Equal(1f, right.transform.localScale.x);
 		Assert.Equal(0f, wrong.transform.localScale.x);
 
-		WaitFor("PLAY");
-		Host.Exec("wait 10.1");
-		Assert.Equal("PLAY_HOLDTIMER", State);
-		Assert.NotNull(GameObject.Find("resultX"));
-		Assert.Equal("3/10", TextOf("textQuizCount"));
+		TimeOutOfTheThirdRoundIsWrong();
 
 		for (int round = 3; round < 10; round++) {
 			WaitFor("PLAY");
@@ -191,11 +194,7 @@ public class MGames2Tests : GameTest {
 		Assert.Equal("+1", Floating());
 		score += 1f;
 
-		WaitFor("PLAY");
-		Host.Exec("wait 10.1");
-		Assert.Equal("PLAY_HOLDTIMER", State);
-		Assert.NotNull(GameObject.Find("resultX"));
-		Assert.Equal("3/10", TextOf("textQuizCount"));
+		TimeOutOfTheThirdRoundIsWrong();
 
 		for (int round = 3; round < 10; round++) {
 			WaitFor("PLAY");
