@@ -176,9 +176,7 @@ public class PlusConnector : PlusDefine {
 
 				AdResult ad_exit_result = (AdResult)JsonReader.Deserialize(www.text, typeof(AdResult));
 
-				// The exit-window, news and admob lists are only ever appended to. Repeating the
-				// same request adds the same ads again; nothing in this class clears these three
-				// lists.
+				m_ADExitWindowList.Clear();
 				if (ad_exit_result.result >= 0 && ad_exit_result.ad_list != null) {
 					for (int i = 0; i < ad_exit_result.ad_list.Length; i++) {
 						m_ADExitWindowList.Add(ad_exit_result.ad_list[i]);
@@ -190,7 +188,7 @@ public class PlusConnector : PlusDefine {
 			case Command.ADLIST_NEWS:
 		
 				AdResult ad_news_result = (AdResult)JsonReader.Deserialize(www.text, typeof(AdResult));
-				
+				m_ADNewsBannerList.Clear();
 				if (ad_news_result.ad_list != null) {
 					for (int i = 0; i < ad_news_result.ad_list.Length; i++) {
 						m_ADNewsBannerList.Add(ad_news_result.ad_list[i]);
@@ -202,7 +200,7 @@ public class PlusConnector : PlusDefine {
 			case Command.ADLIST_ADMOB:
 
 				AdResult ad_admob_result = (AdResult)JsonReader.Deserialize(www.text, typeof(AdResult));
-				
+				m_ADmobList.Clear();
 				if (ad_admob_result.ad_list != null) {
 					for (int i = 0; i < ad_admob_result.ad_list.Length; i++) {
 						m_ADmobList.Add(ad_admob_result.ad_list[i]);
@@ -309,20 +307,17 @@ public class PlusConnector : PlusDefine {
 			
 				PostScoreResult addScoreResult = (PostScoreResult)JsonReader.Deserialize(www.text, typeof(PostScoreResult));
 				if (addScoreResult.result >= 0) {
-					// This reports the ADDSCORE result under Command.POSTSCORE, so a subscriber
-					// cannot tell the two results apart by COMMAND.
-					OnMyRankInfo.Invoke(Command.POSTSCORE, addScoreResult.my_score, addScoreResult.my_worldrank);
+					OnMyRankInfo.Invoke(Command.ADDSCORE, addScoreResult.my_score, addScoreResult.my_worldrank);
 				}
 
 			break;
 
 			case Command.GETGIFTITEMLIST:
 				GiftItemListResult giftResult = (GiftItemListResult)JsonReader.Deserialize(www.text, typeof(GiftItemListResult));
+				m_GiftList.Clear();
 				if (giftResult.result >= 0) {
 					if (giftResult.gift_list != null) {
 						for (int i = 0; i < giftResult.gift_list.Length; i++) {
-							// The gift list is never cleared, so each fetch adds to the gifts
-							// already held.
 							m_GiftList.Add(giftResult.gift_list[i]);
 						}
 					}
@@ -1277,13 +1272,9 @@ public class PlusConnector : PlusDefine {
 		return true;
 	}
 	
-	/// <summary>
-	/// Always returns false. The online check it calls has no effect on the result.
-	/// </summary>
 	public bool hasActiveInternetConnection() {
 
-		isNetworkOnline();
-		return false;
+		return isNetworkOnline();
 	}
 
 	#endregion

@@ -102,9 +102,7 @@ public class G06MManager : MonoBehaviour
         this._mGameTopUIMan.MaxTime = 10f;
         this._mGameTopUIMan.CurrentTime = _mGameTopUIMan.MaxTime;
 
-		// The level is read for G05 while the score, saved in RESULT, and the how-to text are
-		// stored for G06.
-		this._level = GlobalSetting.getGameLevel (GlobalSetting.SceanLevel.G05);
+		this._level = GlobalSetting.getGameLevel (GlobalSetting.SceanLevel.G06);
 
 		switch (_level) {
 			case 1: _mGameTopUIMan.MaxQuizCount = 10; break;

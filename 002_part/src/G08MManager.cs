@@ -150,10 +150,7 @@ public class G08MManager : MonoBehaviour {
     // wrong pick or a timeout keeps the same ball count for the next round.
     if (_slectedIndex > 0 && _wrongSelectionPerQuiz <= 0) {
       _quizPerStepCount++;
-      // _level and _quizPerStepCount index _ballsPerStep directly, so _level must be 0 to 2 and
-      // _quizPerStepCount at most 9; the first row is never read, since _level starts at 1, and a
-      // level above 2 throws here.
-      _objectCount = _ballsPerStep[_level, _quizPerStepCount];
+      _objectCount = _ballsPerStep[_level - 1, _quizPerStepCount];
     }
     _slectedIndex = 0;
     _wrongSelectionPerQuiz = 0;
@@ -358,10 +355,8 @@ public class G08MManager : MonoBehaviour {
       ShowFloatingScore(_panBoard.transform.localPosition, 0);
     }
     _mGameTopUIMan.CurrentQuizCount++;
-    // On the last quiz, a wrong pick gets no transition here and the state stays PLAY, so the game
-    // only ends once every target is picked or the timer runs out.
     if (_mGameTopUIMan.CurrentQuizCount >= _mGameTopUIMan.MaxQuizCount) {
-      if (_objBuffer.Count == _objBufferSelected.Count) {
+      if (_objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1) {
         HideAllBalls(State.RESULT);
       }
     } else {

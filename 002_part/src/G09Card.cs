@@ -40,8 +40,7 @@ public class G09Card : MonoBehaviour
         else
         {
             SetSelected(false);
-            // A null report tells the manager the card was unticked; the manager ignores it and
-            // restores nothing to the count.
+            // A null report tells the manager the card was unticked, so it gives the count back.
             onClickShape(null);
         }
     }

@@ -236,9 +236,10 @@ public class G09GameManager : GameManager
     {
         Debug.Log("OnClickShape");
 
-        // Null comes from a card being unticked; nothing changes.
+        // Null comes from a card being unticked (only a right card can be): its count is given back.
         if (!card)
         {
+            _correctNum++;
             return;
         }
 

@@ -364,7 +364,7 @@ public class G13MManager : MonoBehaviour
 
                 //INIT values
                 _rangeMin = 3;
-                _rangeMax += (1+_level) * _step ;
+                _rangeMax = Mathf.Min(_rangeMax + (1+_level) * _step, 28); // draws stay within the 27 blocks
                 _objectCount++;
 
                 

@@ -712,9 +712,9 @@ public class G14MManager : MonoBehaviour
             {
                 GameObject obj = (GameObject)_blockBuffer[n][x];
 
-                // Only each cluster's last cube carries the callback that moves on to the next
-                // quiz or to the result.
-                if (x < _blockBuffer[n].Count - 1) {
+                // Only the odd cluster's last cube, the last one on screen, carries the callback
+                // that moves on to the next quiz or to the result.
+                if (x < _blockBuffer[n].Count - 1 || n != _answer) {
                     iTween.ScaleTo(obj, iTween.Hash("x", 0f, "y", 0f, "z", 0f, "easeType", iTween.EaseType.easeOutExpo,
                         "time", 0.5f, "delay", 0.1f + 0.01f * x + delay, "oncompletetarget", this.gameObject));
                 }

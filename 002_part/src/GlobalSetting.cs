@@ -518,7 +518,7 @@ public class GlobalSetting : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Unlike setBrainPointRank, this returns -1 on the first store and a signed change otherwise:
+	/// Like setBrainPointRank, this returns 0 on the first store; otherwise a signed change:
 	/// NEWRANK - lastRank, so 10 to 7 returns -3.
 	/// </summary>
 	public static int setNeuronPointRank(int NEWRANK)
@@ -526,7 +526,7 @@ public class GlobalSetting : MonoBehaviour
 		if (_configData._neuronPointRank == -1) { //init
 			_configData._neuronPointRank = NEWRANK;
 			saveConfigData ();
-			return (-1);
+			return 0;
 			
 		} else if (_configData._neuronPointRank != NEWRANK) {
 			
@@ -743,8 +743,8 @@ public class GlobalSetting : MonoBehaviour
 				
 				int gscore = getGameScore(SCENELEVEL);
 				// At most one experience level is gained per round, even if the score jumps past
-				// several thresholds.
-				if(gscore >= _expLevelUpPoint[getGameExpLevel(SCENELEVEL)+1] )	
+				// several thresholds, and none past level 8, where the table ends.
+				if(getGameExpLevel(SCENELEVEL) < 8 && gscore >= _expLevelUpPoint[getGameExpLevel(SCENELEVEL)+1] )	
 				{
 					string difSt = string.Empty;
 					// Difficulty rises when leaving experience level 3 (to difficulty 2) and level

@@ -241,6 +241,7 @@ public class MainUIManager : MonoBehaviour {
 		                break;
                 case State.GAMELIST:
                     HideGameCategoryCanvas();
+                    ShowMainMenu();
                     break;
                 case State.EXIT:
                         // Closing the exit dialog returns to the last main tab through SetState,

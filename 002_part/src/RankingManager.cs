@@ -160,12 +160,7 @@ public class RankingManager : MonoBehaviour {
 
 			System.TimeSpan ts = System.TimeSpan.FromSeconds(GlobalSetting._rankRemainingTime);
 
-			// Takes only the seconds field of the wall clock (0 to 59), so the shown time is the
-			// remaining time minus that field. For example, 3700 s remaining at second 40 shows
-			// 3660 s, which prints as 01:01:00.
-			System.TimeSpan curTs = System.TimeSpan.FromSeconds(System.DateTime.Now.Second);
-
-			System.TimeSpan showTs = ts - curTs;
+			System.TimeSpan showTs = ts;
 
 			// When a full day or more remains, only the day count is shown. For example, 90000 s
 			// shows "+1 Day".

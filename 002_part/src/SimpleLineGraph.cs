@@ -37,13 +37,13 @@ public class SimpleLineGraph : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// _maxValue is kept between calls and only grows, so a smaller later list is scaled against
-	/// the earlier maximum.
+	/// Each list is scaled against its own largest value.
 	/// </summary>
 	public void setData (ArrayList DATALIST) {
 		_dataList = DATALIST;
 		if (_dataList != null)
 		{
+			_maxValue = 0;
 			for (int i = 0; i < _dataList.Count; i++)
 			{
 				Data data = _dataList[i] as Data;

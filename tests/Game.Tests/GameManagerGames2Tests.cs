@@ -68,7 +68,7 @@ public class GameManagerGames2Tests : GameTest {
 	}
 
 	[Fact]
-	public void G09_TapsWaitForTheReveal_HitsCountDown_OneMissEndsTheRound() {
+	public void G09_TapsWaitForTheReveal_HitsCountDown_AnUntickGivesItsHitBack_OneMissEndsTheRound() {
 		Open(10, 1, 2);
 		G09Card[] cards = All<G09Card>();
 		Assert.Equal(9, cards.Length);  // level 1: 3x3, four to find
@@ -85,6 +85,9 @@ public class GameManagerGames2Tests : GameTest {
 		Host.Exec("click " + turned[1].name);
 		Assert.True(turned[0]._checkMark.activeSelf);
 		Assert.Equal("2", Text("panCounter/textCounter"));
+		Host.Exec("click " + turned[1].name);
+		Assert.False(turned[1]._checkMark.activeSelf);
+		Assert.Equal("3", Text("panCounter/textCounter"));
 		Assert.Equal("0/0", Count());
 		Host.Exec("click " + cards.First(c => c._tagNum == -1).name);
 		Assert.Equal("0/1", Count());

@@ -82,6 +82,16 @@ public class GlobalSettingTests : GameTest {
 		Assert.EndsWith("Next level up is 7000 Point.\n", LevelUps[3]);
 	}
 
+	[Fact]
+	public void ExperienceLevelStopsAtEightWhereTheTableEnds() {
+		C._gExpLevel[(int)L.G06] = 8; C._gScore[(int)L.G06] = 12000;
+		Train(L.G06, 600);
+		Assert.Equal(8, C._gExpLevel[(int)L.G06]);
+		Assert.Empty(LevelUps);
+		GlobalSetting.loadConfigData();
+		Assert.Equal(12600, C._gScore[(int)L.G06]);
+	}
+
 	// Plays a scoreless round of G01 (which touches none of the conditions) and says whether the game got unlocked.
 	static bool UnlockedAfterARound(L target) {
 		GlobalSetting._eventList.Clear();
@@ -177,7 +187,7 @@ public class GlobalSettingTests : GameTest {
 	public void RanksAreStoredFirstThenReportTheirChange() {
 		Assert.Equal(new[] { 0, 3, 3, 0 }, new[] { 10, 7, 10, 10 }.Select(GlobalSetting.setBrainPointRank));
 		Assert.Equal(10, GlobalSetting.getBrainPointRank());
-		Assert.Equal(new[] { -1, -3, 3, 0 }, new[] { 10, 7, 10, 10 }.Select(GlobalSetting.setNeuronPointRank));
+		Assert.Equal(new[] { 0, -3, 3, 0 }, new[] { 10, 7, 10, 10 }.Select(GlobalSetting.setNeuronPointRank));
 		Assert.Equal(10, GlobalSetting.getNeuronPointRank());
 	}
 

@@ -218,13 +218,13 @@ public class MGames1Tests : GameTest {
 		Host.Exec("wait 10.2");
 		Assert.Equal(1, Count("resultX"));
 		Assert.Equal("3/10", TextOf("textQuizCount"));
-		// Each target picked counts one: 2 + 2 + 3 picks end the game.
-		foreach (int n in new[] { 2, 2, 3 }) {
+		// Each target picked counts one: after 2 + 2 + 2 picks, a wrong pick on the last quiz ends the game.
+		foreach (int n in new[] { 2, 2, 2, 3 }) {
 			NextRound();
 			Assert.Equal(n, Buffer("_objBuffer").Length);
-			Right(9);
+			if (n == 3) Wrong(9); else Right(9);
 		}
-		EndsWithResult(GlobalSetting.SceanLevel.G08, 4, 2);
+		EndsWithResult(GlobalSetting.SceanLevel.G08, 4, 3);
 	}
 
 	// Pause during the board's tweens (the shrink after an answer): the panel opens, time and tweens

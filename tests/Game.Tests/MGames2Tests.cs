@@ -11,8 +11,8 @@ public class MGames2Tests : GameTest {
 	MonoBehaviour gm;
 	MGameTopUIManager top;
 
-	void Start(int scene) {
-		NewPlayerInTraining();
+	void Start(int scene, int level = 1) {
+		NewPlayerInTraining()._gLevel[scene] = level;
 		Host.Start(log, scene);
 		gm = GameObject.Find("@GM").GetComponents<MonoBehaviour>()[0];
 		top = GameObject.Find("panUITop").GetComponent<MGameTopUIManager>();
@@ -137,6 +137,21 @@ public class MGames2Tests : GameTest {
 		// Score: the time left times the cubes on the level, taken from 10.
 		float score = PlayCubeGame(() => System.Math.Max(0f, top.MaxTime - (top.CurrentTime * (int)F("_objectCount") * (0.1f))));
 		ResultSavedAndClose(GlobalSetting.SceanLevel.G13, score, 8, 2);
+	}
+
+	// Difficulty 3 widens the range of missing blocks after every three right answers; after nine it
+	// ends at all 27 blocks of the cube (the range's max is exclusive), so the draw always finds them.
+	[Fact]
+	public void CountEmptyCube_NineRightAnswersAtDifficultyThreeKeepTheMissingBlocksWithinTheCube() {
+		UnityEngine.Random.InitState(3);
+		Start(14, 3);
+		for (int round = 0; round < 9; round++) {
+			WaitFor("PLAY");
+			Host.Exec("click " + Answer(true).name);
+		}
+		WaitFor("PLAY");
+		Assert.Equal(28, (int)F("_rangeMax"));
+		Assert.Equal(Hidden((GameObject)F("_blockObj")).ToString(), Label(Answer(true)));
 	}
 
 	[Fact]

@@ -8,9 +8,8 @@ using Xunit;
 using Cmd = PlusDefine.Command;
 
 // PlusConnector's own requests against the game server stand-in, joined as the game joins them
-// (Instance, setters, doInit, events, frames), and the mail and talk rows. The connector's lists and
-// UserData are static and outlive a test: each test starts with no uniqid and reads only what its own
-// requests added to the lists that are never cleared.
+// (Instance, setters, doInit, events, frames), and the mail and talk rows. Each test starts with no
+// uniqid.
 public class PlusConnectorTests : GameTest {
 	readonly PlusConnector plus;
 
@@ -95,16 +94,18 @@ public class PlusConnectorTests : GameTest {
 	[Fact]
 	public void AdListsFillAndViewsAndClicksAreCounted() {
 		NewUser();
-		int exit = plus.getADExitWindowList().Count, news = plus.getADNewsBannerList().Count, admob = plus.getADmobList().Count;
-		plus.getAdForExitWindow(Cmd.ADLIST_EXIT);
-		plus.getAdForNewsBanner(Cmd.ADLIST_NEWS);
-		plus.getAdmobList(Cmd.ADLIST_ADMOB);
-		Frames();
+		for (int fetch = 0; fetch < 2; fetch++) {  // a second fetch replaces the lists
+			plus.getAdForExitWindow(Cmd.ADLIST_EXIT);
+			plus.getAdForNewsBanner(Cmd.ADLIST_NEWS);
+			plus.getAdmobList(Cmd.ADLIST_ADMOB);
+			Frames();
+		}
 
-		Assert.Equal(new[] { 1, 2 }, plus.getADExitWindowList().Cast<AdData>().Skip(exit).Select(a => a.ad_no));
-		Assert.Equal(new[] { 3 }, plus.getADNewsBannerList().Cast<AdData>().Skip(news).Select(a => a.ad_no));
-		Assert.Equal(new[] { 4 }, plus.getADmobList().Cast<AdData>().Skip(admob).Select(a => a.ad_no));
-		AdData first = (AdData)plus.getADExitWindowList()[exit];
+		Assert.Equal(new[] { 1, 2 }, plus.getADExitWindowList().Cast<AdData>().Select(a => a.ad_no));
+		Assert.Equal(new[] { 3 }, plus.getADNewsBannerList().Cast<AdData>().Select(a => a.ad_no));
+		Assert.Equal(new[] { 4 }, plus.getADmobList().Cast<AdData>().Select(a => a.ad_no));
+		Assert.True(plus.hasActiveInternetConnection());
+		AdData first = (AdData)plus.getADExitWindowList()[0];
 		Assert.Equal("https://play.example/store/apps/details?id=com.example.puzzle", first.ad_link_url);
 		Assert.Null(new WWW(first.ad_banner_url).error);
 
@@ -132,8 +133,7 @@ public class PlusConnectorTests : GameTest {
 		Frames();
 		plus.addScore(Cmd.ADDSCORE, 20, "score_point", 150, 2, "Bob", "", "");
 		Frames();
-		// addScore's reply is raised under POSTSCORE too.
-		Assert.Equal(new[] { (Cmd.POSTSCORE, 300, 1), (Cmd.POSTSCORE, 200, 2), (Cmd.POSTSCORE, 350, 1) }, mine);
+		Assert.Equal(new[] { (Cmd.POSTSCORE, 300, 1), (Cmd.POSTSCORE, 200, 2), (Cmd.ADDSCORE, 350, 1) }, mine);
 		Assert.Equal(350, PlusServer.Score(bob, "score_point"));
 
 		List<string> lists = new List<string>();
@@ -161,13 +161,14 @@ public class PlusConnectorTests : GameTest {
 	[Fact]
 	public void GiftsAndNoticesListUntilLogged() {
 		NewUser();
-		int gifts = plus.getGiftList().Count, giftEvents = 0;
+		int giftEvents = 0;
 		List<string> notices = new List<string>();
 		plus.OnGiftList += list => giftEvents++;
 		plus.OnNoticeList += list => notices.Add(string.Join(",", list.Cast<NoticeInfoData>().Select(n => n.notice_no + " " + n.title)));
 		plus.getGiftItemList(Cmd.GETGIFTITEMLIST);
 		plus.getNoticeList(Cmd.NOTICELIST);
 		Frames();
+		GiftItemData welcome = (GiftItemData)plus.getGiftList()[0];
 		plus.setGiftItemLog(Cmd.SETGIFTITEMLOG, 1);
 		plus.setNoticeLog(Cmd.SETNOTICELOG, 1, 1);
 		Frames();
@@ -175,10 +176,9 @@ public class PlusConnectorTests : GameTest {
 		plus.getNoticeList(Cmd.NOTICELIST);
 		Frames();
 
-		// The gift list keeps what it held: the second fetch adds only the gift not yet logged.
-		Assert.Equal(new[] { 1, 2, 2 }, plus.getGiftList().Cast<GiftItemData>().Skip(gifts).Select(g => g.gift_no));
-		GiftItemData welcome = (GiftItemData)plus.getGiftList()[gifts];
-		Assert.Equal((2, 100, 10), (giftEvents, welcome.item_id, welcome.item_count));
+		// The second fetch holds only the gift not yet logged.
+		Assert.Equal(new[] { 2 }, plus.getGiftList().Cast<GiftItemData>().Select(g => g.gift_no));
+		Assert.Equal((2, 1, 100, 10), (giftEvents, welcome.gift_no, welcome.item_id, welcome.item_count));
 		Assert.Equal(new[] { "1 Welcome,2 Weekly ranking", "2 Weekly ranking" }, notices);
 	}
 

@@ -83,12 +83,7 @@ public class RankingTests : GameTest {
 		Assert.Equal("2", TextOf("textWorldRankValue").text);
 		Assert.Equal("777", TextOf("textWorldUserName").text);
 
-		// The first rank stored reads as a rise; the same rank again opens nothing.
-		Assert.Single(GameObject.Find("canvasWorld").GetComponentsInChildren<UIWindowInfoBox>());
-		Assert.Equal("Rank Increased", TextOf("textInfoTitle").text);
-		Assert.Equal("2", TextOf("textInfoValue").text);
-		Host.Exec("click butInfoClose");
-		Host.Exec("wait 1");
+		// The first rank stored opens nothing.
 		Assert.Null(GameObject.Find("rankInfoBox(Clone)"));
 		// Someone passes me: the list asked again shows the drop.
 		Post("2003", "Bo", "", "jp", 9000, 9);
@@ -100,12 +95,12 @@ public class RankingTests : GameTest {
 		Assert.Equal(3, GlobalSetting._configData._neuronPointRank);
 		Assert.Equal(4, Rows("contentWorld").Length);
 
-		// The reset countdown: shown as hh:mm:ss under a day (less the wall clock's seconds).
+		// The reset countdown: shown as hh:mm:ss under a day.
 		GlobalSetting._rankRemainingTime = 3700;
 		Host.Exec("wait 3");
 		Assert.InRange(GlobalSetting._rankRemainingTime, 3697, 3698);
 		double shown = TimeSpan.Parse(TextOf("textWorldRemainingTime").text).TotalSeconds;
-		Assert.InRange(GlobalSetting._rankRemainingTime - shown, 0, 59);
+		Assert.Equal(GlobalSetting._rankRemainingTime, shown);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 

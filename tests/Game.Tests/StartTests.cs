@@ -82,13 +82,16 @@ public class StartTests : GameTest {
 		Host.Exec("click butMainStatus");
 		Assert.NotNull(GameObject.Find("canvasStatus"));
 		Assert.Null(GameObject.Find("canvasStatistics"));
+		Vector3 tabs = GameObject.Find("butMainStatus").transform.position;
 		Host.Exec("click butMemory");
 		Host.Exec("wait 1");
 		Transform list = GameObject.Find("canvasGameCategory").transform;
 		Assert.NotEqual(-1000f, list.position.x);
+		Assert.NotEqual(tabs, GameObject.Find("butMainStatus").transform.position);
 		Host.Exec("key Escape");
 		Host.Exec("wait 1");
 		Assert.Equal(-1000f, list.position.x);
+		Assert.Equal(tabs, GameObject.Find("butMainStatus").transform.position);  // the tab bar is back
 		Host.Exec("click butMainRanking");
 		Assert.NotNull(GameObject.Find("canvasRanking"));
 		Host.Exec("click butMainStatistics");

@@ -69,6 +69,7 @@ public class StatisticsTests : GameTest {
 			c._dairlyHistoryData[0]._valueCalculation = 40;
 			c._dairlyHistoryData[3]._valueCalculation = 20;
 			c._dairlyHistoryData[7]._valueCalculation = 99;   // eight days ago: out of the week
+			c._dairlyHistoryData[0]._valueMemory = 10;
 			c._observation = 50; c._calcuation = 200; c._consentration = 100;
 		});
 		Host.Exec("click butGraphStatistics");
@@ -88,6 +89,9 @@ public class StatisticsTests : GameTest {
 		Assert.Equal(bottom, Y("weekContent/SimpleBar_0"), 1);
 		Assert.Equal("40", TextOf("weekContent/SimpleBar_6/textValue"));
 		Assert.Equal(GameObject.Find("tbutHistoryCalculation").transform.localPosition.x, GameObject.Find("historyCursor").transform.localPosition.x, 1);
+		Host.Exec("click tbutHistoryMemory");  // scaled against its own largest value, not the last category's
+		Host.Exec("wait 1.5");
+		Assert.Equal(bottom + 240f, Y("weekContent/SimpleBar_6"), 1);
 
 		// Balance: each category against the largest, on the order observation, calculation, concentration, memory.
 		Host.Exec("click butHistoryBalance");
