@@ -25,6 +25,9 @@ public static class Host {
 		Application.logMessageReceived += OnLog;
 		Engine.SceneBuilder = Scenes.Build;
 		PlusServer.Reset();
+		PlusServer.LatestVersion = Environment.GetEnvironmentVariable("PLUS_LATEST_VERSION") ?? PlusServer.LatestVersion;
+		string updateType = Environment.GetEnvironmentVariable("PLUS_UPDATE_TYPE");
+		if (updateType != null) PlusServer.UpdateType = int.Parse(updateType);
 		PlusServer.Register(new ServerAddress().Url);
 		Facebook.FacebookPictureHost.Register();
 		Engine.LoadSceneNow(firstScene);
@@ -108,6 +111,8 @@ public static class Host {
 	}
 
 	public static void Click(GameObject go) {
+		Input.mousePosition = ScreenPoint(go);  // the mouse gets there a frame before the press, so a click is no drag
+		Engine.Step(FrameTime);
 		Press(go);
 		Engine.Step(FrameTime);
 		if (go != null) Release(go, go);
@@ -148,7 +153,7 @@ public static class Host {
 		Engine.Step(FrameTime);
 	}
 
-	/// <summary>Prints the active objects as an indented tree with their texts (and colour unless white), images and buttons; an object scaled to zero is not seen.</summary>
+	/// <summary>Prints the active objects as an indented tree with their texts (and colour unless white), images (and fill below 1) and buttons; an object scaled to zero is not seen.</summary>
 	public static void Show() {
 		foreach (GameObject root in Engine.Roots()) Show(root, 0);
 	}
@@ -163,6 +168,7 @@ public static class Host {
 		if (mesh != null && mesh.text != "") line += " \"" + mesh.text + "\"";
 		Image image = go.GetComponent<Image>();
 		if (image != null && image.enabled && image.sprite != null) line += " [image " + image.sprite.name + "]";
+		if (image != null && image.enabled && image.fillAmount < 1f) line += string.Format(CultureInfo.InvariantCulture, " [fill {0:0.##}]", image.fillAmount);
 		SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
 		if (sprite != null && sprite.enabled && sprite.sprite != null) line += " [image " + sprite.sprite.name + "]";
 		Selectable sel = go.GetComponent<Selectable>();

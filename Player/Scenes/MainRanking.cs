@@ -96,9 +96,9 @@ public static partial class Scenes {
 		r._panMatch.SetActive(false);
 		Fill(r);
 
-		// The match result: no script shows it, so the scene keeps it shown; its countdown or play
-		// button goes to the next game of the match, or hides it when none is next.
-		main._canvasMatchResult.SetActive(true);
+		// The match result: no script shows it, so the scene shows it when MAIN opens during a match;
+		// its countdown or play button goes to the next game of the match, or hides it when none is next.
+		main._canvasMatchResult.SetActive(GlobalSetting.CurrentGameMode == GlobalDefine.GameMode.MATCH_ATTACK);
 		MatchResultManager result = UI<MatchResultManager>("MatchResult", main._canvasMatchResult.transform);
 		result._textScore = Text("textMatchScore", result.transform);
 		ButtonGaugeCircular gauge = Button<ToggleButton>("butMatchPlay", result.transform, "Play").gameObject.AddComponent<ButtonGaugeCircular>();

@@ -192,6 +192,7 @@ public class GameManagerGames1Tests : GameTest {
 		Assert.Equal("1/1", Count());
 		Assert.True(gauge.fillAmount < fill);
 
+		Host.Exec("wait 0.5");  // the first pause panel shrinks away
 		Host.Exec("click butPause");
 		Host.Exec("click butStop");
 		Assert.Equal(1, Engine.activeScene);

@@ -252,10 +252,10 @@ public class MGames1Tests : GameTest {
 		Assert.Equal("1/10", TextOf("textQuizCount"));
 		Assert.Null(GameObject.Find("Pause panel"));
 
-		float time = Top.CurrentTime;
 		Host.Exec("click butPause");
+		float time = Top.CurrentTime;
 		Host.Exec("wait 2");
-		Assert.Equal(time, Top.CurrentTime, 1);
+		Assert.Equal(time, Top.CurrentTime);
 		Host.Exec("click butStop");
 		Host.Exec("wait 0.1");
 		Assert.Equal(1, Engine.activeScene);
