@@ -158,9 +158,7 @@ public class RankingManager : MonoBehaviour {
 			// subtracts zero.
 			GlobalSetting._rankRemainingTime -= (long)Time.deltaTime;
 
-			System.TimeSpan ts = System.TimeSpan.FromSeconds(GlobalSetting._rankRemainingTime);
-
-			System.TimeSpan showTs = ts;
+			System.TimeSpan showTs = System.TimeSpan.FromSeconds(GlobalSetting._rankRemainingTime);
 
 			// When a full day or more remains, only the day count is shown. For example, 90000 s
 			// shows "+1 Day".
