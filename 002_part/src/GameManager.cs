@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 
 /// <summary>
-/// Base of the question-by-question mini games (G02, G03, G04, G09, G10, G11, G12). The game is
+/// Base of the question-by-question mini games (G01, G02, G03, G04, G09, G10, G11, G12). The game is
 /// played against the clock shown on the top bar: StartGame opens the stage and asks the first
 /// question, the subclass sets _state to IDLE once a question is ready and reports answers through
 /// IsCorrect, and when the time is up the result window shows and the score is saved.

@@ -1,4 +1,5 @@
-// Scenes 10 (G09 Flip the card), 11 (G10 Color and meaning) and 13 (G12 Link cards): GameManager games.
+// Scenes 2 (G01 Check direction), 10 (G09 Flip the card), 11 (G10 Color and meaning) and 13 (G12 Link
+// cards): GameManager games.
 // Cards the games instantiate get a CardName, which names each by its place ("card3", "card12") so a
 // user can click or drag it by name.
 using System;
@@ -10,6 +11,20 @@ using UnityEngine.UI;
 using static SceneKit;
 
 public static partial class Scenes {
+	// The arrow is a text (↑ → ↓ ← in blue or red); invisible areas around it give a push its way.
+	static partial void G01() {
+		GameObject canvas = GameKit.Canvas(out GameObject board);
+		G01GameManager gm = canvas.AddComponent<G01GameManager>();
+		Games2.Wire(gm, canvas);
+		gm._arrowText = Text("arrow", board.transform);
+		gm._arrowText.transform.localPosition = new Vector3(0f, -100f, 0f);
+		Games2.Area("up", board.transform, 0f, 120f);
+		Games2.Area("down", board.transform, 0f, -320f);
+		Games2.Area("left", board.transform, -220f);
+		Games2.Area("right", board.transform, 220f);
+		Games2.Drags(gm._arrowText.gameObject.AddComponent<EventTrigger>(), gm, (EventTriggerType.BeginDrag, "StartDrag"), (EventTriggerType.EndDrag, "EndDrag"));
+	}
+
 	static partial void G09() {
 		G09GameManager gm = new GameObject("@GM").AddComponent<G09GameManager>();
 		GameObject canvas = Games2.Wire(gm, null);
@@ -36,12 +51,7 @@ public static partial class Scenes {
 		G10Card card = gm.cardPrefab.GetComponent<G10Card>();
 		gm.cardPrefab.GetComponent<Image>().sprite = Blank("card");
 		card._cardText = Text("textWord", card.transform);
-		EventTrigger trigger = gm.cardPrefab.GetComponent<EventTrigger>();
-		foreach (var (id, method) in new[] { (EventTriggerType.BeginDrag, "StartDrag"), (EventTriggerType.Drag, "Drag"), (EventTriggerType.EndDrag, "EndDrag") }) {
-			EventTrigger.Entry entry = new EventTrigger.Entry { eventID = id };
-			entry.callback.AddPersistentListener(card, method);
-			trigger.triggers.Add(entry);
-		}
+		Games2.Drags(gm.cardPrefab.GetComponent<EventTrigger>(), card, (EventTriggerType.BeginDrag, "StartDrag"), (EventTriggerType.Drag, "Drag"), (EventTriggerType.EndDrag, "EndDrag"));
 	}
 
 	static partial void G12() {
@@ -85,11 +95,20 @@ static class Games2 {
 		return go;
 	}
 
-	/// <summary>An invisible drop area on the board, x pixels from its centre.</summary>
-	public static GameObject Area(string name, Transform board, float x) {
+	/// <summary>An invisible drop area on the board, at x, y pixels from its centre.</summary>
+	public static GameObject Area(string name, Transform board, float x, float y = -100f) {
 		GameObject go = SceneKit.UI(name, board);
-		go.transform.localPosition = new Vector3(x, -100f, 0f);
+		go.transform.localPosition = new Vector3(x, y, 0f);
 		return go;
+	}
+
+	/// <summary>Wires the trigger's drag events to target's methods by name, as the inspector does.</summary>
+	public static void Drags(EventTrigger trigger, MonoBehaviour target, params (EventTriggerType id, string method)[] entries) {
+		foreach (var (id, method) in entries) {
+			EventTrigger.Entry entry = new EventTrigger.Entry { eventID = id };
+			entry.callback.AddPersistentListener(target, method);
+			trigger.triggers.Add(entry);
+		}
 	}
 
 	/// <summary>G12's stage files of a level (Assets/G12/LEVEL_*.txt) as TextAssets.</summary>

@@ -7,6 +7,7 @@ public static partial class Scenes {
 		switch (index) {
 			case 0: Intro(); break;
 			case 1: MainMenu(); break;
+			case 2: G01(); break;
 			case 3: G02(); break;
 			case 4: G03(); break;
 			case 5: G04(); break;
@@ -24,6 +25,7 @@ public static partial class Scenes {
 		}
 	}
 
+	static partial void G01();
 	static partial void G02();
 	static partial void G03();
 	static partial void G04();

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// G09 Flip the card (scene 10), G10 Color and meaning (11), G12 Link cards (13), played through
+// G01 Check direction (scene 2), G09 Flip the card (10), G10 Color and meaning (11), G12 Link cards (13), played through
 // GameManager: questions, right and wrong answers, the time limit, the result, the save.
 public class GameManagerGames2Tests : GameTest {
 	// Opens the scene directly at the player's level (1..3) in TRAINING mode, with a fixed seed.
@@ -35,6 +35,36 @@ public class GameManagerGames2Tests : GameTest {
 		Host.Exec("click butClose");
 		Host.Exec("wait 1");
 		Assert.Equal(1, Engine.activeScene);
+	}
+
+	// ---- G01 Check direction ----
+
+	static Text Arrow() { return GameObject.Find("arrow").GetComponent<Text>(); }
+	// Pushes the arrow on show its way (turn 0) or the opposite way (turn 2), then waits for the next one.
+	static void Push(int turn) {
+		string[] ways = { "up", "right", "down", "left" };
+		Host.Exec("drag arrow " + ways[("↑→↓←".IndexOf(Arrow().text) + turn) % 4]);
+		Host.Exec("wait 0.6");
+	}
+
+	[Fact]
+	public void G01_BlueIsPushedItsWay_RedTheOpposite_TheScoreCountsForConcentrationAndUnlocksTrackTheBall() {
+		Open(2, 2, 18);  // level 2: five red arrows in nine
+		GlobalSetting._configData._gExpLevel[2] = 2;
+		Assert.Equal(Color.blue, Arrow().color);
+		Push(0);
+		Assert.Equal("1/1", Count());
+		Assert.Equal(Color.red, Arrow().color);
+		Push(0);
+		Assert.Equal("1/2", Count());
+		Assert.Equal(Color.red, Arrow().color);
+		Push(2);
+		Assert.Equal("2/3", Count());
+		Push(Arrow().color.Equals(Color.red) ? 2 : 0);
+		Push(Arrow().color.Equals(Color.red) ? 2 : 0);
+		Finish(2, 4, 1);
+		Assert.Equal(40f, GlobalSetting._configData._dairlyHistoryData[0]._valueConsentration);
+		Assert.Equal(GameDt.AccessType.UNLOCKED, GlobalSetting.getGameAccessable(GlobalSetting.SceanLevel.G08));
 	}
 
 	// ---- G09 Flip the card ----

@@ -132,7 +132,7 @@ public class StatisticsTests : GameTest {
 		Host.Exec("click butTraining");
 		Assert.Equal("Measure", TextOf("textTitle"));
 		int[] draw = GlobalSetting._miniGameBufferForMasure.Cast<int>().ToArray();
-		Assert.Equal(new[] { 4, 9, 6, 5 }, draw);   // four of the eight open games, without G01 (scene 2 is empty)
+		Assert.Equal(new[] { 4, 9, 6, 5 }, draw);   // four of the eight open games
 		Assert.Equal(draw.Select(g => GlobalSetting.GameName[g]), Enumerable.Range(0, 4).Select(i => TextOf("butGame" + i + "Text")));
 		Assert.Equal("iconG08", GameObject.Find("butGame1/imgIcon").GetComponent<Image>().sprite.name);
 
