@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// G01 Check direction (scene 2), G09 Flip the card (10), G10 Color and meaning (11), G12 Link cards (13), played through
-// GameManager: questions, right and wrong answers, the time limit, the result, the save.
+// G01 Check direction (scene 2), G09 Flip the card (10), G10 Color and meaning (11), G12 Link cards (13),
+// played through GameManager: questions, right and wrong answers, the time limit, the result, the save.
 public class GameManagerGames2Tests : GameTest {
 	// Opens the scene directly at the player's level (1..3) in TRAINING mode, with a fixed seed.
 	void Open(int scene, int level, int seed) {
@@ -50,7 +50,7 @@ public class GameManagerGames2Tests : GameTest {
 	[Fact]
 	public void G01_BlueIsPushedItsWay_RedTheOpposite_TheScoreCountsForConcentrationAndUnlocksTrackTheBall() {
 		Open(2, 2, 18);  // level 2: five red arrows in nine
-		GlobalSetting._configData._gExpLevel[2] = 2;
+		GlobalSetting._configData._gExpLevel[2] = 2;  // at Exp. Lv. 2 a hi-score over 30 opens Track the ball
 		Assert.Equal(Color.blue, Arrow().color);
 		Push(0);
 		Assert.Equal("1/1", Count());
