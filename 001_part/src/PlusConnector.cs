@@ -93,6 +93,7 @@ public class PlusConnector : PlusDefine {
 		
 		if (www.error != null) {
 			Debug.Log("[Error] " + www.error);
+			return;
 		}
 		Debug.Log(www.text);
 
@@ -211,8 +212,8 @@ public class PlusConnector : PlusDefine {
 
 			case Command.RANKINGLIST:
 				
-				// The list is cleared before the response is parsed, so a failed or negative
-				// result leaves it empty instead of holding the previous ranking.
+				// The list is cleared before the response is parsed, so a negative result leaves
+				// it empty instead of holding the previous ranking.
 				m_RankingList.Clear();
 				
 				RankingListResult rankListGlobal = (RankingListResult)JsonReader.Deserialize(www.text, typeof(RankingListResult));
@@ -473,7 +474,7 @@ public class PlusConnector : PlusDefine {
 		NameValueCollection paramsForRequest = this.buildRequestParams();
 
 		paramsForRequest.Add("cmd", "" + CMD.GetHashCode());
-		paramsForRequest.Add("uniqid", UNIQID ?? "");
+		paramsForRequest.Set("uniqid", UNIQID ?? "");
 
 		string url = SERVER_MOBILE_URL + API_PLUS_LOGOUT + "?" + getQueryParametersInString(paramsForRequest);
 
@@ -508,10 +509,7 @@ public class PlusConnector : PlusDefine {
 		NameValueCollection paramsForRequest = this.buildRequestParams();
 
 		paramsForRequest.Add("cmd", "" + CMD.GetHashCode());
-		// This duplicates the "uniqid" key already set by buildRequestParams. NameValueCollection
-		// joins both values with a comma, so the value sent is "stored,given" unless one side is
-		// empty.
-		paramsForRequest.Add("uniqid", UNIQID ?? "");
+		paramsForRequest.Set("uniqid", UNIQID ?? "");
 		paramsForRequest.Add("key", KEY ?? "");
 		paramsForRequest.Add("data", DATA ?? "");
 		
@@ -528,7 +526,7 @@ public class PlusConnector : PlusDefine {
 		NameValueCollection paramsForRequest = this.buildRequestParams();
 
 		paramsForRequest.Add("cmd", "" + CMD.GetHashCode());
-		paramsForRequest.Add("uniqid", UNIQID ?? "");
+		paramsForRequest.Set("uniqid", UNIQID ?? "");
 		paramsForRequest.Add("key", KEY ?? "");
 		
 		
@@ -544,7 +542,7 @@ public class PlusConnector : PlusDefine {
 		NameValueCollection paramsForRequest = this.buildRequestParams();
 
 		paramsForRequest.Add("cmd", "" + CMD.GetHashCode());
-		paramsForRequest.Add("uniqid", UNIQID ?? "");
+		paramsForRequest.Set("uniqid", UNIQID ?? "");
 		paramsForRequest.Add("key", KEY ?? "");
 		paramsForRequest.Add("data", DATA ?? "");
 		
@@ -561,7 +559,7 @@ public class PlusConnector : PlusDefine {
 		NameValueCollection paramsForRequest = this.buildRequestParams();
 
 		paramsForRequest.Add("cmd", "" + CMD.GetHashCode());
-		paramsForRequest.Add("uniqid", UNIQID ?? "");
+		paramsForRequest.Set("uniqid", UNIQID ?? "");
 		paramsForRequest.Add("key", KEY ?? "");
 		paramsForRequest.Add("data", DATA ?? "");
 		
@@ -1083,9 +1081,8 @@ public class PlusConnector : PlusDefine {
 		QSParameters.Add("market", "" + getMarketCode());
 		QSParameters.Add("scrwidth", "" + getScreenWidth());
 		QSParameters.Add("scrheight", "" + getScreenHeight());
-		// The uniqid always comes from the stored user data, not from a method argument. A UNIQID
-		// parameter that a method also adds is therefore a second "uniqid" entry under the same
-		// key.
+		// The uniqid comes from the stored user data; a method that takes a UNIQID sets it in its
+		// place.
 		QSParameters.Add("uniqid", m_UserData.m_UniqID ?? "");
 
 		return QSParameters;

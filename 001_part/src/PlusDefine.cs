@@ -12,7 +12,7 @@ public class PlusDefine : MonoBehaviour {
 
 	// Web API 호출 관련
 	protected string		m_BrarotorPlusVersion	= "1.0.0";
-	protected string		SERVER_MOBILE_URL		= "http://api.example:30488/plus_api/";
+	protected string		SERVER_MOBILE_URL		= "https://api.example:30488/plus_api/";
 	protected string		API_PLUS_GET_UNIQID		= "getUniqID";
 	protected string		API_PLUS_LOGIN			= "login";
 	protected string		API_PLUS_BIND_SNS		= "bindSNS";

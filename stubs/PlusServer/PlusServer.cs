@@ -155,10 +155,7 @@ public static partial class PlusServer
 	static long Num(Dictionary<string, string> ps, string key, long fallback = 0) =>
 		long.TryParse(Str(ps, key), out long v) ? v : fallback;
 
-	// saveUserData and loadUserData add a second "uniqid" to the one every request carries, so the
-	// value can be "stored,given": the last non-empty part (the caller's) is the user.
-	static string Uniq(Dictionary<string, string> ps) =>
-		Str(ps, "uniqid").Split(',').Select(s => s.Trim()).LastOrDefault(s => s.Length > 0) ?? "";
+	static string Uniq(Dictionary<string, string> ps) => Str(ps, "uniqid");
 
 	// ---- data file ----
 

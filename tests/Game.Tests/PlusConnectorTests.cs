@@ -56,10 +56,23 @@ public class PlusConnectorTests : GameTest {
 		Assert.Equal(("1000001", "1000001"), (id, plus.getUniqID()));
 		Assert.Equal(new[] { "getUniqID", "login", "bindSNS", "logout" }, PlusServer.Requests.Select(r => r.Api));
 		// Empty values (device model and OS, password, user id) are not sent.
-		Assert.Equal("http://api.example:30488/plus_api/login?appid=7&apppw=pw&appver=1.2.3&appvc=12&country=jp&language=ja&market=20&scrwidth=640&scrheight=1136&uniqid=1000001&cmd=0&", Last("login").Url);
+		Assert.Equal("https://api.example:30488/plus_api/login?appid=7&apppw=pw&appver=1.2.3&appvc=12&country=jp&language=ja&market=20&scrwidth=640&scrheight=1136&uniqid=1000001&cmd=0&", Last("login").Url);
 		Assert.Equal(("10", "fb-1"), (Last("bindSNS").Params["social_type"], Last("bindSNS").Params["snsid"]));
-		Assert.Equal(id + "," + id, Last("logout").Params["uniqid"]);
+		Assert.Equal(id, Last("logout").Params["uniqid"]);
 		Assert.Equal("Google Play", plus.getMarketCodeName());
+	}
+
+	[Fact]
+	public void AFailedRequestIsLoggedAndChangesNothing() {
+		string id = NewUser();
+		WWW.RegisterHandler("https://api.example:30488", url => null);  // the server answers 404
+		log.GetStringBuilder().Clear();
+		plus.getUniqID(Cmd.GETUNIQID, "", "");
+		Frames();
+
+		Assert.Equal(id, plus.getUniqID());
+		Assert.Contains("[Error] 404 Not Found", log.ToString());
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	[Fact]
