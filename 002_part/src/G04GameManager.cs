@@ -149,14 +149,13 @@ public class G04GameManager : GameManager {
 	IEnumerator GenerateTrap() {
 		float waitTime = 0.0f, delayTime = 5.0f;
 
-		// Checks run from the lowest threshold up, so any level above 3 takes the first branch and
-		// the later ones are never reached. At level 3 or below, waitTime stays 0 and no rotation
-		// starts.
-		if (_gameLevel > 3) {
+		// Each branch takes its own range of levels, so higher levels wait less. At level 3 or
+		// below, waitTime stays 0 and no rotation starts.
+		if (_gameLevel > 3 && _gameLevel <= 5) {
 			waitTime = 5.0f; delayTime = 3f;
-		} else if (_gameLevel > 5) {
+		} else if (_gameLevel > 5 && _gameLevel <= 7) {
 			waitTime = 3.0f; delayTime = 2.0f;
-		} else if (_gameLevel > 7) {
+		} else if (_gameLevel > 7 && _gameLevel <= 8) {
 			waitTime = 2.0f; delayTime = 1.0f;
 		} else if (_gameLevel > 8) {
 			waitTime = 1.0f; delayTime = 0.0f;

@@ -179,7 +179,7 @@ public class G09GameManager : GameManager
         switch (gameLevel)
         {
             case 0:
-                _cardType = CARD_TYPE.TYPE3X3;
+                _cardType = CARD_TYPE.TYPE2X2;
                 break;
             case 1:
                 _cardType = CARD_TYPE.TYPE3X3;

@@ -177,8 +177,8 @@ public abstract class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The time is up: the stage closes, the score is saved when above zero (with the right answers
-	/// as neurons) and the result window shows; its close button goes back to MAIN.
+	/// The time is up: the stage closes, the score is saved (with the right answers as neurons) and
+	/// the result window shows; its close button goes back to MAIN.
 	/// </summary>
 	void TimeOver() {
 		_isPlaying = false;
@@ -188,9 +188,7 @@ public abstract class GameManager : MonoBehaviour {
 
 		CloseState();
 
-		if (_resultScore > 0) {
-			GlobalSetting.setGameScore(_sceanLevel, _resultScore, _countAnswerCorrect);
-		}
+		GlobalSetting.setGameScore(_sceanLevel, _resultScore, _countAnswerCorrect);
 
 		string TITLE = "Result";
 		string RESULT_SCORE = string.Empty + _resultScore;

@@ -199,10 +199,10 @@ public class GameManagerGames1Tests : GameTest {
 	}
 
 	[Fact]
-	public void AGameWithoutARightAnswerShowsItsResultButSavesNothing() {
+	public void AGameWithoutARightAnswerShowsItsResultAndCountsAsPlayed() {
 		Open<G04GameManager>(5, 1);
 		Finish("0", "0", "0");
 		Assert.Equal(0, GlobalSetting._configData._gScore[5]);
-		Assert.Equal(0, GlobalSetting._configData._observationPlayCount);
+		Assert.Equal(1, GlobalSetting._configData._observationPlayCount);
 	}
 }

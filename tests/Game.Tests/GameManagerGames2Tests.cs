@@ -99,9 +99,9 @@ public class GameManagerGames2Tests : GameTest {
 
 	[Fact]
 	public void G09_TapsWaitForTheReveal_HitsCountDown_AnUntickGivesItsHitBack_OneMissEndsTheRound() {
-		Open(10, 1, 2);
+		Open(10, 2, 2);
 		G09Card[] cards = All<G09Card>();
-		Assert.Equal(9, cards.Length);  // level 1: 3x3, four to find
+		Assert.Equal(9, cards.Length);  // level 2: 3x3, four to find (level 1: 2x2)
 		G09Card[] turned = cards.Where(c => c._tagNum == 1).ToArray();
 		Assert.Equal(4, turned.Length);
 		Assert.Equal("4", Text("panCounter/textCounter"));
