@@ -250,11 +250,10 @@ public class MainUIManager : MonoBehaviour {
                         SetState(_stateMain);
                     break;
                 case State.UPDATE:
-                    // The state has already been popped, so after a forced update a second Escape
-                    // pops the tab underneath and opens the exit dialog.
+                    // A forced update puts its state back, so every Escape reaches this case again.
                     if (m_VCD.update_type == 20) {
                         // Auto Update - 강제 업데이트
-                        // do nothing
+                        _StateStack.Push(_tempSt);
                     } else {
                         // Manual Update - 비강제 업데이트
                         iTween.MoveTo(_panDownloadNewVersion, iTween.Hash(

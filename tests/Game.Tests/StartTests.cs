@@ -149,6 +149,10 @@ public class StartTests : GameTest {
 		Host.Exec("key Escape");
 		Host.Exec("wait 1");
 		Assert.Equal(closable, GameObject.Find("panDownloadNewVersion") == null);
+		Host.Exec("key Escape");   // a forced update stays up, with no exit dialog over it
+		Host.Exec("wait 1");
+		Assert.Equal(closable, GameObject.Find("panDownloadNewVersion") == null);
+		Assert.Equal(closable, GameObject.Find("panExit") != null);
 	}
 
 	[Fact]
