@@ -65,7 +65,7 @@ public class MainManager : MonoBehaviour {
 
 
 		GlobalSetting.firebase = Firebase.CreateNew("https://sample-app.firebaseio.example");
-		GlobalSetting.firebase.SetValue("MainManager");
+		GlobalSetting.firebase.Child(DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss-zzz")).SetValue("MainManager");
 	}
 
 	void OnEnable() {

@@ -43,6 +43,9 @@ public class StartTests : GameTest {
 		Assert.Equal(2, MainManager.AMPlus.getADExitWindowList().Count);
 		Assert.Equal("score_point", Sent("postScore").Params["keyword"]);
 		Assert.Contains("FooChildAdded: ", log.ToString());
+		string awake = null;   // Start's own entry leaves the one Awake wrote
+		Firebase.CreateNew("https://sample-app.firebaseio.example/foo").ChildAdded += (s, e) => awake = e.DataSnapshot.StringValue;
+		Assert.Equal("Awake()", awake);
 		Assert.Contains("User cancelled login", log.ToString());
 		Assert.False(GlobalSetting._isLoginDone);
 	}
