@@ -1133,8 +1133,10 @@ public class GlobalSetting : MonoBehaviour
 			// The file holds encrypted JSON; it must be decrypted before JsonFx can read it.
 			readJson = SecureIO.DecryptString(encryptedJson);
 
+			// A file that does not decrypt (null) leaves the fresh ConfigData.
 			_configData = new ConfigData();
-			_configData = (ConfigData)JsonReader.Deserialize(readJson, typeof(ConfigData));
+			if (readJson != null)
+				_configData = (ConfigData)JsonReader.Deserialize(readJson, typeof(ConfigData));
 		}
 		else 
 		{

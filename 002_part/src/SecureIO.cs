@@ -69,9 +69,9 @@ public class SecureIO : MonoBehaviour {
 
 			return DecryptedData;
 		}
-		catch(Exception e)
+		catch(Exception)
 		{
-			return e.Message;
+			return null;
 		}
 	}
 }

@@ -24,4 +24,13 @@ public class SaveFileTests : GameTest {
 		Assert.Equal(DateTime.Now.AddDays(-2).Date, loaded._dairlyHistoryData[2]._today.Date);
 		Assert.True(loaded._isSoundOn);
 	}
+
+	[Fact]
+	public void AnUnreadableSaveFileStartsAFreshGame() {
+		File.WriteAllText(GlobalSetting._configSaveFile, "not a save file");
+		Host.Start(log, 0);
+		Host.Exec("wait 1");
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.NotEqual("", GlobalSetting._configData._uniqId);
+	}
 }
