@@ -348,9 +348,9 @@ public class GlobalSetting : MonoBehaviour
 	public static string getRemainTimeForRefillHeartString ()
 	{
 		long timeDifferentByTicks = System.DateTime.Now.Ticks - _configData._lastTimeHeartGained;
-		// Counting runs while the count is at most MAX_HEART. Above that, the timestamp is held at
+		// Counting runs while the count is below MAX_HEART. From there up, the timestamp is held at
 		// now, so counting restarts fresh once the count drops.
-		if (_configData._heartCount <= MAX_HEART) {
+		if (_configData._heartCount < MAX_HEART) {
 			
 			if (TimeSpan.FromTicks (timeDifferentByTicks).TotalSeconds < HEART_REGENTIME * 60) {
 				int minute = (14 - TimeSpan.FromTicks (timeDifferentByTicks).Minutes);

@@ -59,6 +59,7 @@ public class MainUIManager : MonoBehaviour {
     private int _isBackPressed;
     private float _backPressedTime;
     private int _exitAdIndex;
+    private Sprite _exitAdSprite;
 
     enum State{
 		STATISTICS,
@@ -314,8 +315,15 @@ public class MainUIManager : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 		www.LoadImageIntoTexture(texture);
+		www.Dispose();
 		Sprite image = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 		_butExitAd.GetComponent<Image>().sprite = image;
+		// The banner this one replaces is released with its texture.
+		if (_exitAdSprite != null) {
+			Destroy(_exitAdSprite.texture);
+			Destroy(_exitAdSprite);
+		}
+		_exitAdSprite = image;
 	}
 
     /// <summary>
