@@ -348,9 +348,9 @@ public class GlobalSetting : MonoBehaviour
 	public static string getRemainTimeForRefillHeartString ()
 	{
 		long timeDifferentByTicks = System.DateTime.Now.Ticks - _configData._lastTimeHeartGained;
-		// Counting runs while the count is at most MAX_HEART. Above that, the timestamp is held at
+		// Counting runs while the count is below MAX_HEART. From there up, the timestamp is held at
 		// now, so counting restarts fresh once the count drops.
-		if (_configData._heartCount <= MAX_HEART) {
+		if (_configData._heartCount < MAX_HEART) {
 			
 			if (TimeSpan.FromTicks (timeDifferentByTicks).TotalSeconds < HEART_REGENTIME * 60) {
 				int minute = (14 - TimeSpan.FromTicks (timeDifferentByTicks).Minutes);
@@ -1133,8 +1133,10 @@ public class GlobalSetting : MonoBehaviour
 			// The file holds encrypted JSON; it must be decrypted before JsonFx can read it.
 			readJson = SecureIO.DecryptString(encryptedJson);
 
+			// A file that does not decrypt (null) leaves the fresh ConfigData.
 			_configData = new ConfigData();
-			_configData = (ConfigData)JsonReader.Deserialize(readJson, typeof(ConfigData));
+			if (readJson != null)
+				_configData = (ConfigData)JsonReader.Deserialize(readJson, typeof(ConfigData));
 		}
 		else 
 		{

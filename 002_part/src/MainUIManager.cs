@@ -59,6 +59,7 @@ public class MainUIManager : MonoBehaviour {
     private int _isBackPressed;
     private float _backPressedTime;
     private int _exitAdIndex;
+    private Sprite _exitAdSprite;
 
     enum State{
 		STATISTICS,
@@ -250,11 +251,10 @@ public class MainUIManager : MonoBehaviour {
                         SetState(_stateMain);
                     break;
                 case State.UPDATE:
-                    // The state has already been popped, so after a forced update a second Escape
-                    // pops the tab underneath and opens the exit dialog.
+                    // A forced update puts its state back, so every Escape reaches this case again.
                     if (m_VCD.update_type == 20) {
                         // Auto Update - 강제 업데이트
-                        // do nothing
+                        _StateStack.Push(_tempSt);
                     } else {
                         // Manual Update - 비강제 업데이트
                         iTween.MoveTo(_panDownloadNewVersion, iTween.Hash(
@@ -315,8 +315,15 @@ public class MainUIManager : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 		www.LoadImageIntoTexture(texture);
+		www.Dispose();
 		Sprite image = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 		_butExitAd.GetComponent<Image>().sprite = image;
+		// The banner this one replaces is released with its texture.
+		if (_exitAdSprite != null) {
+			Destroy(_exitAdSprite.texture);
+			Destroy(_exitAdSprite);
+		}
+		_exitAdSprite = image;
 	}
 
     /// <summary>
