@@ -73,6 +73,7 @@ public class StatusSpiderGraph : MonoBehaviour {
 	public void setData(ArrayList DATALIST) {
 		_dataList = DATALIST;
 		if(_dataList != null) {
+			_maxValue = 0;
 			for(int i=0; i<_dataList.Count; i++) {
 				Data data = _dataList[i] as Data;
 				if(_maxValue < data._value) {
@@ -85,6 +86,7 @@ public class StatusSpiderGraph : MonoBehaviour {
 	
 	void initGraph() {
 		_valueList = new float[_dataList.Count];
+		_border = _canvas.GetComponent<RectTransform>().rect;
 		
 		float basePoint;	// 배높이 + 외곽선 가로세로 길이 구하기
 		{
@@ -98,7 +100,7 @@ public class StatusSpiderGraph : MonoBehaviour {
 		for(int i=0, ix = _dataList.Count; i<ix; i++) {
 			Data data = _dataList[i] as Data;
 			
-			// _border is never assigned in this class, so both lengths use a zero-height rect.
+			// Both lengths are taken from the canvas height that the labels are placed on.
 			float amountWidth = (data._value) * _border.height / _maxValue * 0.3f;
 			float amountHeight = (_maxValue - 0) * _border.height / _maxValue * 0.4f;
 
