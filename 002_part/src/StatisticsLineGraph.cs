@@ -25,6 +25,7 @@ public class StatisticsLineGraph : MonoBehaviour {
 	float _maxValue;	// 데이터들 중 제일 큰 값
 	float[] _valueList;	// 데이터값을 안전하게 갖고 있기 위한 개체
 	ArrayList _linePathList;
+	ArrayList _lineList = new ArrayList();
 	GameObject _goSelectedJointIcon = null;
 
 	bool _valueVisibility;
@@ -42,12 +43,12 @@ public class StatisticsLineGraph : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A null list leaves the graph unbuilt. _maxValue is never reset, so a second call keeps the
-	/// largest value ever seen as the scale.
+	/// A null list leaves the graph unbuilt. Each list is scaled against its own largest value.
 	/// </summary>
 	public void setData(ArrayList DATALIST) {
 		_dataList = DATALIST;
 		if(_dataList != null) {
+			_maxValue = 0;
 			for(int i=0; i<_dataList.Count; i++) {
 				Data data = _dataList[i] as Data;
 				if(_maxValue < data._value) {
@@ -70,6 +71,17 @@ public class StatisticsLineGraph : MonoBehaviour {
 		
 		// A value of 1 scrolls to the right end, where the newest (last) item sits.
 		_scrollVarHorizontal.value = 1;
+		// Removes the previous joints and lines so setData can be called again without duplicates.
+		if(_linePathList != null) {
+			for(int i=0; i<_linePathList.Count; i++) {
+				Destroy(_linePathList[i] as GameObject);
+			}
+		}
+		for(int i=0; i<_lineList.Count; i++) {
+			Destroy(_lineList[i] as GameObject);
+		}
+		_lineList.Clear();
+		_goSelectedJointIcon = null;
 		_linePathList = new ArrayList();
 		
 		
@@ -169,10 +181,14 @@ public class StatisticsLineGraph : MonoBehaviour {
 				drawLine._goB = nowGoB;
 				drawLine.init (nowGoA, nowGoB, 10);
 			}
+			_lineList.Add(drawLineLink);
 		}
 		
-		// This relies on the last item having set _goSelectedJointIcon. An empty list leaves it
-		// null here.
+		// The last item sets _goSelectedJointIcon. An empty list leaves it null, and the text and
+		// button stay where they are.
+		if(_goSelectedJointIcon == null) {
+			return;
+		}
 		_textSelectedInfo.transform.localPosition = new Vector3(_goSelectedJointIcon.transform.localPosition.x, 
 		                                                        _goSelectedJointIcon.transform.localPosition.y - 50, 
 		                                                        _textSelectedInfo.transform.localPosition.z);
