@@ -27,12 +27,12 @@ public class MUGraphTemp : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// _maxValue is kept between calls and only grows, so a later smaller list is scaled against
-	/// the earlier maximum.
+	/// Each list is scaled against its own largest value.
 	/// </summary>
 	public void setData(ArrayList DATALIST){
 		_dataList = DATALIST;
 		if(_dataList != null){
+			_maxValue = 0;
 			for(int i=0;i<_dataList.Count;i++){
 				Data data = _dataList[i] as Data;
 				if(_maxValue < data._value){
@@ -91,7 +91,7 @@ public class MUGraphTemp : MonoBehaviour {
 			}
 			
 			if(_valueVisibility){
-				GameObject go_text_value = (GameObject)Instantiate(_textName, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0, Vector3.down));
+				GameObject go_text_value = (GameObject)Instantiate(_textValue, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0, Vector3.down));
 				go_text_value.SetActive(true);
 				go_text_value.name = "value : " + data._name + "/" + data._value;
 				go_text_value.transform.SetParent(transform);

@@ -38,6 +38,7 @@ public class SimpleSpiderGraph : MonoBehaviour {
 	public void setData(ArrayList DATALIST){
 		_dataList = DATALIST;
 		if(_dataList != null){
+			_maxValue = 0;
 			for(int i=0;i<_dataList.Count;i++){
 				Data data = _dataList[i] as Data;
 				if(_maxValue < data._value){
