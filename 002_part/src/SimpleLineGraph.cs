@@ -106,7 +106,7 @@ public class SimpleLineGraph : MonoBehaviour {
 				}
 			} else
 			{
-				go = (GameObject)Instantiate (_jointSelectedIcon, new Vector3 (0f, 0f, 0f), Quaternion.AngleAxis (0, Vector3.one));
+				go = (GameObject)Instantiate (_jointIcon, new Vector3 (0f, 0f, 0f), Quaternion.AngleAxis (0, Vector3.one));
 				go.name = "SimpleBar_" + i;
 				go.transform.localScale = new Vector3 (0.6f, 0.6f);
 				go.transform.SetParent (_scrollViewContent.transform);
