@@ -19,7 +19,7 @@ public class DrawCircle : MonoBehaviour {
 		LineDrawer.SetVertexCount(Size);
 		for(int i = 0; i < Size; i++) 
 		{
-			Theta += (9.11062f * ThetaScale);
+			Theta += (2f * Mathf.PI * ThetaScale);
 			float x = _center.x + radius * Mathf.Cos(Theta);
 			float y = _center.y + radius * Mathf.Sin(Theta);
 			LineDrawer.SetPosition(i, new Vector3(x,y,0));
