@@ -269,8 +269,7 @@ public class StatisticsManager : MonoBehaviour
             else
                 _currentBPoint++;
         }
-        // "#,#" leaves the label empty while the value is zero.
-        _panMyPoint_BrainPointValue.text = string.Empty + _currentBPoint.ToString("#,#");
+        _panMyPoint_BrainPointValue.text = string.Empty + _currentBPoint.ToString("#,0");
 
         // Uses the same descending step scheme as the brain points above, applied to the neuron
         // count.
@@ -289,18 +288,19 @@ public class StatisticsManager : MonoBehaviour
             else
                 _currentNPoint++;
         }
-        _panMyPoint_NuronValue.text = string.Empty + _currentNPoint.ToString("#,#");
+        _panMyPoint_NuronValue.text = string.Empty + _currentNPoint.ToString("#,0");
     }
 
     /// <summary>
     /// Builds one GameDt per name and appends it to the global buffer. The index i is shared across
     /// _gameName, _gameSceneID, _miniGameIcon and _gameCategory, so _miniGameIcon must hold at
-    /// least as many sprites as there are names. Each call appends again and never clears the
-    /// buffer first.
+    /// least as many sprites as there are names. Each call clears the buffer first, so loading the
+    /// scene again does not append duplicates.
     /// </summary>
     private void initGameList()
     {
         GlobalSetting._miniGameIcon = _miniGameIcon;
+        GlobalSetting._miniGameBuffer.Clear();
         for (int i = 0; i < _gameName.Length; i++)
         {
             GameDt _gameDt = ScriptableObject.CreateInstance<GameDt>();
@@ -613,11 +613,12 @@ public class StatisticsManager : MonoBehaviour
     private void ShowHistoryLineGraph(ToggleButton GO, HistoryLineGraphCategory ST )
     {
         GO.Animate();
+        float fromX = _tbutHistoryCursor.transform.position.x;
         _tbutHistoryCursor.transform.localPosition = new Vector3(GO.transform.localPosition.x
             , _tbutHistoryCursor.transform.localPosition.y, 0f);
-        // The cursor is placed at the button's x and then tweened from that same x, so the only
-        // movement comes from the easing of the tween itself.
-        iTween.MoveFrom(_tbutHistoryCursor, iTween.Hash("x", GO.transform.localPosition.x, "time", 0.5f, "delay", 0, "easeType", iTween.EaseType.easeOutBack));
+        // The cursor is placed at the button's x and then tweened from its old (world) x, so it
+        // slides over from the previous tab.
+        iTween.MoveFrom(_tbutHistoryCursor, iTween.Hash("x", fromX, "time", 0.5f, "delay", 0, "easeType", iTween.EaseType.easeOutBack));
 
         SimpleLineGraph _line = _panHistory.GetComponent<SimpleLineGraph>();
         _line.BackGroundColor = new Color32(31, 53, 69, 50);

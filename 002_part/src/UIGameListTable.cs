@@ -62,10 +62,9 @@ public class UIGameListTable : Button
 		_levelUpGaugeValue.GetComponent<Image> ().fillAmount = GD._levelUpGauge;
 				
 		if (GD.Access == GameDt.AccessType.UNLOCKED) {
-			// The "#,#" format renders zero as an empty string, so a score of 0 shows no digits,
-			// while 12345 shows "12,345".
-			this._textUserScore.GetComponent<Text> ().text = string.Empty + GD.Score.ToString ("#,#");
-			this._levelUpExpValue.GetComponent<Text> ().text = GD.GameExpScore.ToString ("#,#") + "/" + GD.GameExpMaxScore.ToString ("#,#");
+			// The "#,0" format shows a score of 0 as "0", and 12345 as "12,345".
+			this._textUserScore.GetComponent<Text> ().text = string.Empty + GD.Score.ToString ("#,0");
+			this._levelUpExpValue.GetComponent<Text> ().text = GD.GameExpScore.ToString ("#,0") + "/" + GD.GameExpMaxScore.ToString ("#,0");
 			this._textLabelScore.SetActive(true);
 			this._textLabelLocked.SetActive(false);
 			_imageGameIconLocked.SetActive (false);
