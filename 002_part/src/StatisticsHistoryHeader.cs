@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the brain point value. It is refreshed in Awake, Start and OnEnable, and only OnEnable
-/// adds the " p" suffix.
+/// Shows the brain point value. It is refreshed in Awake, Start and OnEnable; Start and OnEnable
+/// add the " p" suffix.
 /// </summary>
 public class StatisticsHistoryHeader : MonoBehaviour
 {
@@ -12,7 +12,7 @@ public class StatisticsHistoryHeader : MonoBehaviour
 	{
 		if (_textBrainPointValue != null && GlobalSetting._configData != null)
 		{
-			_textBrainPointValue.text = GlobalSetting._configData._brainPoint + "";
+			_textBrainPointValue.text = GlobalSetting._configData._brainPoint + " p";
 		}
 	}
 
