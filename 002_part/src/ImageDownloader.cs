@@ -23,10 +23,10 @@ public class ImageDownloader : MonoBehaviour {
 	}
 	
 	//this method re-draws the image as a circle
-	public static Texture2D CalculateTexture(int HEIGHT, int WIDTH, float RADIUS, float CENTERX, float CENTERY, Texture2D SCRTEX)
+	public static Texture2D CalculateTexture(int WIDTH, int HEIGHT, float RADIUS, float CENTERX, float CENTERY, Texture2D SCRTEX)
 	{
 		Color[] pixels = SCRTEX.GetPixels(0, 0, SCRTEX.width, SCRTEX.height);
-		Texture2D tex = new Texture2D(HEIGHT, WIDTH);
+		Texture2D tex = new Texture2D(WIDTH, HEIGHT);
 		
 		for (int i = 0; i < HEIGHT * WIDTH; i++)
 		{

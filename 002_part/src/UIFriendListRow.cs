@@ -104,6 +104,10 @@ public class UIFriendListRow : Button {
 		yield return www;
 		
 		www.LoadImageIntoTexture(texture);
+		if(www.error != null)
+		{
+			texture = null;
+		}
 		www.Dispose();
         www = null;
 		

@@ -46,9 +46,9 @@ public class UIRankingTable : MonoBehaviour
 			} else {
 				_myScoreCurrent += 1;
 			}
+			// Written only while counting, so the score text of the four-string setRowData stays.
+			this._textScore.text = string.Empty + _myScoreCurrent.ToString ("#,0") + this._unit;
 		}
-		// Runs every frame, so it overwrites any score text written by the four-string setRowData.
-		this._textScore.text = string.Empty + _myScoreCurrent.ToString ("#,0") + this._unit;
 	}
 	//UI length
 	public float getHeight ()
@@ -111,6 +111,9 @@ public class UIRankingTable : MonoBehaviour
 		WWW www = new WWW (URL+"&width=240");
 		yield return www;
 		www.LoadImageIntoTexture (texture);
+		if (www.error != null) {
+			texture = null;
+		}
 		www.Dispose ();
 		www = null;
 		if (texture != null) {

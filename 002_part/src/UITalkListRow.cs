@@ -67,6 +67,9 @@ public class UITalkListRow : Button
 		WWW www = new WWW (URL+"&width=240");
 		yield return www;
 		www.LoadImageIntoTexture (texture);
+		if (www.error != null) {
+			texture = null;
+		}
 		www.Dispose ();
 		www = null;
 		if (texture != null) {
