@@ -42,8 +42,7 @@ public class RankMeManager : MonoBehaviour {
 			else
 				_currentBPoint++;
 		}
-		// The "#,#" format prints nothing for zero, so a zero balance shows as empty text.
-		_textUserBrainPoint.text = string.Empty + _currentBPoint.ToString("#,#");
+		_textUserBrainPoint.text = string.Empty + _currentBPoint.ToString("#,0");
 		
 		if( _currentNPoint < _NPoint ){
 			
@@ -60,7 +59,7 @@ public class RankMeManager : MonoBehaviour {
 			else
 				_currentNPoint++;
 		}
-		_textUserNeuronPoint.text = string.Empty + _currentNPoint.ToString("#,#");
+		_textUserNeuronPoint.text = string.Empty + _currentNPoint.ToString("#,0");
 	}
 	
 	/// <summary>

@@ -22,7 +22,7 @@ public class RankVSManager : MonoBehaviour {
 		_time = _time + Time.deltaTime;
 		// Takes one second off the shared countdown once more than a second has built up. The
 		// remainder is dropped, so each tick runs slightly longer than a second.
-		if( _time > 1 ){
+		if( _time > 1 && GlobalSetting._rankRemainingTime > 0 ){
 			GlobalSetting._rankRemainingTime -= 1;
 			_time = 0;
 		}

@@ -344,11 +344,11 @@ public class RankingManager : MonoBehaviour {
 
 			if (preRankValue < 0)
 			{
-				showWindowInfoBox("Rank Increased", "\nMy neuron is " + GlobalSetting._configData._neuronTotal.ToString("#,#") + " and my rank increased(" + preRankValue + ")", UIWindowInfoBox.IconType.NOTICE, MY_RANK);
+				showWindowInfoBox("Rank Increased", "\nMy neuron is " + GlobalSetting._configData._neuronTotal.ToString("#,0") + " and my rank increased(" + preRankValue + ")", UIWindowInfoBox.IconType.NOTICE, MY_RANK);
 			}
 			else if (preRankValue > 0)
 			{
-				showWindowInfoBox("Rank decreased", "\nMy neuron is " + GlobalSetting._configData._neuronTotal.ToString("#,#") + " and my rank decreased(+" + preRankValue + ")", UIWindowInfoBox.IconType.NOTICE, MY_RANK);
+				showWindowInfoBox("Rank decreased", "\nMy neuron is " + GlobalSetting._configData._neuronTotal.ToString("#,0") + " and my rank decreased(+" + preRankValue + ")", UIWindowInfoBox.IconType.NOTICE, MY_RANK);
 			}
 		}
 	}
@@ -729,6 +729,7 @@ public class RankingManager : MonoBehaviour {
 
 				buttonWithText.buttonText = "도전하기";
 				_butMatchAttack.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+				return;
 			}
 			else
 			{
