@@ -695,9 +695,9 @@ public class G05MManager : MonoBehaviour
         pausePanelMan._butResume.onClick.AddListener(() =>
         {
             iTween.Resume(_panBoard, true);
-            // This re-enters the pre-pause state through SetState. If that state was PLAY_SETTING,
-            // the round is built again.
-            SetState(_stateBackup);
+            // This returns to the pre-pause state without running its entry action again, so an
+            // intro or a round being built goes on where it was paused.
+            _state = _stateBackup;
         });
     }
 }

@@ -654,10 +654,9 @@ public class G06MManager : MonoBehaviour
 		// RESUME 버튼
 		_MG_PAN_MAN._butResume.onClick.AddListener (() => {
 			iTween.Resume (_panBoard, true);
-			// Resume restores the state saved by the SetState(PAUSE) call. SetState then
-			// overwrites _stateBackup with PAUSE, so the panel must be shown again by a new pause
-			// before this button means anything else.
-			SetState (this._stateBackup);
+			// Resume restores the state saved by the SetState(PAUSE) call without running its
+			// entry action again, so an intro or a quiz being built goes on where it was paused.
+			this._state = this._stateBackup;
 		});
 
 	}

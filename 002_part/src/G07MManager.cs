@@ -573,8 +573,8 @@ public class G07MManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The previous state is recorded after the entry action runs. Resume passes it back through
-	/// SetState, which repeats that state's entry action; for PLAY, that action is empty.
+	/// The previous state is recorded after the entry action runs. Resume sets it back directly,
+	/// so that state's entry action is not repeated.
 	/// </summary>
 	void SetState(State ST){
 		switch(ST){
@@ -677,9 +677,10 @@ public class G07MManager : MonoBehaviour {
 			this.SetState (State.GOTOMAIN);
 		});
 		_MGamePausePanelManager._butResume.onClick.AddListener (() => {
-			// Resuming goes back to whatever state was current when pause was pressed.
+			// Resuming goes back to whatever state was current when pause was pressed, without
+			// running its entry action again, so a board being built is not built anew.
 			iTween.Resume (this._panBoard, true);
-			this.SetState(this._stateBackup);
+			this._state = this._stateBackup;
 		});
 	}
 }

@@ -91,7 +91,7 @@ public class G08MManager : MonoBehaviour {
     });
     pausePanelManager._butResume.onClick.AddListener(() => {
       iTween.Resume(_panBoard, true);
-      SetState(_stateBackup);
+      _state = _stateBackup;
     });
   }
 
@@ -509,7 +509,7 @@ public class G08MManager : MonoBehaviour {
         break;
     }
     // The backup holds the state that was active before this call, so Resume from the pause panel
-    // returns to it, for example PLAY.
+    // returns to it, for example PLAY, without running its entry action again.
     _stateBackup = _state;
     _state = ST;
   }

@@ -260,4 +260,28 @@ public class MGames1Tests : GameTest {
 		Host.Exec("wait 0.1");
 		Assert.Equal(1, Engine.activeScene);
 	}
+
+	// Pause in the intro and while the board is built: resume goes on from there, with the intro
+	// not played again and the board not built anew.
+	[Theory]
+	[InlineData(6)]
+	[InlineData(7)]
+	[InlineData(8)]
+	[InlineData(9)]
+	public void PauseInTheIntroAndTheBuildResumesWhereItWas(int scene) {
+		Start(scene);
+		Host.Exec("wait 0.3");
+		Host.Exec("click butPause");
+		Host.Exec("wait 1");
+		Host.Exec("click butResume");
+		Host.Exec("wait 1.5");
+		Assert.Equal(1, Count("Toast"));
+		Until("PLAY_SETTING");
+		GameObject first = Buffer("_objBuffer")[0];
+		Host.Exec("click butPause");
+		Host.Exec("wait 1");
+		Host.Exec("click butResume");
+		Until("PLAY");
+		Assert.True(first != null);
+	}
 }
