@@ -611,9 +611,9 @@ public class G05MManager : MonoBehaviour
 				iTween.Resume(_panBoard, true);
                 break;
             case State.RESULT:
-                // A result is saved and shown only when the total score is above 0. Setting it
-                // back to 0 stops a second entry from saving again.
-                if (_resultScore > 0)
+                // A result is saved and shown once, whatever the score; a second entry finds
+                // _state already at RESULT.
+                if (_state != State.RESULT)
                 {
                     GameOver();
                     GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G05, (int)_resultScore, _countAnswerCorrect);

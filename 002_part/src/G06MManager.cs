@@ -562,15 +562,13 @@ public class G06MManager : MonoBehaviour
 				iTween.Resume (_panBoard, true);
 				break;
 			case State.RESULT :
-                // A run scoring zero shows no result window and saves nothing. The game then stays
-                // in RESULT until it is left.
-                if(this._resultScore > 0.0f){
+                // The result window is shown and the score saved once, whatever the score; a
+                // second RESULT call finds _state already at RESULT.
+                if(this._state != State.RESULT){
                     this.GameOver ();
 
                     // 점수, 뉴런, 맞는 퀴즈 갯수
                     GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G06, (int)this._resultScore, this._countAnswerCorrect);
-                    // The score is reset once saved, so a second RESULT call can neither show the
-                    // window again nor save it again.
                     this._resultScore = 0.0f;
                 }
 				break;

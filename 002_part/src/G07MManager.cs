@@ -601,9 +601,9 @@ public class G07MManager : MonoBehaviour {
 			iTween.Resume (this._panBoard, true);
 			break;
 		case State.RESULT : 
-			// The result window and score save happen only when some score was earned. Zeroing the
-			// score afterward keeps a repeated RESULT from saving twice.
-			if (_resultScore > 0) {
+			// The result window and score save happen once, whatever the score; a repeated RESULT
+			// finds _state already at RESULT.
+			if (_state != State.RESULT) {
 				GameOver ();
 				GlobalSetting.setGameScore (GlobalSetting.SceanLevel.G07, (int)_resultScore, _countAnswerCorrect);
 				_resultScore = 0;

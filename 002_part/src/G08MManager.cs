@@ -495,12 +495,10 @@ public class G08MManager : MonoBehaviour {
         iTween.Resume(_panBoard, true);
         break;
       case State.RESULT:
-        // Check Game result
-        if (_resultScore > 0) {
+        // Check Game result: shown and saved once, whatever the score
+        if (_state != State.RESULT) {
           GameOver();
           GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G08, (int)_resultScore, _countAnswerCorrect);
-          // The score is reset after it is saved, so a second RESULT transition does not save it
-          // again.
           _resultScore = 0;
         }
         break;

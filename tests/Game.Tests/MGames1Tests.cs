@@ -261,6 +261,17 @@ public class MGames1Tests : GameTest {
 		Assert.Equal(1, Engine.activeScene);
 	}
 
+	// Every round timed out: the result window still shows, with a score of 0, and leads back to MAIN.
+	[Theory]
+	[InlineData(7)]
+	[InlineData(8)]
+	[InlineData(9)]
+	public void AllRoundsTimedOutEndWithTheResult(int scene) {
+		Start(scene);
+		for (int i = 0; i < 9; i++) { NextRound(); Until("PLAY_HOLDTIMER"); }
+		EndsWithResult((GlobalSetting.SceanLevel)scene, 0, 10);
+	}
+
 	// Pause in the intro and while the board is built: resume goes on from there, with the intro
 	// not played again and the board not built anew.
 	[Theory]
