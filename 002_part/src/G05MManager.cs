@@ -405,6 +405,8 @@ public class G05MManager : MonoBehaviour
             fx.ShowAndDestroy(0f, 0.5f, 0f);
 
             _mGameTopUIMan.CurrentQuizCount = _mGameTopUIMan.CurrentQuizCount + 1;
+            // The round is over: the countdown stops and taps are ignored during the punch.
+            SetState(State.PLAY_HOLDTIMER);
 
             iTween.PunchPosition(GO, iTween.Hash("x", 0f, "y", 0f, "easeType", iTween.EaseType.easeOutBounce, "time", 0.5f, "delay", 0.5f
                     , "oncomplete", "OnCompleteCorrectSelected", "oncompletetarget", gameObject));
