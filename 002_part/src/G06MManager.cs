@@ -404,10 +404,10 @@ public class G06MManager : MonoBehaviour
             GameEffectManager _effectMan = _effect.GetComponent<GameEffectManager>();
             _effectMan.ShowAndDestroy(0f, 0.5f, 0f);
 
-            // Score falls as time remains and as more balls are shown. With MaxTime 10, 5 seconds
-            // left and 4 balls, the score is 10 - 5*4*0.1 = 8. With 10 seconds left and 8 balls it
-            // is 10 - 8 = 2. Negative results are clamped to zero below.
-            float _score = (_mGameTopUIMan.MaxTime - (_mGameTopUIMan.CurrentTime * _objectCount * 0.1f));
+            // Score falls as time is used and as more balls are shown. With MaxTime 10, 5 seconds
+            // used and 4 balls, the score is 10 - 5*4*0.1 = 8. With nearly all 10 seconds used and 8
+            // balls it is close to 10 - 8 = 2. Negative results are clamped to zero below.
+            float _score = (_mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime) * _objectCount * 0.1f));
             if(_score < 0.0f){
                 _score = 0.0f;
             }

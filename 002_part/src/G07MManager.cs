@@ -443,9 +443,9 @@ public class G07MManager : MonoBehaviour {
 			GameEffectManager gM = go.GetComponent<GameEffectManager>();
 			gM.ShowAndDestroy (0f, 0.5f, 0f);
 
-			// For example, with MaxTime 10, CurrentTime 6 and 5 objects, the round scores 10 -
-			// 6*5*0.1 = 7. A negative result is clamped to 0.
-			float temp = (_mGameTopUIMan.MaxTime - (_mGameTopUIMan.CurrentTime*_objectCount*0.1f));
+			// For example, with MaxTime 10, CurrentTime 6 (4 seconds used) and 5 objects, the round
+			// scores 10 - 4*5*0.1 = 8. A negative result is clamped to 0.
+			float temp = (_mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime)*_objectCount*0.1f));
 			if (temp < 0) {
 				temp = 0f;
 			}

@@ -131,6 +131,7 @@ public class MGames1Tests : GameTest {
 		bool small = sum < F<int>("_suggectingNumber");
 		Host.Exec(small ? "click butAnswerLeft" : "click butAnswerRight");
 		Assert.Equal(1, Count("resultO"));
+		Assert.InRange(F<float>("_resultScore"), 9.5f, 10f);  // 1 s used of 10: nearly full points
 		Assert.Equal(sum.ToString(), TextOf(small ? "butAnswerLeftText" : "butAnswerRightText"));
 		Assert.Equal("1/10", TextOf("textQuizCount"));
 		// Wrong: X and +0; the sum shows on the other side.
@@ -168,6 +169,7 @@ public class MGames1Tests : GameTest {
 		Assert.Equal(4, Buffer("_answerButtonBuffer").Length);
 		Host.Exec("click answerObj_" + marked);
 		Assert.Equal(1, Count("resultO"));
+		Assert.InRange(F<float>("_resultScore"), 9.5f, 10f);  // answered at once: nearly full points
 		Assert.Equal("1/10", TextOf("textQuizCount"));
 
 		NextRound();
