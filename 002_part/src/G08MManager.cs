@@ -354,7 +354,10 @@ public class G08MManager : MonoBehaviour {
       resulIconScript.ShowAndDestroy(0f, 0.5f, 0f);
       ShowFloatingScore(_panBoard.transform.localPosition, 0);
     }
-    _mGameTopUIMan.CurrentQuizCount++;
+    // A quiz is counted when its round ends: every target picked or one wrong pick.
+    if (_objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1) {
+      _mGameTopUIMan.CurrentQuizCount++;
+    }
     if (_mGameTopUIMan.CurrentQuizCount >= _mGameTopUIMan.MaxQuizCount) {
       if (_objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1) {
         HideAllBalls(State.RESULT);

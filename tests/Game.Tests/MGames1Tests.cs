@@ -220,13 +220,15 @@ public class MGames1Tests : GameTest {
 		Host.Exec("wait 10.2");
 		Assert.Equal(1, Count("resultX"));
 		Assert.Equal("3/10", TextOf("textQuizCount"));
-		// Each target picked counts one: after 2 + 2 + 2 picks, a wrong pick on the last quiz ends the game.
-		foreach (int n in new[] { 2, 2, 2, 3 }) {
+		// Each round counts one quiz, however many targets; a wrong pick on the last quiz ends the game.
+		int round = 4;
+		foreach (int n in new[] { 2, 2, 2, 3, 3, 3, 3 }) {
 			NextRound();
 			Assert.Equal(n, Buffer("_objBuffer").Length);
-			if (n == 3) Wrong(9); else Right(9);
+			if (round == 10) Wrong(9); else Right(9);
+			Assert.Equal(round++ + "/10", TextOf("textQuizCount"));
 		}
-		EndsWithResult(GlobalSetting.SceanLevel.G08, 4, 3);
+		EndsWithResult(GlobalSetting.SceanLevel.G08, 7, 3);
 	}
 
 	// Pause during the board's tweens (the shrink after an answer): the panel opens, time and tweens
