@@ -10,8 +10,8 @@ using Xunit;
 public class MGames1Tests : GameTest {
 	MonoBehaviour gm;
 
-	void Start(int scene) {
-		NewPlayerInTraining();
+	void Start(int scene, int level = 0) {
+		NewPlayerInTraining()._gLevel[scene] = level;
 		Host.Start(log, scene);
 		gm = GameObject.Find("@GM").GetComponents<MonoBehaviour>()[0];
 	}
@@ -114,8 +114,9 @@ public class MGames1Tests : GameTest {
 
 	[Fact]
 	public void G06SumAgainstTheSuggestedNumberRightWrongTimeOutAndResult() {
-		Start(7);
+		Start(7, 2);
 		Host.Exec("wait 1.2");
+		Assert.Equal(2, F<int>("_level"));  // its own level, not G05's
 		Assert.Equal("START", TextOf("textIntroMessage"));
 		Assert.Equal(GlobalSetting.getGameHowto(GlobalSetting.SceanLevel.G06), TextOf("Toast/textMessage"));
 		NextRound();
