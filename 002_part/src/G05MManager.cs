@@ -405,6 +405,8 @@ public class G05MManager : MonoBehaviour
             fx.ShowAndDestroy(0f, 0.5f, 0f);
 
             _mGameTopUIMan.CurrentQuizCount = _mGameTopUIMan.CurrentQuizCount + 1;
+            // The round is over: the countdown stops and taps are ignored during the punch.
+            SetState(State.PLAY_HOLDTIMER);
 
             iTween.PunchPosition(GO, iTween.Hash("x", 0f, "y", 0f, "easeType", iTween.EaseType.easeOutBounce, "time", 0.5f, "delay", 0.5f
                     , "oncomplete", "OnCompleteCorrectSelected", "oncompletetarget", gameObject));
@@ -611,9 +613,9 @@ public class G05MManager : MonoBehaviour
 				iTween.Resume(_panBoard, true);
                 break;
             case State.RESULT:
-                // A result is saved and shown only when the total score is above 0. Setting it
-                // back to 0 stops a second entry from saving again.
-                if (_resultScore > 0)
+                // A result is saved and shown once, whatever the score; a second entry finds
+                // _state already at RESULT.
+                if (_state != State.RESULT)
                 {
                     GameOver();
                     GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G05, (int)_resultScore, _countAnswerCorrect);
@@ -695,9 +697,9 @@ public class G05MManager : MonoBehaviour
         pausePanelMan._butResume.onClick.AddListener(() =>
         {
             iTween.Resume(_panBoard, true);
-            // This re-enters the pre-pause state through SetState. If that state was PLAY_SETTING,
-            // the round is built again.
-            SetState(_stateBackup);
+            // This returns to the pre-pause state without running its entry action again, so an
+            // intro or a round being built goes on where it was paused.
+            _state = _stateBackup;
         });
     }
 }

@@ -404,10 +404,10 @@ public class G06MManager : MonoBehaviour
             GameEffectManager _effectMan = _effect.GetComponent<GameEffectManager>();
             _effectMan.ShowAndDestroy(0f, 0.5f, 0f);
 
-            // Score falls as time remains and as more balls are shown. With MaxTime 10, 5 seconds
-            // left and 4 balls, the score is 10 - 5*4*0.1 = 8. With 10 seconds left and 8 balls it
-            // is 10 - 8 = 2. Negative results are clamped to zero below.
-            float _score = (_mGameTopUIMan.MaxTime - (_mGameTopUIMan.CurrentTime * _objectCount * 0.1f));
+            // Score falls as time is used and as more balls are shown. With MaxTime 10, 5 seconds
+            // used and 4 balls, the score is 10 - 5*4*0.1 = 8. With nearly all 10 seconds used and 8
+            // balls it is close to 10 - 8 = 2. Negative results are clamped to zero below.
+            float _score = (_mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime) * _objectCount * 0.1f));
             if(_score < 0.0f){
                 _score = 0.0f;
             }
@@ -562,15 +562,13 @@ public class G06MManager : MonoBehaviour
 				iTween.Resume (_panBoard, true);
 				break;
 			case State.RESULT :
-                // A run scoring zero shows no result window and saves nothing. The game then stays
-                // in RESULT until it is left.
-                if(this._resultScore > 0.0f){
+                // The result window is shown and the score saved once, whatever the score; a
+                // second RESULT call finds _state already at RESULT.
+                if(this._state != State.RESULT){
                     this.GameOver ();
 
                     // 점수, 뉴런, 맞는 퀴즈 갯수
                     GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G06, (int)this._resultScore, this._countAnswerCorrect);
-                    // The score is reset once saved, so a second RESULT call can neither show the
-                    // window again nor save it again.
                     this._resultScore = 0.0f;
                 }
 				break;
@@ -654,10 +652,9 @@ public class G06MManager : MonoBehaviour
 		// RESUME 버튼
 		_MG_PAN_MAN._butResume.onClick.AddListener (() => {
 			iTween.Resume (_panBoard, true);
-			// Resume restores the state saved by the SetState(PAUSE) call. SetState then
-			// overwrites _stateBackup with PAUSE, so the panel must be shown again by a new pause
-			// before this button means anything else.
-			SetState (this._stateBackup);
+			// Resume restores the state saved by the SetState(PAUSE) call without running its
+			// entry action again, so an intro or a quiz being built goes on where it was paused.
+			this._state = this._stateBackup;
 		});
 
 	}

@@ -443,9 +443,9 @@ public class G07MManager : MonoBehaviour {
 			GameEffectManager gM = go.GetComponent<GameEffectManager>();
 			gM.ShowAndDestroy (0f, 0.5f, 0f);
 
-			// For example, with MaxTime 10, CurrentTime 6 and 5 objects, the round scores 10 -
-			// 6*5*0.1 = 7. A negative result is clamped to 0.
-			float temp = (_mGameTopUIMan.MaxTime - (_mGameTopUIMan.CurrentTime*_objectCount*0.1f));
+			// For example, with MaxTime 10, CurrentTime 6 (4 seconds used) and 5 objects, the round
+			// scores 10 - 4*5*0.1 = 8. A negative result is clamped to 0.
+			float temp = (_mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime)*_objectCount*0.1f));
 			if (temp < 0) {
 				temp = 0f;
 			}
@@ -573,8 +573,8 @@ public class G07MManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The previous state is recorded after the entry action runs. Resume passes it back through
-	/// SetState, which repeats that state's entry action; for PLAY, that action is empty.
+	/// The previous state is recorded after the entry action runs. Resume sets it back directly,
+	/// so that state's entry action is not repeated.
 	/// </summary>
 	void SetState(State ST){
 		switch(ST){
@@ -601,9 +601,9 @@ public class G07MManager : MonoBehaviour {
 			iTween.Resume (this._panBoard, true);
 			break;
 		case State.RESULT : 
-			// The result window and score save happen only when some score was earned. Zeroing the
-			// score afterward keeps a repeated RESULT from saving twice.
-			if (_resultScore > 0) {
+			// The result window and score save happen once, whatever the score; a repeated RESULT
+			// finds _state already at RESULT.
+			if (_state != State.RESULT) {
 				GameOver ();
 				GlobalSetting.setGameScore (GlobalSetting.SceanLevel.G07, (int)_resultScore, _countAnswerCorrect);
 				_resultScore = 0;
@@ -677,9 +677,10 @@ public class G07MManager : MonoBehaviour {
 			this.SetState (State.GOTOMAIN);
 		});
 		_MGamePausePanelManager._butResume.onClick.AddListener (() => {
-			// Resuming goes back to whatever state was current when pause was pressed.
+			// Resuming goes back to whatever state was current when pause was pressed, without
+			// running its entry action again, so a board being built is not built anew.
 			iTween.Resume (this._panBoard, true);
-			this.SetState(this._stateBackup);
+			this._state = this._stateBackup;
 		});
 	}
 }

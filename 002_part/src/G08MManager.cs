@@ -91,7 +91,7 @@ public class G08MManager : MonoBehaviour {
     });
     pausePanelManager._butResume.onClick.AddListener(() => {
       iTween.Resume(_panBoard, true);
-      SetState(_stateBackup);
+      _state = _stateBackup;
     });
   }
 
@@ -354,7 +354,10 @@ public class G08MManager : MonoBehaviour {
       resulIconScript.ShowAndDestroy(0f, 0.5f, 0f);
       ShowFloatingScore(_panBoard.transform.localPosition, 0);
     }
-    _mGameTopUIMan.CurrentQuizCount++;
+    // A quiz is counted when its round ends: every target picked or one wrong pick.
+    if (_objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1) {
+      _mGameTopUIMan.CurrentQuizCount++;
+    }
     if (_mGameTopUIMan.CurrentQuizCount >= _mGameTopUIMan.MaxQuizCount) {
       if (_objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1) {
         HideAllBalls(State.RESULT);
@@ -495,12 +498,10 @@ public class G08MManager : MonoBehaviour {
         iTween.Resume(_panBoard, true);
         break;
       case State.RESULT:
-        // Check Game result
-        if (_resultScore > 0) {
+        // Check Game result: shown and saved once, whatever the score
+        if (_state != State.RESULT) {
           GameOver();
           GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G08, (int)_resultScore, _countAnswerCorrect);
-          // The score is reset after it is saved, so a second RESULT transition does not save it
-          // again.
           _resultScore = 0;
         }
         break;
@@ -509,7 +510,7 @@ public class G08MManager : MonoBehaviour {
         break;
     }
     // The backup holds the state that was active before this call, so Resume from the pause panel
-    // returns to it, for example PLAY.
+    // returns to it, for example PLAY, without running its entry action again.
     _stateBackup = _state;
     _state = ST;
   }

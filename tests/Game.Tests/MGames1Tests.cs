@@ -10,8 +10,8 @@ using Xunit;
 public class MGames1Tests : GameTest {
 	MonoBehaviour gm;
 
-	void Start(int scene) {
-		NewPlayerInTraining();
+	void Start(int scene, int level = 0) {
+		NewPlayerInTraining()._gLevel[scene] = level;
 		Host.Start(log, scene);
 		gm = GameObject.Find("@GM").GetComponents<MonoBehaviour>()[0];
 	}
@@ -114,8 +114,9 @@ public class MGames1Tests : GameTest {
 
 	[Fact]
 	public void G06SumAgainstTheSuggestedNumberRightWrongTimeOutAndResult() {
-		Start(7);
+		Start(7, 2);
 		Host.Exec("wait 1.2");
+		Assert.Equal(2, F<int>("_level"));  // its own level, not G05's
 		Assert.Equal("START", TextOf("textIntroMessage"));
 		Assert.Equal(GlobalSetting.getGameHowto(GlobalSetting.SceanLevel.G06), TextOf("Toast/textMessage"));
 		NextRound();
@@ -131,6 +132,7 @@ public class MGames1Tests : GameTest {
 		bool small = sum < F<int>("_suggectingNumber");
 		Host.Exec(small ? "click butAnswerLeft" : "click butAnswerRight");
 		Assert.Equal(1, Count("resultO"));
+		Assert.InRange(F<float>("_resultScore"), 9.5f, 10f);  // 1 s used of 10: nearly full points
 		Assert.Equal(sum.ToString(), TextOf(small ? "butAnswerLeftText" : "butAnswerRightText"));
 		Assert.Equal("1/10", TextOf("textQuizCount"));
 		// Wrong: X and +0; the sum shows on the other side.
@@ -168,6 +170,7 @@ public class MGames1Tests : GameTest {
 		Assert.Equal(4, Buffer("_answerButtonBuffer").Length);
 		Host.Exec("click answerObj_" + marked);
 		Assert.Equal(1, Count("resultO"));
+		Assert.InRange(F<float>("_resultScore"), 9.5f, 10f);  // answered at once: nearly full points
 		Assert.Equal("1/10", TextOf("textQuizCount"));
 
 		NextRound();
@@ -218,13 +221,15 @@ public class MGames1Tests : GameTest {
 		Host.Exec("wait 10.2");
 		Assert.Equal(1, Count("resultX"));
 		Assert.Equal("3/10", TextOf("textQuizCount"));
-		// Each target picked counts one: after 2 + 2 + 2 picks, a wrong pick on the last quiz ends the game.
-		foreach (int n in new[] { 2, 2, 2, 3 }) {
+		// Each round counts one quiz, however many targets; a wrong pick on the last quiz ends the game.
+		int round = 4;
+		foreach (int n in new[] { 2, 2, 2, 3, 3, 3, 3 }) {
 			NextRound();
 			Assert.Equal(n, Buffer("_objBuffer").Length);
-			if (n == 3) Wrong(9); else Right(9);
+			if (round == 10) Wrong(9); else Right(9);
+			Assert.Equal(round++ + "/10", TextOf("textQuizCount"));
 		}
-		EndsWithResult(GlobalSetting.SceanLevel.G08, 4, 3);
+		EndsWithResult(GlobalSetting.SceanLevel.G08, 7, 3);
 	}
 
 	// Pause during the board's tweens (the shrink after an answer): the panel opens, time and tweens
@@ -259,5 +264,40 @@ public class MGames1Tests : GameTest {
 		Host.Exec("click butStop");
 		Host.Exec("wait 0.1");
 		Assert.Equal(1, Engine.activeScene);
+	}
+
+	// Every round timed out: the result window still shows, with a score of 0, and leads back to MAIN.
+	[Theory]
+	[InlineData(7)]
+	[InlineData(8)]
+	[InlineData(9)]
+	public void AllRoundsTimedOutEndWithTheResult(int scene) {
+		Start(scene);
+		for (int i = 0; i < 9; i++) { NextRound(); Until("PLAY_HOLDTIMER"); }
+		EndsWithResult((GlobalSetting.SceanLevel)scene, 0, 10);
+	}
+
+	// Pause in the intro and while the board is built: resume goes on from there, with the intro
+	// not played again and the board not built anew.
+	[Theory]
+	[InlineData(6)]
+	[InlineData(7)]
+	[InlineData(8)]
+	[InlineData(9)]
+	public void PauseInTheIntroAndTheBuildResumesWhereItWas(int scene) {
+		Start(scene);
+		Host.Exec("wait 0.3");
+		Host.Exec("click butPause");
+		Host.Exec("wait 1");
+		Host.Exec("click butResume");
+		Host.Exec("wait 1.5");
+		Assert.Equal(1, Count("Toast"));
+		Until("PLAY_SETTING");
+		GameObject first = Buffer("_objBuffer")[0];
+		Host.Exec("click butPause");
+		Host.Exec("wait 1");
+		Host.Exec("click butResume");
+		Until("PLAY");
+		Assert.True(first != null);
 	}
 }
