@@ -486,8 +486,8 @@ public class G13MManager : MonoBehaviour
 
             // Calculate score
             // Each block have -0.1f
-            // There for the amount the score will be decreased is calculated by Current Time multiply number of blocks and -0.1f
-            float _score = _mGameTopUIMan.MaxTime - (_mGameTopUIMan.CurrentTime * _objectCount * (0.1f));
+            // There for the amount the score will be decreased is calculated by the time used multiply number of blocks and -0.1f
+            float _score = _mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime) * _objectCount * (0.1f));
 
             if (_score < 0)
             {

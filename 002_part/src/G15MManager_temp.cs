@@ -309,9 +309,9 @@ public class G15MManager_temp : MonoBehaviour {
 				GameEffect3DManager GE = RESULT_O.GetComponent<GameEffect3DManager>();
 				GE.ShowAndDestroy(0f, 0.5f, 0f);
 			}
-			// Score = MaxTime - CurrentTime * targets * 0.1. For example, 10 - 8 * 3 * 0.1 = 7.6.
+			// Score = MaxTime - time used * targets * 0.1. For example, 10 - 8 * 3 * 0.1 = 7.6.
 			// It is clamped at 0.
-			float POINT = _mGameTopUIMan.MaxTime - (_mGameTopUIMan.CurrentTime * _objectCount * 0.1f);
+			float POINT = _mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime) * _objectCount * 0.1f);
 			if (POINT < 0) {
 				POINT = 0;
 			}

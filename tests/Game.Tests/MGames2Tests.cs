@@ -134,8 +134,8 @@ public class MGames2Tests : GameTest {
 		Assert.NotEqual(up, cube.transform.up.y, 2);
 		PauseAndResume();
 
-		// Score: the time left times the cubes on the level, taken from 10.
-		float score = PlayCubeGame(() => System.Math.Max(0f, top.MaxTime - (top.CurrentTime * (int)F("_objectCount") * (0.1f))));
+		// Score: the time used times the cubes on the level, taken from 10, so a quick answer scores most.
+		float score = PlayCubeGame(() => System.Math.Max(0f, top.MaxTime - ((top.MaxTime - top.CurrentTime) * (int)F("_objectCount") * (0.1f))));
 		ResultSavedAndClose(GlobalSetting.SceanLevel.G13, score, 8, 2);
 	}
 
