@@ -728,16 +728,15 @@ public class G13MManager : MonoBehaviour
 
             case State.RESULT:
                 
-                // The score is shown and saved only when it is above zero. A round with no scored
-                // answers leaves the scene in RESULT with no window. Resetting to 0 afterwards
+                // The score is shown and saved once, zero included. Setting it to -1 afterwards
                 // keeps a second RESULT entry from saving twice.
-                if (_resultScore > 0) // for some error handling.
+                if (_resultScore >= 0) // for some error handling.
                 {
                     GameOver();
 
                     GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G13, (int)_resultScore, _countAnswerCorrect);
 
-                    _resultScore = 0;    
+                    _resultScore = -1;    
                 }
                 
             break;

@@ -645,13 +645,13 @@ public class G14MManager : MonoBehaviour
                 case State.RESUME:
                     break;
                 case State.RESULT:
-                    // Only a positive total opens the result window and saves the score. The total
-                    // is zeroed afterward, so a second RESULT call cannot save it twice.
-                    if (_resultScore > 0.0f)
+                    // Any total, zero included, opens the result window and saves the score. The
+                    // total is set to -1 afterward, so a second RESULT call cannot save it twice.
+                    if (_resultScore >= 0.0f)
                     {
                         GameOver();
                         GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G14, (int)_resultScore, _countAnswerCorrect);
-                        _resultScore = 0.0f;
+                        _resultScore = -1.0f;
                     }
 
                     break;

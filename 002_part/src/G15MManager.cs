@@ -640,14 +640,14 @@ public class G15MManager : MonoBehaviour
 							break;
 			case State.RESULT:
 
-							// The result window is shown and the score is saved only when some
-							// points were earned. The score is then cleared, so a second RESULT
-							// entry cannot save it twice.
-							if(_resultScore > 0.0f) //실제로 포인트를 얻은 게임인 경우만	
+							// The result window is shown and the score is saved for any total, zero
+							// included. The score is then set to -1, so a second RESULT entry cannot
+							// save it twice.
+							if(_resultScore >= 0.0f)
 							{
 								GameOver();
 								GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G15, (int)_resultScore, _countAnswerCorrect); //서버에 게임 결과를 보냄
-								_resultScore = 0.0f; //혹시모를 버그때문에 미리 0해줌
+								_resultScore = -1.0f;
 							}
 							break;	
 			

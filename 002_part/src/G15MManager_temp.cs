@@ -478,11 +478,12 @@ public class G15MManager_temp : MonoBehaviour {
 				break;
 			}
 			case State.RESULT: {
-				// A score of 0 or less shows no result panel and saves nothing.
-				if (_resultScore > 0) {
+				// Any score, 0 included, shows the result panel and is saved once: -1 afterwards
+				// keeps a second RESULT entry from saving twice.
+				if (_resultScore >= 0) {
 					GameOver();
 					GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G15, (int)_resultScore);
-					_resultScore = 0f;
+					_resultScore = -1f;
 				}
 				break;
 			}

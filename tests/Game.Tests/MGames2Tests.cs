@@ -65,8 +65,8 @@ public class MGames2Tests : GameTest {
 	}
 
 	// The result window's score and counts, the score saved (training mode), and closing to MAIN.
-	void ResultSavedAndClose(GlobalSetting.SceanLevel game, float score, int correct, int wrong) {
-		WaitFor("RESULT");
+	void ResultSavedAndClose(GlobalSetting.SceanLevel game, float score, int correct, int wrong, float max = 12f) {
+		WaitFor("RESULT", max);
 		Assert.NotNull(GameObject.Find("Result Window"));
 		Assert.Equal(score.ToString("f0"), TextOf("textScore"));
 		Assert.Equal(":" + correct, TextOf("textCorrect"));
@@ -244,6 +244,17 @@ public class MGames2Tests : GameTest {
 		WaitFor("PLAY");
 		Assert.Equal("1/10", TextOf("textQuizCount"));
 		Assert.True(pulsed[0] == null);
+	}
+
+	// Every round left to run out: the result window shows the zero total, saved as a play.
+	[Theory]
+	[InlineData(14, GlobalSetting.SceanLevel.G13)]
+	[InlineData(15, GlobalSetting.SceanLevel.G14)]
+	[InlineData(16, GlobalSetting.SceanLevel.G15)]
+	public void AllRoundsTimedOutShowAndSaveTheZeroResult(int scene, GlobalSetting.SceanLevel game) {
+		Start(scene);
+		ResultSavedAndClose(game, 0f, 0, 10, 250f);
+		Assert.Equal(1, GlobalSetting._configData._observationPlayCount + GlobalSetting._configData._memoryPlayCount);
 	}
 
 	[Theory]
