@@ -691,8 +691,8 @@ public class G13MManager : MonoBehaviour
 
     /// <summary>
     /// The switch runs before _state is overwritten, so _stateBackup ends up holding the state that
-    /// was active before ST. Pausing from PLAY therefore stores PLAY, and resuming calls
-    /// SetState(PLAY) again.
+    /// was active before ST. Pausing from PLAY therefore stores PLAY, and resuming restores it
+    /// without running its entry action again.
     /// </summary>
     void SetState(State ST)
     {
@@ -719,6 +719,13 @@ public class G13MManager : MonoBehaviour
             break;
 
             case State.PAUSE:
+                // The intro's and the blocks' tweens wait with the timer, so their callbacks do not
+                // move the game on under the pause panel.
+                iTween.Pause(_panIntroMessage, true);
+                if (_blockObj != null)
+                {
+                    iTween.Pause(_blockObj, true);
+                }
                 _butPause.Animate();
                 ShowPausePanel();
             break;
@@ -895,8 +902,16 @@ public class G13MManager : MonoBehaviour
         _goPausePanel.transform.name = "Pause panel";
         MGamePausePanelManager _mGamePausePanelMan = _goPausePanel.GetComponent<MGamePausePanelManager>();
         _mGamePausePanelMan._butStop.onClick.AddListener(() => { SetState(State.GOTOMAIN); });
-        // Resume re-enters whatever state was active before the pause, through SetState.
-        _mGamePausePanelMan._butResume.onClick.AddListener(() => { SetState(_stateBackup); });
+        // Resume goes back to whatever state was active before the pause, without its entry
+        // action, and lets the paused tweens run on.
+        _mGamePausePanelMan._butResume.onClick.AddListener(() => {
+            iTween.Resume(_panIntroMessage, true);
+            if (_blockObj != null)
+            {
+                iTween.Resume(_blockObj, true);
+            }
+            _state = _stateBackup;
+        });
     }
     
     /// <summary>

@@ -639,6 +639,12 @@ public class G14MManager : MonoBehaviour
                 case State.PLAY:
                     break;
                 case State.PAUSE:
+                    // The intro's and the clusters' tweens wait with the timer, so their callbacks do
+                    // not move the game on under the pause panel.
+                    iTween.Pause(_panIntroMessage, true);
+                    for (int n = 0; n < _blockObj.Length; n++) {
+                        if (_blockObj[n] != null) { iTween.Pause(_blockObj[n], true); }
+                    }
                     _butPause.Animate();
                     ShowPausePanel();
                     break;
@@ -788,8 +794,14 @@ public class G14MManager : MonoBehaviour
 
         MGamePausePanelManager _CPManager = _gCPPausePanel.GetComponent<MGamePausePanelManager>();
         _CPManager._butStop.onClick.AddListener(() => { SetState(State.GOTOMAIN); });
-        // Resume restores the state saved before PAUSE, which is normally PLAY, so the countdown
-        // continues where it stopped.
-        _CPManager._butResume.onClick.AddListener(() => { SetState(_stateBackup); });
+        // Resume restores the state saved before PAUSE, which is normally PLAY, without its entry
+        // action, so the countdown or the paused tweens continue where they stopped.
+        _CPManager._butResume.onClick.AddListener(() => {
+            iTween.Resume(_panIntroMessage, true);
+            for (int n = 0; n < _blockObj.Length; n++) {
+                if (_blockObj[n] != null) { iTween.Resume(_blockObj[n], true); }
+            }
+            _state = _stateBackup;
+        });
     }
 }

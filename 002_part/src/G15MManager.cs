@@ -629,9 +629,10 @@ public class G15MManager : MonoBehaviour
 							break;
 			
 			case State.PAUSE:
-							// Only tweens on the board and its children are paused. Update counts
-							// down only in PLAY, so the timer stops while PAUSE is active.
+							// Only tweens on the board and its children, and the intro's, are paused.
+							// Update counts down only in PLAY, so the timer stops while PAUSE is active.
 							iTween.Pause(_panBoard, true);
+							iTween.Pause(_panIntroMessage, true);
 							_butPause.Animate();
 							ShowPausePanel();
 							break;
@@ -741,9 +742,9 @@ public class G15MManager : MonoBehaviour
 		MGamePausePanelManager pausePanelMan = pausePanel.GetComponent<MGamePausePanelManager>();
 		
 		pausePanelMan._butStop.onClick.AddListener(() => {  SetState(State.GOTOMAIN); });
-		// Resume returns to the state saved when the pause began, so play or a pending transition
-		// continues from there.
-		pausePanelMan._butResume.onClick.AddListener(() => {  iTween.Resume(_panBoard, true); SetState(_stateBackup); });
+		// Resume returns to the state saved when the pause began, without its entry action, so play
+		// or a pending transition continues from there.
+		pausePanelMan._butResume.onClick.AddListener(() => {  iTween.Resume(_panBoard, true); iTween.Resume(_panIntroMessage, true); _state = _stateBackup; });
 		
 	}
 }

@@ -84,7 +84,11 @@ public class G15MManager_temp : MonoBehaviour {
 		});
 		_butPauseResume.onClick.AddListener(() => {
 			_panPause.SetActive(false);
-			SetState(_stateBackup);
+			// The tweens paused with the board run on, and the state saved at the pause comes back
+			// without its entry action.
+			iTween.Resume(_panBoard, true);
+			iTween.Resume(_panIntroMessage, true);
+			_state = _stateBackup;
 		});
 
 		_vec3TopUi = _panUITop.transform.localPosition;
@@ -469,6 +473,7 @@ public class G15MManager_temp : MonoBehaviour {
 			break;
 			case State.PAUSE: {
 				iTween.Pause(_panBoard, true);
+				iTween.Pause(_panIntroMessage, true);
 				_butPause.Animate();
 				_panPause.SetActive(true);
 				break;

@@ -246,6 +246,31 @@ public class MGames2Tests : GameTest {
 		Assert.True(pulsed[0] == null);
 	}
 
+	// Paused in the intro, while the board is built and while it hides: nothing goes on under the
+	// pause panel, and resume goes on from there with the same board.
+	[Theory]
+	[InlineData(14)]
+	[InlineData(15)]
+	[InlineData(16)]
+	public void PauseInTheIntroTheBuildAndTheHidingHoldsTheRound(int scene) {
+		Start(scene);
+		ArrayList board = (ArrayList)F(scene == 16 ? "_objBuffer" : "_answerButtonBuffer");  // refilled by each build
+		Host.Exec("wait 0.5");
+		foreach (string state in new[] { "INTRO", "PLAY_SETTING", "PLAY_HOLDTIMER" }) {
+			if (state == "PLAY_SETTING") { WaitFor(state); Host.Exec("wait 0.3"); }
+			if (state == "PLAY_HOLDTIMER") { WaitFor("PLAY"); Host.Exec("wait 10.1"); }
+			object first = board.Count > 0 ? board[0] : null;
+			Host.Exec("click butPause");
+			Host.Exec("wait 6");
+			Assert.Equal("PAUSE", State);
+			Host.Exec("click butResume");
+			Assert.Equal(state, State);
+			if (state == "PLAY_SETTING") { WaitFor("PLAY"); Assert.Same(first, board[0]); }
+		}
+		WaitFor("PLAY");
+		Assert.Equal("1/10", TextOf("textQuizCount"));
+	}
+
 	// Every round left to run out: the result window shows the zero total, saved as a play.
 	[Theory]
 	[InlineData(14, GlobalSetting.SceanLevel.G13)]
