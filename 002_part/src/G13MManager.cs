@@ -486,8 +486,8 @@ public class G13MManager : MonoBehaviour
 
             // Calculate score
             // Each block have -0.1f
-            // There for the amount the score will be decreased is calculated by Current Time multiply number of blocks and -0.1f
-            float _score = _mGameTopUIMan.MaxTime - (_mGameTopUIMan.CurrentTime * _objectCount * (0.1f));
+            // There for the amount the score will be decreased is calculated by the time used multiply number of blocks and -0.1f
+            float _score = _mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime) * _objectCount * (0.1f));
 
             if (_score < 0)
             {
@@ -691,8 +691,8 @@ public class G13MManager : MonoBehaviour
 
     /// <summary>
     /// The switch runs before _state is overwritten, so _stateBackup ends up holding the state that
-    /// was active before ST. Pausing from PLAY therefore stores PLAY, and resuming calls
-    /// SetState(PLAY) again.
+    /// was active before ST. Pausing from PLAY therefore stores PLAY, and resuming restores it
+    /// without running its entry action again.
     /// </summary>
     void SetState(State ST)
     {
@@ -719,6 +719,13 @@ public class G13MManager : MonoBehaviour
             break;
 
             case State.PAUSE:
+                // The intro's and the blocks' tweens wait with the timer, so their callbacks do not
+                // move the game on under the pause panel.
+                iTween.Pause(_panIntroMessage, true);
+                if (_blockObj != null)
+                {
+                    iTween.Pause(_blockObj, true);
+                }
                 _butPause.Animate();
                 ShowPausePanel();
             break;
@@ -728,16 +735,15 @@ public class G13MManager : MonoBehaviour
 
             case State.RESULT:
                 
-                // The score is shown and saved only when it is above zero. A round with no scored
-                // answers leaves the scene in RESULT with no window. Resetting to 0 afterwards
+                // The score is shown and saved once, zero included. Setting it to -1 afterwards
                 // keeps a second RESULT entry from saving twice.
-                if (_resultScore > 0) // for some error handling.
+                if (_resultScore >= 0) // for some error handling.
                 {
                     GameOver();
 
                     GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G13, (int)_resultScore, _countAnswerCorrect);
 
-                    _resultScore = 0;    
+                    _resultScore = -1;    
                 }
                 
             break;
@@ -896,8 +902,16 @@ public class G13MManager : MonoBehaviour
         _goPausePanel.transform.name = "Pause panel";
         MGamePausePanelManager _mGamePausePanelMan = _goPausePanel.GetComponent<MGamePausePanelManager>();
         _mGamePausePanelMan._butStop.onClick.AddListener(() => { SetState(State.GOTOMAIN); });
-        // Resume re-enters whatever state was active before the pause, through SetState.
-        _mGamePausePanelMan._butResume.onClick.AddListener(() => { SetState(_stateBackup); });
+        // Resume goes back to whatever state was active before the pause, without its entry
+        // action, and lets the paused tweens run on.
+        _mGamePausePanelMan._butResume.onClick.AddListener(() => {
+            iTween.Resume(_panIntroMessage, true);
+            if (_blockObj != null)
+            {
+                iTween.Resume(_blockObj, true);
+            }
+            _state = _stateBackup;
+        });
     }
     
     /// <summary>

@@ -639,19 +639,25 @@ public class G14MManager : MonoBehaviour
                 case State.PLAY:
                     break;
                 case State.PAUSE:
+                    // The intro's and the clusters' tweens wait with the timer, so their callbacks do
+                    // not move the game on under the pause panel.
+                    iTween.Pause(_panIntroMessage, true);
+                    for (int n = 0; n < _blockObj.Length; n++) {
+                        if (_blockObj[n] != null) { iTween.Pause(_blockObj[n], true); }
+                    }
                     _butPause.Animate();
                     ShowPausePanel();
                     break;
                 case State.RESUME:
                     break;
                 case State.RESULT:
-                    // Only a positive total opens the result window and saves the score. The total
-                    // is zeroed afterward, so a second RESULT call cannot save it twice.
-                    if (_resultScore > 0.0f)
+                    // Any total, zero included, opens the result window and saves the score. The
+                    // total is set to -1 afterward, so a second RESULT call cannot save it twice.
+                    if (_resultScore >= 0.0f)
                     {
                         GameOver();
                         GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G14, (int)_resultScore, _countAnswerCorrect);
-                        _resultScore = 0.0f;
+                        _resultScore = -1.0f;
                     }
 
                     break;
@@ -788,8 +794,14 @@ public class G14MManager : MonoBehaviour
 
         MGamePausePanelManager _CPManager = _gCPPausePanel.GetComponent<MGamePausePanelManager>();
         _CPManager._butStop.onClick.AddListener(() => { SetState(State.GOTOMAIN); });
-        // Resume restores the state saved before PAUSE, which is normally PLAY, so the countdown
-        // continues where it stopped.
-        _CPManager._butResume.onClick.AddListener(() => { SetState(_stateBackup); });
+        // Resume restores the state saved before PAUSE, which is normally PLAY, without its entry
+        // action, so the countdown or the paused tweens continue where they stopped.
+        _CPManager._butResume.onClick.AddListener(() => {
+            iTween.Resume(_panIntroMessage, true);
+            for (int n = 0; n < _blockObj.Length; n++) {
+                if (_blockObj[n] != null) { iTween.Resume(_blockObj[n], true); }
+            }
+            _state = _stateBackup;
+        });
     }
 }

@@ -629,9 +629,10 @@ public class G15MManager : MonoBehaviour
 							break;
 			
 			case State.PAUSE:
-							// Only tweens on the board and its children are paused. Update counts
-							// down only in PLAY, so the timer stops while PAUSE is active.
+							// Only tweens on the board and its children, and the intro's, are paused.
+							// Update counts down only in PLAY, so the timer stops while PAUSE is active.
 							iTween.Pause(_panBoard, true);
+							iTween.Pause(_panIntroMessage, true);
 							_butPause.Animate();
 							ShowPausePanel();
 							break;
@@ -640,14 +641,14 @@ public class G15MManager : MonoBehaviour
 							break;
 			case State.RESULT:
 
-							// The result window is shown and the score is saved only when some
-							// points were earned. The score is then cleared, so a second RESULT
-							// entry cannot save it twice.
-							if(_resultScore > 0.0f) //실제로 포인트를 얻은 게임인 경우만	
+							// The result window is shown and the score is saved for any total, zero
+							// included. The score is then set to -1, so a second RESULT entry cannot
+							// save it twice.
+							if(_resultScore >= 0.0f)
 							{
 								GameOver();
 								GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G15, (int)_resultScore, _countAnswerCorrect); //서버에 게임 결과를 보냄
-								_resultScore = 0.0f; //혹시모를 버그때문에 미리 0해줌
+								_resultScore = -1.0f;
 							}
 							break;	
 			
@@ -741,9 +742,9 @@ public class G15MManager : MonoBehaviour
 		MGamePausePanelManager pausePanelMan = pausePanel.GetComponent<MGamePausePanelManager>();
 		
 		pausePanelMan._butStop.onClick.AddListener(() => {  SetState(State.GOTOMAIN); });
-		// Resume returns to the state saved when the pause began, so play or a pending transition
-		// continues from there.
-		pausePanelMan._butResume.onClick.AddListener(() => {  iTween.Resume(_panBoard, true); SetState(_stateBackup); });
+		// Resume returns to the state saved when the pause began, without its entry action, so play
+		// or a pending transition continues from there.
+		pausePanelMan._butResume.onClick.AddListener(() => {  iTween.Resume(_panBoard, true); iTween.Resume(_panIntroMessage, true); _state = _stateBackup; });
 		
 	}
 }

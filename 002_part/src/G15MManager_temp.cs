@@ -84,7 +84,11 @@ public class G15MManager_temp : MonoBehaviour {
 		});
 		_butPauseResume.onClick.AddListener(() => {
 			_panPause.SetActive(false);
-			SetState(_stateBackup);
+			// The tweens paused with the board run on, and the state saved at the pause comes back
+			// without its entry action.
+			iTween.Resume(_panBoard, true);
+			iTween.Resume(_panIntroMessage, true);
+			_state = _stateBackup;
 		});
 
 		_vec3TopUi = _panUITop.transform.localPosition;
@@ -309,9 +313,9 @@ public class G15MManager_temp : MonoBehaviour {
 				GameEffect3DManager GE = RESULT_O.GetComponent<GameEffect3DManager>();
 				GE.ShowAndDestroy(0f, 0.5f, 0f);
 			}
-			// Score = MaxTime - CurrentTime * targets * 0.1. For example, 10 - 8 * 3 * 0.1 = 7.6.
+			// Score = MaxTime - time used * targets * 0.1. For example, 10 - 8 * 3 * 0.1 = 7.6.
 			// It is clamped at 0.
-			float POINT = _mGameTopUIMan.MaxTime - (_mGameTopUIMan.CurrentTime * _objectCount * 0.1f);
+			float POINT = _mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime) * _objectCount * 0.1f);
 			if (POINT < 0) {
 				POINT = 0;
 			}
@@ -469,6 +473,7 @@ public class G15MManager_temp : MonoBehaviour {
 			break;
 			case State.PAUSE: {
 				iTween.Pause(_panBoard, true);
+				iTween.Pause(_panIntroMessage, true);
 				_butPause.Animate();
 				_panPause.SetActive(true);
 				break;
@@ -478,11 +483,12 @@ public class G15MManager_temp : MonoBehaviour {
 				break;
 			}
 			case State.RESULT: {
-				// A score of 0 or less shows no result panel and saves nothing.
-				if (_resultScore > 0) {
+				// Any score, 0 included, shows the result panel and is saved once: -1 afterwards
+				// keeps a second RESULT entry from saving twice.
+				if (_resultScore >= 0) {
 					GameOver();
 					GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G15, (int)_resultScore);
-					_resultScore = 0f;
+					_resultScore = -1f;
 				}
 				break;
 			}

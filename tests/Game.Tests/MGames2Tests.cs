@@ -65,8 +65,8 @@ public class MGames2Tests : GameTest {
 	}
 
 	// The result window's score and counts, the score saved (training mode), and closing to MAIN.
-	void ResultSavedAndClose(GlobalSetting.SceanLevel game, float score, int correct, int wrong) {
-		WaitFor("RESULT");
+	void ResultSavedAndClose(GlobalSetting.SceanLevel game, float score, int correct, int wrong, float max = 12f) {
+		WaitFor("RESULT", max);
 		Assert.NotNull(GameObject.Find("Result Window"));
 		Assert.Equal(score.ToString("f0"), TextOf("textScore"));
 		Assert.Equal(":" + correct, TextOf("textCorrect"));
@@ -134,8 +134,8 @@ public class MGames2Tests : GameTest {
 		Assert.NotEqual(up, cube.transform.up.y, 2);
 		PauseAndResume();
 
-		// Score: the time left times the cubes on the level, taken from 10.
-		float score = PlayCubeGame(() => System.Math.Max(0f, top.MaxTime - (top.CurrentTime * (int)F("_objectCount") * (0.1f))));
+		// Score: the time used times the cubes on the level, taken from 10, so a quick answer scores most.
+		float score = PlayCubeGame(() => System.Math.Max(0f, top.MaxTime - ((top.MaxTime - top.CurrentTime) * (int)F("_objectCount") * (0.1f))));
 		ResultSavedAndClose(GlobalSetting.SceanLevel.G13, score, 8, 2);
 	}
 
@@ -244,6 +244,42 @@ public class MGames2Tests : GameTest {
 		WaitFor("PLAY");
 		Assert.Equal("1/10", TextOf("textQuizCount"));
 		Assert.True(pulsed[0] == null);
+	}
+
+	// Paused in the intro, while the board is built and while it hides: nothing goes on under the
+	// pause panel, and resume goes on from there with the same board.
+	[Theory]
+	[InlineData(14)]
+	[InlineData(15)]
+	[InlineData(16)]
+	public void PauseInTheIntroTheBuildAndTheHidingHoldsTheRound(int scene) {
+		Start(scene);
+		ArrayList board = (ArrayList)F(scene == 16 ? "_objBuffer" : "_answerButtonBuffer");  // refilled by each build
+		Host.Exec("wait 0.5");
+		foreach (string state in new[] { "INTRO", "PLAY_SETTING", "PLAY_HOLDTIMER" }) {
+			if (state == "PLAY_SETTING") { WaitFor(state); Host.Exec("wait 0.3"); }
+			if (state == "PLAY_HOLDTIMER") { WaitFor("PLAY"); Host.Exec("wait 10.1"); }
+			object first = board.Count > 0 ? board[0] : null;
+			Host.Exec("click butPause");
+			Host.Exec("wait 6");
+			Assert.Equal("PAUSE", State);
+			Host.Exec("click butResume");
+			Assert.Equal(state, State);
+			if (state == "PLAY_SETTING") { WaitFor("PLAY"); Assert.Same(first, board[0]); }
+		}
+		WaitFor("PLAY");
+		Assert.Equal("1/10", TextOf("textQuizCount"));
+	}
+
+	// Every round left to run out: the result window shows the zero total, saved as a play.
+	[Theory]
+	[InlineData(14, GlobalSetting.SceanLevel.G13)]
+	[InlineData(15, GlobalSetting.SceanLevel.G14)]
+	[InlineData(16, GlobalSetting.SceanLevel.G15)]
+	public void AllRoundsTimedOutShowAndSaveTheZeroResult(int scene, GlobalSetting.SceanLevel game) {
+		Start(scene);
+		ResultSavedAndClose(game, 0f, 0, 10, 250f);
+		Assert.Equal(1, GlobalSetting._configData._observationPlayCount + GlobalSetting._configData._memoryPlayCount);
 	}
 
 	[Theory]
