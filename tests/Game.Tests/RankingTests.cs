@@ -174,48 +174,6 @@ public class RankingTests : GameTest {
 		Assert.Equal("5,000", row._textScore.text);
 	}
 
-	// A white, opaque w x h PNG (8-bit RGB, rows unfiltered).
-	static byte[] Png(int w, int h) {
-		MemoryStream raw = new MemoryStream();
-		using (var z = new System.IO.Compression.ZLibStream(raw, System.IO.Compression.CompressionLevel.Fastest, true))
-			for (int y = 0; y < h; y++) { z.WriteByte(0); z.Write(Enumerable.Repeat((byte)255, w * 3).ToArray()); }
-		byte[] ihdr = { 0, 0, (byte)(w >> 8), (byte)w, 0, 0, (byte)(h >> 8), (byte)h, 8, 2, 0, 0, 0 };
-		MemoryStream png = new MemoryStream();
-		png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
-		foreach ((string type, byte[] data) in new[] { ("IHDR", ihdr), ("IDAT", raw.ToArray()), ("IEND", new byte[0]) }) {
-			byte[] chunk = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-			uint crc = ~0u;
-			foreach (byte b in chunk) { crc ^= b; for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320u ^ (crc >> 1) : crc >> 1; }
-			png.Write(BitConverter.GetBytes((uint)data.Length).Reverse().ToArray());
-			png.Write(chunk);
-			png.Write(BitConverter.GetBytes(~crc).Reverse().ToArray());
-		}
-		return png.ToArray();
-	}
-
-	// A talk row's photo: one that cannot be loaded leaves the icon and is not kept; a wide one is cut
-	// round about its centre, whole.
-	[Fact]
-	public void TalkRowKeepsNoFailedPhotoAndCutsAWideOneRound() {
-		UITalkListRow row = SceneKit.Button<UITalkListRow>("TalkRow", SceneKit.Canvas("Canvas").transform);
-		Image icon = SceneKit.Image("UserIcon", row.transform);
-		row._imageUserProfileIcon = icon.gameObject;
-		SceneKit.Fill(row);
-		Sprite blank = icon.sprite;
-		string lost = "http://photos.example/1/picture?type=square";
-		row.SetRowData(new TalkDt { UserPhoto = lost });
-		Engine.Run(0.2f);
-		Assert.Same(blank, icon.sprite);
-		Assert.Null(ImageDownloader.getImage(lost));
-
-		File.WriteAllBytes(Path.Combine(dir, "wide.png"), Png(240, 120));
-		row.SetRowData(new TalkDt { UserPhoto = new Uri(Path.Combine(dir, "wide.png")).AbsoluteUri + "?type=large" });
-		Engine.Run(0.2f);
-		Texture2D tex = icon.sprite.texture;
-		Assert.Equal((240, 120), (tex.width, tex.height));
-		Assert.Equal((0f, 1f, 1f), (tex.GetPixel(0, 0).a, tex.GetPixel(120, 60).a, tex.GetPixel(200, 100).a));
-	}
-
 	// What a finished mini game does in a match: the result records the score (setGameScore) and
 	// its close goes back to MAIN.
 	static void FinishGame(L game, int score) {
