@@ -735,15 +735,15 @@ public class G13MManager : MonoBehaviour
 
             case State.RESULT:
                 
-                // The score is shown and saved once, zero included. Setting it to -1 afterwards
-                // keeps a second RESULT entry from saving twice.
-                if (_resultScore >= 0) // for some error handling.
+                // The score is shown and saved once, zero included; a second RESULT entry finds
+                // _state already at RESULT.
+                if (_state != State.RESULT) // for some error handling.
                 {
                     GameOver();
 
                     GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G13, (int)_resultScore, _countAnswerCorrect);
 
-                    _resultScore = -1;    
+                    _resultScore = 0;    
                 }
                 
             break;

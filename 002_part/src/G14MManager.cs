@@ -651,13 +651,13 @@ public class G14MManager : MonoBehaviour
                 case State.RESUME:
                     break;
                 case State.RESULT:
-                    // Any total, zero included, opens the result window and saves the score. The
-                    // total is set to -1 afterward, so a second RESULT call cannot save it twice.
-                    if (_resultScore >= 0.0f)
+                    // Any total, zero included, opens the result window and saves the score, once:
+                    // a second RESULT call finds _state already at RESULT.
+                    if (_state != State.RESULT)
                     {
                         GameOver();
                         GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G14, (int)_resultScore, _countAnswerCorrect);
-                        _resultScore = -1.0f;
+                        _resultScore = 0.0f;
                     }
 
                     break;

@@ -642,13 +642,12 @@ public class G15MManager : MonoBehaviour
 			case State.RESULT:
 
 							// The result window is shown and the score is saved for any total, zero
-							// included. The score is then set to -1, so a second RESULT entry cannot
-							// save it twice.
-							if(_resultScore >= 0.0f)
+							// included, once: a second RESULT entry finds _state already at RESULT.
+							if(_state != State.RESULT)
 							{
 								GameOver();
 								GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G15, (int)_resultScore, _countAnswerCorrect); //서버에 게임 결과를 보냄
-								_resultScore = -1.0f;
+								_resultScore = 0.0f; //혹시모를 버그때문에 미리 0해줌
 							}
 							break;	
 			

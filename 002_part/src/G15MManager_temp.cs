@@ -483,12 +483,12 @@ public class G15MManager_temp : MonoBehaviour {
 				break;
 			}
 			case State.RESULT: {
-				// Any score, 0 included, shows the result panel and is saved once: -1 afterwards
-				// keeps a second RESULT entry from saving twice.
-				if (_resultScore >= 0) {
+				// Any score, 0 included, shows the result panel and is saved once: a second RESULT
+				// entry finds _state already at RESULT.
+				if (_state != State.RESULT) {
 					GameOver();
 					GlobalSetting.setGameScore(GlobalSetting.SceanLevel.G15, (int)_resultScore);
-					_resultScore = -1f;
+					_resultScore = 0f;
 				}
 				break;
 			}
