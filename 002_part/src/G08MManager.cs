@@ -355,17 +355,18 @@ public class G08MManager : MonoBehaviour {
       ShowFloatingScore(_panBoard.transform.localPosition, 0);
     }
     // A quiz is counted when its round ends: every target picked or one wrong pick.
-    if (_objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1) {
+    var roundEnded = _objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1;
+    if (roundEnded) {
       _mGameTopUIMan.CurrentQuizCount++;
     }
     if (_mGameTopUIMan.CurrentQuizCount >= _mGameTopUIMan.MaxQuizCount) {
-      if (_objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1) {
+      if (roundEnded) {
         HideAllBalls(State.RESULT);
       }
     } else {
       // One wrong pick ends the round: the targets are shown as pressed so the player sees where
       // they were, and then everything shrinks away.
-      if (_objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1) {
+      if (roundEnded) {
         for (int i = 0; i < _objBuffer.Count; i++) {
           var obj = _objBuffer[i] as GameObject;
           var objToggleButtonScript = obj.GetComponent<ToggleButton>();
