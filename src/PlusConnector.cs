@@ -1418,8 +1418,8 @@ public class PlusConnector : PlusDefine {
 		this.m_Platform = PID;
 	}
 
-	public void setUniqID (string DOS) {
-		m_UserData.m_UniqID = DOS;
+	public void setUniqID (string UNIQID) {
+		m_UserData.m_UniqID = UNIQID;
 	}
 
 	#endregion
@@ -1447,20 +1447,20 @@ public class PlusConnector : PlusDefine {
 		
 		// Caps the version at 10 characters, and the debug "D" prefix counts toward the cap. For
 		// example, "1.2.3-beta.7" becomes "1.2.3-beta" normally and "D1.2.3-bet" in debug mode.
-		string debug = this.m_AppVersion;
+		string version = this.m_AppVersion;
 		if (m_DebugMode) {
-			debug = "D" + this.m_AppVersion;
-			if (debug.Length >= 10) {
-				debug = debug.Substring(0, 10);
+			version = "D" + this.m_AppVersion;
+			if (version.Length >= 10) {
+				version = version.Substring(0, 10);
 			}
 			
-			return debug;
+			return version;
 		} else {
-			if (debug.Length >= 10) {
-				debug = debug.Substring(0, 10);
+			if (version.Length >= 10) {
+				version = version.Substring(0, 10);
 			}
 
-			return debug;
+			return version;
 		}
 
 	}
@@ -1543,7 +1543,7 @@ public class PlusConnector : PlusDefine {
 	public delegate void OnTalkListDele(ArrayList TALKLIST);
 	public event OnTalkListDele OnTalkList;
 	
-	public delegate void OnTalkSendResultDele(bool TRUEFALSE, string DR);
+	public delegate void OnTalkSendResultDele(bool SUCCESS, string RESULT_MESSAGE);
 	public event OnTalkSendResultDele OnTalkSendResult;
 
 	/// <summary>
