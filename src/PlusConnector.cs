@@ -1247,8 +1247,7 @@ public class PlusConnector : PlusDefine {
 	/// <returns>The sim country iso.</returns>
 	protected string getSimCountryIso () {
 
-		string r = "";
-		return r;
+		return "";
 	}
 
 	#endregion
@@ -1288,9 +1287,7 @@ public class PlusConnector : PlusDefine {
 		/// </summary>
 		public string searchUserDeviceEmail () {
 
-		string UserEmail = "";
-
-		return UserEmail;
+		return "";
 	}
 	
 	#endregion
