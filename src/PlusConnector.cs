@@ -1555,7 +1555,7 @@ public class PlusConnector : PlusDefine {
 			if (current == null) {
 				container = new GameObject();
 				container.name = "PlusConnector";
-				// This assignment is the only place in the shown code that sets current.
+				// This assignment is the only place that sets current.
 				current = container.AddComponent(typeof(PlusConnector)) as PlusConnector;
 				m_UserData = UserData.Instance;
 			}
