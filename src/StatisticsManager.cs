@@ -449,7 +449,7 @@ public class StatisticsManager : MonoBehaviour
 
     private void SetHistoryState(HistoryState HS)
     {
-        // These two colours are not used by any branch shown here.
+        // These two colours are not used by any branch below.
         Color32 normalColor = new Color32(236, 240, 241, 255);
         Color32 clickedColor = new Color32(164, 164, 164, 255);
 
