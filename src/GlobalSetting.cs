@@ -409,8 +409,7 @@ public class GlobalSetting : MonoBehaviour
 	public static SceanLevel GetTrainingGame()
 	{
 		if (_trainingGameBuffer.Count > 0) {
-			SceanLevel SL = _trainingGameBuffer.Pop ();
-			return SL;
+			return _trainingGameBuffer.Pop ();
 		}
 		return SceanLevel.MAIN; 
 	}
@@ -478,8 +477,7 @@ public class GlobalSetting : MonoBehaviour
 	
 	public static int getBrainPointRank()
 	{
-		int BRANK = _configData._brainPointRank;
-		return BRANK;
+		return _configData._brainPointRank;
 	}
 	
 	/// <summary>
@@ -513,8 +511,7 @@ public class GlobalSetting : MonoBehaviour
 	
 	public static int getNeuronPointRank()
 	{
-		int NRANK = _configData._neuronPointRank;;
-		return NRANK;
+		return _configData._neuronPointRank;
 	}
 	
 	/// <summary>
@@ -548,14 +545,12 @@ public class GlobalSetting : MonoBehaviour
 	
 	public static int getGameScore(SceanLevel SCENELEVEL)
 	{	
-		int GS = _configData._gScore [(int)SCENELEVEL];
-		return GS;
+		return _configData._gScore [(int)SCENELEVEL];
 	}
 	
 	public static int getGameHiScore(SceanLevel SCENELEVEL)
 	{	
-		int GSH = _configData._gHiScore [(int)SCENELEVEL];
-		return GSH;
+		return _configData._gHiScore [(int)SCENELEVEL];
 	}
 	public static int getTotalNuron()
 	{	
@@ -888,8 +883,6 @@ public class GlobalSetting : MonoBehaviour
 	
 	public static GameDt.AccessType getGameAccessable(SceanLevel SCENELEVEL)
 	{
-		GameDt.AccessType type = 0;
-		
 		// The four starter games (G01 to G04) are forced open on every read, whatever the save
 		// file holds.
 		_configData._gAccess [2] = GameDt.AccessType.UNLOCKED;
@@ -897,9 +890,7 @@ public class GlobalSetting : MonoBehaviour
 		_configData._gAccess [4] = GameDt.AccessType.UNLOCKED;
 		_configData._gAccess [5] = GameDt.AccessType.UNLOCKED;
 		
-		type = _configData._gAccess [(int)SCENELEVEL];
-		
-		return type;
+		return _configData._gAccess [(int)SCENELEVEL];
 	}
 	
 	/// <summary>
@@ -922,18 +913,13 @@ public class GlobalSetting : MonoBehaviour
 	
 	public static string getGameUnlockCondition(SceanLevel SCENELEVEL)
 	{
-		string strGameOpenCondition = GameOpenCondition[(int)SCENELEVEL];
-		return strGameOpenCondition;
+		return GameOpenCondition[(int)SCENELEVEL];
 	}
 	
 	
 	public static string getGameHowto(SceanLevel SCENELEVEL)
 	{	
-		string howto = string.Empty;
-		
-		howto = GameHowto[(int)SCENELEVEL];
-		
-		return howto;
+		return GameHowto[(int)SCENELEVEL];
 	}
 
 	public static float CategoryMemoryValue
@@ -1048,8 +1034,7 @@ public class GlobalSetting : MonoBehaviour
 		if (_configData._dairlyHistoryData.Count == 0) {
 			for (int day = 0; day < _dairlyHistoryMaxDay; day++) {
 				DairlyHistoryData dailyHistoryData = new DairlyHistoryData();
-				DateTime dt = DateTime.Now.AddDays(- day);
-				dailyHistoryData._today = dt;
+				dailyHistoryData._today = DateTime.Now.AddDays(- day);
 				dailyHistoryData._valueTotal = 0;
 				dailyHistoryData._valueMemory = 0;
 				dailyHistoryData._valueCalculation = 0;
@@ -1072,8 +1057,7 @@ public class GlobalSetting : MonoBehaviour
 			
 			DairlyHistoryData dailyHistoryData = new DairlyHistoryData();
 			
-			DateTime _ts =  today.AddDays(i+1);
-			dailyHistoryData._today = _ts;
+			dailyHistoryData._today = today.AddDays(i+1);
 			dailyHistoryData._valueTotal = 0;
 			dailyHistoryData._valueMemory = 0;
 			dailyHistoryData._valueCalculation = 0;
