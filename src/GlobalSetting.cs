@@ -925,25 +925,25 @@ public class GlobalSetting : MonoBehaviour
 	public static float CategoryMemoryValue
 	{
 		get{return _configData._memory;}
-		set{_configData._memory = (float)value;}
+		set{_configData._memory = value;}
 	}
 
 	public static float CategoryConsentrationValue
 	{
 		get{return _configData._consentration;}
-		set{_configData._consentration = (float)value;}
+		set{_configData._consentration = value;}
 	}
 
 	public static float CategoryObservationValue
 	{
 		get{return _configData._observation;}
-		set{_configData._observation = (float)value;}
+		set{_configData._observation = value;}
 	}
 
 	public static float CategoryCalculationValue
 	{
 		get{return _configData._calcuation;}
-		set{_configData._calcuation = (float)value;}
+		set{_configData._calcuation = value;}
 	}
 
 	public static bool GotoNextBattle()
