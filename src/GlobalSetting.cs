@@ -885,10 +885,10 @@ public class GlobalSetting : MonoBehaviour
 	{
 		// The four starter games (G01 to G04) are forced open on every read, whatever the save
 		// file holds.
-		_configData._gAccess [2] = GameDt.AccessType.UNLOCKED;
-		_configData._gAccess [3] = GameDt.AccessType.UNLOCKED;
-		_configData._gAccess [4] = GameDt.AccessType.UNLOCKED;
-		_configData._gAccess [5] = GameDt.AccessType.UNLOCKED;
+		_configData._gAccess [(int)SceanLevel.G01] = GameDt.AccessType.UNLOCKED;
+		_configData._gAccess [(int)SceanLevel.G02] = GameDt.AccessType.UNLOCKED;
+		_configData._gAccess [(int)SceanLevel.G03] = GameDt.AccessType.UNLOCKED;
+		_configData._gAccess [(int)SceanLevel.G04] = GameDt.AccessType.UNLOCKED;
 		
 		return _configData._gAccess [(int)SCENELEVEL];
 	}
