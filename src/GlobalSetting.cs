@@ -334,11 +334,11 @@ public class GlobalSetting : MonoBehaviour
 	public static bool isHeartUIUpdated ()
 	{
 		// Read and clear: only the first poll after a change sees true.
-		bool temp = _isHeartUpdated;
+		bool wasUpdated = _isHeartUpdated;
 		if (_isHeartUpdated)
 			_isHeartUpdated = false;
 		
-		return temp;
+		return wasUpdated;
 	}
 	
 	/// <summary>
