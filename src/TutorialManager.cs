@@ -26,9 +26,9 @@ public class TutorialManager : MonoBehaviour {
 	
 	void Start () {
 
-		_toggleButPlay = (ToggleButton)_tbutPlay.GetComponent<ToggleButton>();
+		_toggleButPlay = _tbutPlay.GetComponent<ToggleButton>();
 		_toggleButPlay.onClick.AddListener(() => { DoPlay(_toggleButPlay); });
-		_toggleButPlayGauge = (ButtonGaugeCircular)_tbutPlay.GetComponent<ButtonGaugeCircular>();
+		_toggleButPlayGauge = _tbutPlay.GetComponent<ButtonGaugeCircular>();
 	}
 
 	void Update () {
