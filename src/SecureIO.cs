@@ -37,9 +37,7 @@ public class SecureIO : MonoBehaviour {
 		memoryStream.Close();
 		cryptoStream.Close();
 
-		string EncryptedData = Convert.ToBase64String(CipherBytes);
-
-		return EncryptedData;
+		return Convert.ToBase64String(CipherBytes);
 	}
 
 	private static string DecryptString(string InputText, string Password)
@@ -65,9 +63,7 @@ public class SecureIO : MonoBehaviour {
 			memoryStream.Close();
 			cryptoStream.Close();
 
-			string DecryptedData = Encoding.Unicode.GetString(PlainText, 0, DecryptedCount);
-
-			return DecryptedData;
+			return Encoding.Unicode.GetString(PlainText, 0, DecryptedCount);
 		}
 		catch(Exception)
 		{
