@@ -30,16 +30,16 @@ public class ImageDownloader : MonoBehaviour {
 		
 		for (int i = 0; i < HEIGHT * WIDTH; i++)
 		{
-			int x = Mathf.FloorToInt(i / WIDTH);
-			int y = Mathf.FloorToInt(i - (x * WIDTH));
+			int y = Mathf.FloorToInt(i / WIDTH);
+			int x = Mathf.FloorToInt(i - (y * WIDTH));
 			
-			if (( RADIUS * RADIUS ) >= (( y - CENTERX ) * (y - CENTERX) + (x - CENTERY) * (x - CENTERY) ))
+			if (( RADIUS * RADIUS ) >= (( x - CENTERX ) * (x - CENTERX) + (y - CENTERY) * (y - CENTERY) ))
 			{
-				tex.SetPixel(y, x, pixels[i]);
+				tex.SetPixel(x, y, pixels[i]);
 			}
 			else
 			{
-				tex.SetPixel(y, x, Color.clear);
+				tex.SetPixel(x, y, Color.clear);
 			}
 		}
 		
