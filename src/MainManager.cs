@@ -52,8 +52,7 @@ public class MainManager : MonoBehaviour {
 		
 		if(GlobalSetting._configData._uniqId.Equals(string.Empty)) {
 			// 등록절차
-			string uniqid = SystemInfo.deviceUniqueIdentifier;
-			AMPlus.getUniqID(PlusDefine.Command.GETUNIQID, uniqid, string.Empty);
+			AMPlus.getUniqID(PlusDefine.Command.GETUNIQID, SystemInfo.deviceUniqueIdentifier, string.Empty);
 		} else {
 			AMPlus.setUniqID(GlobalSetting._configData._uniqId);
 			AMPlus.login(PlusDefine.Command.LOGIN, GlobalSetting._configData._uniqId, string.Empty, string.Empty);
@@ -217,9 +216,7 @@ public class MainManager : MonoBehaviour {
 			// source size.
 			Texture2D roundedRectTexture = ImageDownloader.CalculateTexture(response.Texture.width, response.Texture.height, 120f, response.Texture.width / 2, response.Texture.height / 2, response.Texture);
 
-			Sprite sprite = Sprite.Create(roundedRectTexture, new Rect(0, 0, GlobalSetting.picFBProfile.width, GlobalSetting.picFBProfile.height), Vector2.one * 0.5f);
-
-			GlobalSetting._fbProfilePhoto = sprite;
+			GlobalSetting._fbProfilePhoto = Sprite.Create(roundedRectTexture, new Rect(0, 0, GlobalSetting.picFBProfile.width, GlobalSetting.picFBProfile.height), Vector2.one * 0.5f);
 
 			GlobalSetting._refrashFacebook = true;
 		}
