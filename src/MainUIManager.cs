@@ -234,9 +234,9 @@ public class MainUIManager : MonoBehaviour {
 		if( Input.GetKeyUp(KeyCode.Escape)){
 			// Throws if the stack is empty. Start always pushes an initial tab state, so the first
 			// press has something to pop.
-			State _tempSt = (State)_StateStack.Pop();
-            Debug.Log("_tempSt = " + _tempSt);
-            switch(_tempSt){
+			State poppedState = (State)_StateStack.Pop();
+            Debug.Log("_tempSt = " + poppedState);
+            switch(poppedState){
 		        case State.OPTION:
                     HideOptionCanvas();
 		                break;
@@ -254,7 +254,7 @@ public class MainUIManager : MonoBehaviour {
                     // A forced update puts its state back, so every Escape reaches this case again.
                     if (m_VCD.update_type == 20) {
                         // Auto Update - 강제 업데이트
-                        _StateStack.Push(_tempSt);
+                        _StateStack.Push(poppedState);
                     } else {
                         // Manual Update - 비강제 업데이트
                         iTween.MoveTo(_panDownloadNewVersion, iTween.Hash(
@@ -268,13 +268,13 @@ public class MainUIManager : MonoBehaviour {
 						// Opening the exit dialog also shows the next ad in rotation and logs a
 						// view for it.
 						SetState(State.EXIT);
-						ArrayList _AD = MainManager.AMPlus.getADExitWindowList();
+						ArrayList adList = MainManager.AMPlus.getADExitWindowList();
 
-                        if (_AD != null) {
+                        if (adList != null) {
                             // A null slot is skipped without advancing the index, so the same null
                             // slot is hit again on every later open.
-                            if (_AD[_exitAdIndex] != null) {
-                                AdData AD = _AD[_exitAdIndex] as AdData;
+                            if (adList[_exitAdIndex] != null) {
+                                AdData AD = adList[_exitAdIndex] as AdData;
 
                                 if (AD != null) {
                                     StartCoroutine(loadImage(AD.ad_banner_url));
@@ -290,7 +290,7 @@ public class MainUIManager : MonoBehaviour {
                                 // example, with 3 ads the index goes 0, 1, 2, 0.
                                 _exitAdIndex = _exitAdIndex + 1;
 
-                                if (_exitAdIndex >= _AD.Count) {
+                                if (_exitAdIndex >= adList.Count) {
                                     _exitAdIndex = 0;
                                 } 
                             }
