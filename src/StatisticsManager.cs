@@ -467,8 +467,7 @@ public class StatisticsManager : MonoBehaviour
                 _panHistoryThree.SetActive(false);
                 _panHistoryFour.SetActive(false);
 
-                ToggleButton tbvalue = _goGaugeCircularForHistoryWorld.GetComponent<ToggleButton>();
-                tbvalue.Animate();
+                _goGaugeCircularForHistoryWorld.GetComponent<ToggleButton>().Animate();
                 ButtonGaugeCircular _gaugeCircularForHistory = _goGaugeCircularForHistoryWorld.GetComponent<ButtonGaugeCircular>();
                 _gaugeCircularForHistory.Name = "Gauge For History";
                 _gaugeCircularForHistory.fillAmountForTop = 0.25f;
@@ -548,8 +547,7 @@ public class StatisticsManager : MonoBehaviour
                 data.Add(da4);
                 UnityEngine.Debug.Log("_data4._value = " + da4._value);
 
-                SimpleSpiderGraph _spider = _goSimpleSpiderGraph.GetComponent<SimpleSpiderGraph>();
-                _spider.setData(data);
+                _goSimpleSpiderGraph.GetComponent<SimpleSpiderGraph>().setData(data);
                 break;
 
             case HistoryState.FRIENDS:
@@ -564,8 +562,7 @@ public class StatisticsManager : MonoBehaviour
                 _panHistoryFour.SetActive(true);
 
 
-                ToggleButton tbvalue2 = _goGaugeCircularForHistoryFriend.GetComponent<ToggleButton>();
-                tbvalue2.Animate();
+                _goGaugeCircularForHistoryFriend.GetComponent<ToggleButton>().Animate();
                 ButtonGaugeCircular _gaugeCircularForHistory2 = _goGaugeCircularForHistoryFriend.GetComponent<ButtonGaugeCircular>();
                 _gaugeCircularForHistory2.fillAmountForTop = 0.25f;
                 _gaugeCircularForHistory2.enabled = true;
@@ -599,8 +596,7 @@ public class StatisticsManager : MonoBehaviour
                     oneRow.transform.SetParent(_panHistoryFour.transform);
                     oneRow.transform.localScale = Vector3.one;
 
-                    HistoryFriendRankRow _hRow = oneRow.GetComponent<HistoryFriendRankRow>();
-                    _hRow.setData(i + 1, playerName[i], Points[i]);
+                    oneRow.GetComponent<HistoryFriendRankRow>().setData(i + 1, playerName[i], Points[i]);
                     _rowListBufferForHistoryRank.Add(oneRow);
                 }
 
@@ -771,8 +767,7 @@ public class StatisticsManager : MonoBehaviour
         go.transform.SetParent(gameObject.transform);
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;
-        UIWindowInfoBox _uiWindow = go.GetComponent<UIWindowInfoBox>();
-        _uiWindow.ShowWindow(TITLE, MESSAGE, ICONTYPE, VALUE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
+        go.GetComponent<UIWindowInfoBox>().ShowWindow(TITLE, MESSAGE, ICONTYPE, VALUE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
     }
 
     /// <summary>
@@ -784,7 +779,6 @@ public class StatisticsManager : MonoBehaviour
         go.transform.SetParent(gameObject.transform);
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;
-        UIWindowInfoBox _uiWindow = go.GetComponent<UIWindowInfoBox>();
-        _uiWindow.ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
+        go.GetComponent<UIWindowInfoBox>().ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
     }
 }
