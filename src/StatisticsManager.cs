@@ -314,9 +314,9 @@ public class StatisticsManager : MonoBehaviour
         }
     }
 
-    private void DoShuffleTraining(ToggleButton BOT)
+    private void DoShuffleTraining(ToggleButton TB)
     {
-        BOT.Animate();
+        TB.Animate();
         // The int overload excludes the maximum, so gameIndex ranges from 2 to 8.
         int gameIndex = UnityEngine.Random.Range(2, 9);
 
@@ -335,9 +335,9 @@ public class StatisticsManager : MonoBehaviour
         iTween.ScaleTo(_panGameTutorial, iTween.Hash("x", 1, "y", 1, "time", 0.3f, "delay", 0f, "easeType", iTween.EaseType.easeInOutBack));
     }
 
-    private void DoTraining(ToggleButton BOT)
+    private void DoTraining(ToggleButton TB)
     {
-        BOT.Animate();
+        TB.Animate();
         _canMainUI.GetComponent<MainUIManager>().GotoStatusPage();
     }
 
@@ -387,11 +387,11 @@ public class StatisticsManager : MonoBehaviour
                     ArrayList _arrOpenGame = new ArrayList();
                     // Enumerates scene levels from G01 while the underlying value is below 16, and
                     // collects the unlocked ones as candidates for the measuring challenge.
-                    for (GlobalSetting.SceanLevel ll = GlobalSetting.SceanLevel.G01; (int)ll < 16; ll++)
+                    for (GlobalSetting.SceanLevel level = GlobalSetting.SceanLevel.G01; (int)level < 16; level++)
                     {
-                        if (GlobalSetting.getGameAccessable(ll) == GameDt.AccessType.UNLOCKED)
+                        if (GlobalSetting.getGameAccessable(level) == GameDt.AccessType.UNLOCKED)
                         {
-                            _arrOpenGame.Add(ll);
+                            _arrOpenGame.Add(level);
                         }
                     }
 
@@ -401,18 +401,18 @@ public class StatisticsManager : MonoBehaviour
                     // Draws at random until four distinct entries are collected, so it only
                     // finishes once at least four unlocked games exist. With three or fewer
                     // candidates the loop keeps spinning, and with none, the lookup of
-                    // _arrOpenGame[rr] throws.
+                    // _arrOpenGame[randomIndex] throws.
                     while (Index < 4)
                     {
-                        // The int overload of Random.Range excludes the upper bound, so rr always
-                        // lands within 0 .. Count-1.
-                        int rr = UnityEngine.Random.Range(0, _arrOpenGame.Count);
-                        int tIndex = (int)_arrOpenGame[rr];
-                        // The buffer holds boxed ints while ll was added as the enum, so (int)
+                        // The int overload of Random.Range excludes the upper bound, so randomIndex
+                        // always lands within 0 .. Count-1.
+                        int randomIndex = UnityEngine.Random.Range(0, _arrOpenGame.Count);
+                        int sceneNumber = (int)_arrOpenGame[randomIndex];
+                        // The buffer holds boxed ints while level was added as the enum, so (int)
                         // unboxes the enum value before the duplicate check and the add.
-                        if (GlobalSetting._miniGameBufferForMasure.Contains(tIndex) == false)
+                        if (GlobalSetting._miniGameBufferForMasure.Contains(sceneNumber) == false)
                         {
-                            GlobalSetting._miniGameBufferForMasure.Add(tIndex);
+                            GlobalSetting._miniGameBufferForMasure.Add(sceneNumber);
                             Index++;
                         }
                     }
@@ -504,27 +504,27 @@ public class StatisticsManager : MonoBehaviour
                 // The maximum starts at 1, so when every category is zero or below the division is
                 // by 1 rather than 0. Each category is scaled against the largest. For example,
                 // values 50, 200, 100 and 0 give 25, 100, 50 and 0 on the spider graph.
-                float _maxVal1 = 1f;
-                if (GlobalSetting.CategoryCalculationValue > _maxVal1)
-                    _maxVal1 = GlobalSetting.CategoryCalculationValue;
-                if (GlobalSetting.CategoryConsentrationValue > _maxVal1)
-                    _maxVal1 = GlobalSetting.CategoryConsentrationValue;
-                if (GlobalSetting.CategoryMemoryValue > _maxVal1)
-                    _maxVal1 = GlobalSetting.CategoryMemoryValue;
-                if (GlobalSetting.CategoryObservationValue > _maxVal1)
-                    _maxVal1 = GlobalSetting.CategoryObservationValue;
+                float _maxVal = 1f;
+                if (GlobalSetting.CategoryCalculationValue > _maxVal)
+                    _maxVal = GlobalSetting.CategoryCalculationValue;
+                if (GlobalSetting.CategoryConsentrationValue > _maxVal)
+                    _maxVal = GlobalSetting.CategoryConsentrationValue;
+                if (GlobalSetting.CategoryMemoryValue > _maxVal)
+                    _maxVal = GlobalSetting.CategoryMemoryValue;
+                if (GlobalSetting.CategoryObservationValue > _maxVal)
+                    _maxVal = GlobalSetting.CategoryObservationValue;
 
                 ArrayList data = new ArrayList();
 
                 Data da = new Data();
-                da._value = (GlobalSetting.CategoryObservationValue / _maxVal1) * 100f;
+                da._value = (GlobalSetting.CategoryObservationValue / _maxVal) * 100f;
                 da._name = "Observation";
                 da._backgrounColor = new Color32(255, 150, 150, 255);
                 da._textColor = new Color32(255, 255, 255, 80);
                 data.Add(da);
                 UnityEngine.Debug.Log("_data._value = " + da._value);
                 Data da2 = new Data();
-                da2._value = (GlobalSetting.CategoryCalculationValue / _maxVal1) * 100f;
+                da2._value = (GlobalSetting.CategoryCalculationValue / _maxVal) * 100f;
                 da2._name = "Calculation";
                 da2._backgrounColor = new Color32(255, 150, 150, 255);
                 da2._textColor = new Color32(255, 255, 255, 80);
@@ -532,7 +532,7 @@ public class StatisticsManager : MonoBehaviour
                 UnityEngine.Debug.Log("_data2._value = " + da2._value);
 
                 Data da3 = new Data();
-                da3._value = (GlobalSetting.CategoryConsentrationValue / _maxVal1) * 100f;
+                da3._value = (GlobalSetting.CategoryConsentrationValue / _maxVal) * 100f;
                 da3._name = "Concentration";
                 da3._backgrounColor = new Color32(255, 150, 150, 255);
                 da3._textColor = new Color32(255, 255, 255, 80);
@@ -540,7 +540,7 @@ public class StatisticsManager : MonoBehaviour
                 UnityEngine.Debug.Log("_data3._value = " + da3._value);
 
                 Data da4 = new Data();
-                da4._value = (GlobalSetting.CategoryMemoryValue / _maxVal1) * 100f;
+                da4._value = (GlobalSetting.CategoryMemoryValue / _maxVal) * 100f;
                 da4._name = "Memory";
                 da4._backgrounColor = new Color32(255, 150, 150, 255);
                 da4._textColor = new Color32(255, 255, 255, 80);
@@ -606,11 +606,11 @@ public class StatisticsManager : MonoBehaviour
         _historyState = HS;
     }
 
-    private void ShowHistoryLineGraph(ToggleButton GO, HistoryLineGraphCategory ST )
+    private void ShowHistoryLineGraph(ToggleButton TB, HistoryLineGraphCategory CAT )
     {
-        GO.Animate();
+        TB.Animate();
         float fromX = _tbutHistoryCursor.transform.position.x;
-        _tbutHistoryCursor.transform.localPosition = new Vector3(GO.transform.localPosition.x
+        _tbutHistoryCursor.transform.localPosition = new Vector3(TB.transform.localPosition.x
             , _tbutHistoryCursor.transform.localPosition.y, 0f);
         // The cursor is placed at the button's x and then tweened from its old (world) x, so it
         // slides over from the previous tab.
@@ -621,7 +621,7 @@ public class StatisticsManager : MonoBehaviour
         _line.ValueVisibility = true;
 
         int[] vals = null;
-        switch(ST)
+        switch(CAT)
         {
             case HistoryLineGraphCategory.OBSERVATION:
                 vals = GlobalSetting.getDairlyHistoryOfCategory(GlobalDefine.Category.OBSERVATION);
