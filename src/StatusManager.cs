@@ -442,7 +442,6 @@ public class StatusManager : MonoBehaviour
         A.transform.localScale = Vector3.one;
         A.transform.localPosition = Vector3.zero;
 
-        UIWindowInfoBox R = A.GetComponent<UIWindowInfoBox>();
-        R.ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
+        A.GetComponent<UIWindowInfoBox>().ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
     }
 }
