@@ -291,10 +291,10 @@ public class StatusManager : MonoBehaviour
         // Content height leaves room for one row more than the list plus a 10 unit margin. With 4
         // games and a row height of 100 this gives 510.
         RT.sizeDelta = new Vector2(RT.sizeDelta.x, ((GAMELIST.Count + 1) * H) + 10f);
-        Vector3 VVV = Camera.main.ScreenToViewportPoint(new Vector3(0, H, 0));
+        Vector3 VIEWPORT = Camera.main.ScreenToViewportPoint(new Vector3(0, H, 0));
         // From here on H is no longer the row height in pixels. It is the vertical step between
         // rows in the units used for positions below.
-        H = VVV.y * 8f;
+        H = VIEWPORT.y * 8f;
 
         int I = 0;
         for( int i=0; i<GAMELIST.Count; i++ )
@@ -305,29 +305,29 @@ public class StatusManager : MonoBehaviour
 
             I++;
 
-            GameObject A = (GameObject)Instantiate(_GameListTableRow, new Vector3(0f, _scrollViewContent.transform.position.y - 0.4f - (I * H ), 0f), Quaternion.AngleAxis(0, Vector3.zero));
-            A.transform.SetParent(_scrollViewContent.transform);
-            A.transform.localScale = Vector3.one;
+            GameObject NEWROW = (GameObject)Instantiate(_GameListTableRow, new Vector3(0f, _scrollViewContent.transform.position.y - 0.4f - (I * H ), 0f), Quaternion.AngleAxis(0, Vector3.zero));
+            NEWROW.transform.SetParent(_scrollViewContent.transform);
+            NEWROW.transform.localScale = Vector3.one;
 
-            _rowListBuffer.Add(A);
+            _rowListBuffer.Add(NEWROW);
 
-            RectTransform RTRANS = (RectTransform)A.transform;
+            RectTransform RTRANS = (RectTransform)NEWROW.transform;
             // Sets the world position again after SetParent so the row sits at the computed y
             // under the new parent.
             RTRANS.position = new Vector3(RTRANS.position.x, _scrollViewContent.transform.position.y - 0.4f - (I * H), 0f);
 
-            UIGameListTable uiRankingTableRow = A.GetComponent<UIGameListTable>();
+            UIGameListTable uiGameListTableRow = NEWROW.GetComponent<UIGameListTable>();
 
             // Clears any listeners the prefab clone may carry, so one click fires only this
             // handler.
-            uiRankingTableRow.onClick.RemoveAllListeners();
-            uiRankingTableRow.onClick.AddListener(() => {
-                ClickedGameListItem(uiRankingTableRow, RD);
+            uiGameListTableRow.onClick.RemoveAllListeners();
+            uiGameListTableRow.onClick.AddListener(() => {
+                ClickedGameListItem(uiGameListTableRow, RD);
             });
 
-            uiRankingTableRow.SetRowData(RD);
+            uiGameListTableRow.SetRowData(RD);
             
-            iTween.MoveUpdate(A, iTween.Hash("y", _scrollViewContent.transform.position.y - 0.55f - (i * H), "z", 0f, "time", 0.01f, "easeType", iTween.EaseType.easeInOutExpo, "delay", (i * 0.0f)));
+            iTween.MoveUpdate(NEWROW, iTween.Hash("y", _scrollViewContent.transform.position.y - 0.55f - (i * H), "z", 0f, "time", 0.01f, "easeType", iTween.EaseType.easeInOutExpo, "delay", (i * 0.0f)));
         }
     }
 
@@ -386,9 +386,9 @@ public class StatusManager : MonoBehaviour
         TB.Animate();
     }
 
-    void DoShuffleTraining(ToggleButton BOT)
+    void DoShuffleTraining(ToggleButton TB)
     {
-        BOT.Animate();
+        TB.Animate();
 
         // This local list hides the GAMELIST field, so a shuffle leaves the category list
         // untouched.
@@ -437,11 +437,11 @@ public class StatusManager : MonoBehaviour
     public void showWindowInfoBox(string TITLE, string MESSAGE, UIWindowInfoBox.IconType ICONTYPE)
     {
         // Each call creates a new info box, parented to the category canvas and centred on it.
-        GameObject A = (GameObject)Instantiate(_windowInfoBox, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0, Vector3.zero));
-        A.transform.SetParent(_canvasGameCategory.gameObject.transform);
-        A.transform.localScale = Vector3.one;
-        A.transform.localPosition = Vector3.zero;
+        GameObject BOX = (GameObject)Instantiate(_windowInfoBox, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0, Vector3.zero));
+        BOX.transform.SetParent(_canvasGameCategory.gameObject.transform);
+        BOX.transform.localScale = Vector3.one;
+        BOX.transform.localPosition = Vector3.zero;
 
-        A.GetComponent<UIWindowInfoBox>().ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
+        BOX.GetComponent<UIWindowInfoBox>().ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
     }
 }
