@@ -252,10 +252,10 @@ public class RankingManager : MonoBehaviour {
 
 		float fRowHeightWorld	= uiRankTableRowTemp.getHeight();
 
-		RectTransform scTria = (RectTransform)_scrollViewContentWorld.transform;
+		RectTransform contentRect = (RectTransform)_scrollViewContentWorld.transform;
 		// The content height leaves room for one extra row plus 10 units of padding. For example,
 		// 20 rows of height 50 give 1060.
-		scTria.sizeDelta = new Vector2(scTria.sizeDelta.x, ((RANKINGLIST.Count+1) * fRowHeightWorld + 10.0f));
+		contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, ((RANKINGLIST.Count+1) * fRowHeightWorld + 10.0f));
 
 		// Turns the pixel row height into a viewport fraction and scales it by 8 to get the
 		// world-space spacing used for the row positions below.
@@ -267,17 +267,17 @@ public class RankingManager : MonoBehaviour {
 		GlobalSetting._myWorldRank = MY_RANK;
 
 
-		int index1 = 0;
+		int rowNumber = 0;
 		for(int i = 0; i < RANKINGLIST.Count; i++)
 		{
 			RankingData rankingData = RANKINGLIST[i] as RankingData;
 
 			// Counting starts at 1, so the first row sits one row step below the content's top
 			// offset of 0.4.
-			index1++;
+			rowNumber++;
 
 			// 프리펩을 기반으로 게임 오브젝트를 생성 합니다.
-			GameObject uiWorldRankRow = (GameObject)Instantiate(_RankingTableRow, new Vector3(0, _scrollViewContentWorld.transform.position.y - 0.4f - (index1 * fRowHeightWorld), 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
+			GameObject uiWorldRankRow = (GameObject)Instantiate(_RankingTableRow, new Vector3(0, _scrollViewContentWorld.transform.position.y - 0.4f - (rowNumber * fRowHeightWorld), 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
 
 			// 생성한 프리펩의 부모를 스크롤뷰 콘텐츠로 설정 합니다. 그렇게 해야 스크롤에 이동값이 동일하게 적용 됩니다.
 			uiWorldRankRow.transform.SetParent(_scrollViewContentWorld.transform);
@@ -294,7 +294,7 @@ public class RankingManager : MonoBehaviour {
 			// takes on an odd size after reparenting.
 			transUiWorldRankRow.sizeDelta 					= new Vector2(1, 1);
 			transUiWorldRankRow.anchoredPosition 			= new Vector2(0, 0);
-			transUiWorldRankRow.position 					= new Vector3(transUiWorldRankRow.position.x, _scrollViewContentWorld.transform.position.y - 0.4f - (index1 * fRowHeightWorld), 0.0f);
+			transUiWorldRankRow.position 					= new Vector3(transUiWorldRankRow.position.x, _scrollViewContentWorld.transform.position.y - 0.4f - (rowNumber * fRowHeightWorld), 0.0f);
 
 			// 컴포넌트를 얻어 옵니다.
 			UIRankingTable uiRankTableRow 					= uiWorldRankRow.GetComponent<UIRankingTable>();
@@ -375,21 +375,21 @@ public class RankingManager : MonoBehaviour {
 
 		float fRowHeight = uiRankTableRowTemp.getHeight();
 
-		RectTransform scTria = (RectTransform)_scrollViewContentFriend.transform;
-		scTria.sizeDelta = new Vector2(scTria.sizeDelta.x, ((GlobalSetting._fbFriendList.Count+1) * fRowHeight + 10.0f));
+		RectTransform contentRect = (RectTransform)_scrollViewContentFriend.transform;
+		contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, ((GlobalSetting._fbFriendList.Count+1) * fRowHeight + 10.0f));
 
 		fRowHeight = Camera.main.ScreenToViewportPoint(new Vector3(0, fRowHeight, 0)).y;
 		fRowHeight = fRowHeight * 8.0f;
 
-		int index1 = 0;
+		int rowNumber = 0;
 		for(int i = 0; i < GlobalSetting._fbFriendList.Count; i++)
 		{
 			FbUser friendRankingData = GlobalSetting._fbFriendList[i] as FbUser;
 
-			index1++;
+			rowNumber++;
 
 			// 프리펩을 기반으로 게임 오브젝트를 생성 합니다.
-			GameObject uiFriendRankRow = (GameObject)Instantiate(_friendTableRow, new Vector3(0, _scrollViewContentFriend.transform.position.y - 0.4f - (index1 * fRowHeight), 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
+			GameObject uiFriendRankRow = (GameObject)Instantiate(_friendTableRow, new Vector3(0, _scrollViewContentFriend.transform.position.y - 0.4f - (rowNumber * fRowHeight), 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
 
 			// 생성한 프리펩의 부모를 스크롤뷰 콘텐츠로 설정 합니다. 그렇게 해야 스크롤에 이동값이 동일하게 적용 됩니다.
 			uiFriendRankRow.transform.SetParent(_scrollViewContentFriend.transform);
@@ -407,7 +407,7 @@ public class RankingManager : MonoBehaviour {
 			RectTransform transUiFriendRankRow 				= (RectTransform)uiFriendRankRow.transform;
 			transUiFriendRankRow.sizeDelta 					= new Vector2(1, 1);
 			transUiFriendRankRow.anchoredPosition 			= new Vector2(0, 0);
-			transUiFriendRankRow.position 					= new Vector3(transUiFriendRankRow.position.x, _scrollViewContentFriend.transform.position.y - 0.4f - (index1 * fRowHeight), 0.0f);
+			transUiFriendRankRow.position 					= new Vector3(transUiFriendRankRow.position.x, _scrollViewContentFriend.transform.position.y - 0.4f - (rowNumber * fRowHeight), 0.0f);
 
 			// 컴포넌트를 얻어 옵니다.
 			UIFriendListRow uiFriendRankTableRow 			= uiFriendRankRow.GetComponent<UIFriendListRow>();
