@@ -616,60 +616,60 @@ public class RankingManager : MonoBehaviour {
 		for (int i = 0; i < 4; i ++)
 		{
 			// 프리펩을 기반으로 게임 오브젝트를 생성 합니다.
-			GameObject gameaObject = (GameObject)Instantiate(_gameRowForMatch, new Vector3(0, _panMatch.transform.localPosition.y, 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
+			GameObject matchRow = (GameObject)Instantiate(_gameRowForMatch, new Vector3(0, _panMatch.transform.localPosition.y, 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
 
 			// 생성한 프리펩의 부모를 스크롤뷰 콘텐츠로 설정 합니다. 그렇게 해야 스크롤에 이동값이 동일하게 적용 됩니다.
-			gameaObject.transform.SetParent(_panMatch.transform);
+			matchRow.transform.SetParent(_panMatch.transform);
 
 			// 부모를 설정하면 사이즈가 변하기 때문에 또 다시 로컬 스케일을 조정합니다.(버그)
-			gameaObject.transform.localScale = Vector3.one;
+			matchRow.transform.localScale = Vector3.one;
 
 			// Stacks the rows 110 units apart from top to bottom. For example, i=0 gives y=60 and
 			// i=3 gives y=-270.
-			gameaObject.transform.localPosition = new Vector3(0.0f, ((3 - i) * 110) - 270, 0.0f);
+			matchRow.transform.localPosition = new Vector3(0.0f, ((3 - i) * 110) - 270, 0.0f);
 
 			// 컴포넌트를 얻어 옵니다.
-			UIGameRowForMatch uiFriendRankTableRow 			= gameaObject.GetComponent<UIGameRowForMatch>();
+			UIGameRowForMatch uiGameRow 			= matchRow.GetComponent<UIGameRowForMatch>();
 
 			// 어떤 게임 인지 가져 옵니다.
 			GameDt aGameDt = GlobalSetting._miniGameBufferForMatch[i] as GameDt;
 
-			uiFriendRankTableRow.GameIcon = aGameDt.Icon;
+			uiGameRow.GameIcon = aGameDt.Icon;
 
 			// Only rounds already finished show a player score. The opponent score is always 0
 			// here.
 			if (GlobalSetting._miniGameBufferForMatchDone.Count == 0)
 			{
-				uiFriendRankTableRow.PlayerScore = 0;
+				uiGameRow.PlayerScore = 0;
 			}
 			else if (GlobalSetting._miniGameBufferForMatchDone.Count > i)
 			{
-				MatchDt aScoreD = GlobalSetting._miniGameBufferForMatchDone[i] as MatchDt;
+				MatchDt aMatchDt = GlobalSetting._miniGameBufferForMatchDone[i] as MatchDt;
 
-				uiFriendRankTableRow.PlayerScore = aScoreD.PlayerScore;
+				uiGameRow.PlayerScore = aMatchDt.PlayerScore;
 			}
 			else 
 			{
-				uiFriendRankTableRow.PlayerScore = 0;
+				uiGameRow.PlayerScore = 0;
 			}
 	
-			uiFriendRankTableRow.OpponentScore = 0;
+			uiGameRow.OpponentScore = 0;
 
 			// The last of the four rows hides the next-round arrow.
 			if (i == 3)
 			{
-				uiFriendRankTableRow.SetVisibilityNextIcon = false;
+				uiGameRow.SetVisibilityNextIcon = false;
 			}
 			else
 			{
-				uiFriendRankTableRow.SetVisibilityNextIcon = true;
+				uiGameRow.SetVisibilityNextIcon = true;
 			}
 
-			_matchGameBuffer.Add(gameaObject);
+			_matchGameBuffer.Add(matchRow);
 
 			// Each row's grow-in takes 0.1 s longer than the one before it, so the rows land in
 			// turn.
-			iTween.ScaleFrom(gameaObject, iTween.Hash("y", 0.0f, "x", 0.0f, "time", 0.7f + (0.1 * i), "easeType", iTween.EaseType.easeOutBack, "oncompletetarget", gameObject));
+			iTween.ScaleFrom(matchRow, iTween.Hash("y", 0.0f, "x", 0.0f, "time", 0.7f + (0.1 * i), "easeType", iTween.EaseType.easeOutBack, "oncompletetarget", gameObject));
 		}
 	}
 
@@ -689,9 +689,9 @@ public class RankingManager : MonoBehaviour {
 		// 미니 게임 리스트 삭제
 		for (int i = 0; i < _matchGameBuffer.Count; i ++)
 		{
-			GameObject gameaObject = _matchGameBuffer[i] as GameObject;
+			GameObject matchRow = _matchGameBuffer[i] as GameObject;
 
-			GameObject.Destroy(gameaObject);
+			GameObject.Destroy(matchRow);
 		}
 
 		_matchGameBuffer.Clear();
@@ -747,19 +747,19 @@ public class RankingManager : MonoBehaviour {
 		// 미니 게임 리스트 삭제
 		for (int i = 0; i < _matchGameBuffer.Count; i ++)
 		{
-			GameObject gameaObject = _matchGameBuffer[i] as GameObject;
+			GameObject matchRow = _matchGameBuffer[i] as GameObject;
 
-			if (gameaObject != null)
+			if (matchRow != null)
 			{
 				// Only the last row's tween has a completion callback, so the row objects are
 				// destroyed once, after every row has moved away.
 				if (i == (_matchGameBuffer.Count - 1))
 				{
-					iTween.MoveTo(gameaObject, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnCompleteThenDestroyGameList", "oncompletetarget", gameObject));
+					iTween.MoveTo(matchRow, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnCompleteThenDestroyGameList", "oncompletetarget", gameObject));
 				}
 				else
 				{
-					iTween.MoveTo(gameaObject, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBack, "oncompletetarget", gameObject));
+					iTween.MoveTo(matchRow, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBack, "oncompletetarget", gameObject));
 				}
 			}
 		}
@@ -773,9 +773,9 @@ public class RankingManager : MonoBehaviour {
 	{
 		for (int i = 0; i < _matchGameBuffer.Count; i ++)
 		{
-			GameObject gameaObject = _matchGameBuffer[i] as GameObject;
+			GameObject matchRow = _matchGameBuffer[i] as GameObject;
 
-			GameObject.Destroy(gameaObject);
+			GameObject.Destroy(matchRow);
 		}
 	}
 
