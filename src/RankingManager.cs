@@ -439,12 +439,12 @@ public class RankingManager : MonoBehaviour {
 	/// leaves the canvases as they are. Button colours are set later in OnCompleteSelectedMenu,
 	/// after the cursor tween ends.
 	/// </summary>
-	void SetMainState(ToggleButton GO, RankingState RANKST)
+	void SetMainState(ToggleButton TB, RankingState RANKST)
 	{
-		GO.Animate();
+		TB.Animate();
 
 		//0.2초 동안 자신이 현재 선택한 창으로 이동 합니다.
-		iTween.MoveTo(_imgCursor, iTween.Hash("x", GO.transform.position.x, "time", 0.2f, "delay", 0, "easeType", iTween.EaseType.easeOutBack, "oncomplete", "OnCompleteSelectedMenu", "oncompletetarget", gameObject));
+		iTween.MoveTo(_imgCursor, iTween.Hash("x", TB.transform.position.x, "time", 0.2f, "delay", 0, "easeType", iTween.EaseType.easeOutBack, "oncomplete", "OnCompleteSelectedMenu", "oncompletetarget", gameObject));
 
 		switch (RANKST)
 		{
@@ -818,8 +818,8 @@ public class RankingManager : MonoBehaviour {
 		uiObj.transform.localScale = Vector3.one;
 		uiObj.transform.localPosition = Vector3.zero;
 
-		UIWindowInfoBox uiConfigRow = uiObj.GetComponent<UIWindowInfoBox>();
-		uiConfigRow.ShowWindow(TITLE, MESSAGE, ICONTYPE, "" + VALUE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
+		UIWindowInfoBox uiInfoBox = uiObj.GetComponent<UIWindowInfoBox>();
+		uiInfoBox.ShowWindow(TITLE, MESSAGE, ICONTYPE, "" + VALUE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
 	}
 
 	public void showWindowInfoBox(string TITLE, string MESSAGE, UIWindowInfoBox.IconType ICONTYPE)
@@ -829,7 +829,7 @@ public class RankingManager : MonoBehaviour {
 		uiObj.transform.localScale = Vector3.one;
 		uiObj.transform.localPosition = Vector3.zero;
 
-		UIWindowInfoBox uiConfigRow = uiObj.GetComponent<UIWindowInfoBox>();
-		uiConfigRow.ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
+		UIWindowInfoBox uiInfoBox = uiObj.GetComponent<UIWindowInfoBox>();
+		uiInfoBox.ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
 	}
 }
