@@ -168,8 +168,7 @@ public class RankingManager : MonoBehaviour {
 			}
 			else
 			{
-				string aString = string.Format("{0:D2}:{1:D2}:{2:D2}", showTs.Hours, showTs.Minutes, showTs.Seconds);
-				_rankWorldMan._remaineTimer.text = aString; 
+				_rankWorldMan._remaineTimer.text = string.Format("{0:D2}:{1:D2}:{2:D2}", showTs.Hours, showTs.Minutes, showTs.Seconds); 
 			}
 		}
 	}
@@ -227,8 +226,7 @@ public class RankingManager : MonoBehaviour {
 
 	void LoadResources()
 	{
-		string resourceName = "flags";
-		_flagSprites = Resources.LoadAll<Sprite>(resourceName);
+		_flagSprites = Resources.LoadAll<Sprite>("flags");
 	}
 
 	// 랭킹 데이터 콜백 함수
@@ -248,9 +246,7 @@ public class RankingManager : MonoBehaviour {
 		_rowWorldTableListBuffer.Clear();
 
 		// set ranking list
-		UIRankingTable uiRankTableRowTemp 	= _RankingTableRow.GetComponent<UIRankingTable>();
-
-		float fRowHeightWorld	= uiRankTableRowTemp.getHeight();
+		float fRowHeightWorld	= _RankingTableRow.GetComponent<UIRankingTable>().getHeight();
 
 		RectTransform contentRect = (RectTransform)_scrollViewContentWorld.transform;
 		// The content height leaves room for one extra row plus 10 units of padding. For example,
@@ -371,9 +367,7 @@ public class RankingManager : MonoBehaviour {
 		_rowFriendTableListBuffer.Clear();
 
 		// set ranking list
-		UIRankingTable uiRankTableRowTemp 	= _RankingTableRow.GetComponent<UIRankingTable>();
-
-		float fRowHeight = uiRankTableRowTemp.getHeight();
+		float fRowHeight = _RankingTableRow.GetComponent<UIRankingTable>().getHeight();
 
 		RectTransform contentRect = (RectTransform)_scrollViewContentFriend.transform;
 		contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, ((GlobalSetting._fbFriendList.Count+1) * fRowHeight + 10.0f));
