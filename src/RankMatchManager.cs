@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System;
 public class RankMatchManager : MonoBehaviour {
 
-	private UIUserProfilePanel _userP;
+	private UIUserProfilePanel _playerProfilePanel;
 
 	public GameObject _playerProfile;
 	public GameObject _opponentProfile;
@@ -13,16 +13,16 @@ public class RankMatchManager : MonoBehaviour {
     /// Facebook name.
     /// </summary>
     void OnEnable(){
-		_userP = _playerProfile.GetComponent<UIUserProfilePanel>();
+		_playerProfilePanel = _playerProfile.GetComponent<UIUserProfilePanel>();
 
 		if(GlobalSetting._fbProfilePhoto != null){
-			_userP.UserProfileImage = GlobalSetting._fbProfilePhoto;
-			_userP.IsLoading = false;
+			_playerProfilePanel.UserProfileImage = GlobalSetting._fbProfilePhoto;
+			_playerProfilePanel.IsLoading = false;
 		}
 		if(!GlobalSetting._fbUserName.Equals(string.Empty)) {
-			_userP.UserName = GlobalSetting._fbUserName + "";
+			_playerProfilePanel.UserName = GlobalSetting._fbUserName + "";
 		}else{
-			_userP.UserName = "Tortaro";
+			_playerProfilePanel.UserName = "Tortaro";
 		}   
 	}
 }
