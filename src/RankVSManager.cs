@@ -29,12 +29,11 @@ public class RankVSManager : MonoBehaviour {
 		
 		// Example: 90061 seconds formats as "01Days 01:01:01".
 		TimeSpan t = TimeSpan.FromSeconds( GlobalSetting._rankRemainingTime);
-		string answer = string.Format("{0:D2}Days {1:D2}:{2:D2}:{3:D2}", 
-		                              t.Days, 			
-		                              t.Hours, 
-		                              t.Minutes, 
-		                              t.Seconds);
-		_textRemainingTime.text = answer;
+		_textRemainingTime.text = string.Format("{0:D2}Days {1:D2}:{2:D2}:{3:D2}", 
+		                                        t.Days, 			
+		                                        t.Hours, 
+		                                        t.Minutes, 
+		                                        t.Seconds);
 
 	}
 
