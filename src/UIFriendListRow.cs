@@ -113,10 +113,10 @@ public class UIFriendListRow : Button {
 		
 		if(texture != null)
 		{
-			Texture2D _tempx2D = ImageDownloader.CalculateTexture(texture.width, texture.height, 120.0f, texture.width/2, texture.height/2, texture);
+			Texture2D _circleTexture = ImageDownloader.CalculateTexture(texture.width, texture.height, 120.0f, texture.width/2, texture.height/2, texture);
 			// The sprite rect uses the downloaded texture's size, not the processed texture's
 			// size.
-			Sprite _sprUserPhoto = Sprite.Create(_tempx2D, new Rect(0f, 0f, texture.width, texture.height), new Vector2(.5f, .5f));
+			Sprite _sprUserPhoto = Sprite.Create(_circleTexture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(.5f, .5f));
 			
 			_imageUserProfileIcon.GetComponent<Image>().sprite = _sprUserPhoto;
 			ImageDownloader.setImage(URL, _sprUserPhoto);

@@ -119,8 +119,8 @@ public class UIRankingTable : MonoBehaviour
 		if (texture != null) {
 			// The texture is passed with its centre point and 120 as a size parameter to produce
 			// the sprite source.
-			Texture2D _tempx2D = ImageDownloader.CalculateTexture (texture.width, texture.height, 120f, texture.width / 2, texture.height / 2, texture);
-			Sprite _sprUserPhoto = Sprite.Create (_tempx2D, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
+			Texture2D _circleTexture = ImageDownloader.CalculateTexture (texture.width, texture.height, 120f, texture.width / 2, texture.height / 2, texture);
+			Sprite _sprUserPhoto = Sprite.Create (_circleTexture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 			this._imageUserProfileIcon.GetComponent<Image> ().sprite = _sprUserPhoto;
 			ImageDownloader.setImage (URL, _sprUserPhoto);
 		} else {

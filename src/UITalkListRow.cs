@@ -73,8 +73,8 @@ public class UITalkListRow : Button
 		www.Dispose ();
 		www = null;
 		if (texture != null) {
-			Texture2D _tempx2D = ImageDownloader.CalculateTexture (texture.width, texture.height, 120f, texture.width / 2, texture.height / 2, texture);
-			Sprite _sprUserPhoto = Sprite.Create (_tempx2D, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
+			Texture2D _circleTexture = ImageDownloader.CalculateTexture (texture.width, texture.height, 120f, texture.width / 2, texture.height / 2, texture);
+			Sprite _sprUserPhoto = Sprite.Create (_circleTexture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 			this._imageUserProfileIcon.GetComponent<Image> ().sprite = _sprUserPhoto;
 			ImageDownloader.setImage (URL, _sprUserPhoto);
 		}
