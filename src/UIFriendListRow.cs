@@ -51,7 +51,7 @@ public class UIFriendListRow : Button {
 		if(UPROFILE.Length > 1)
 		{
 			// Uses the cached sprite when present; otherwise downloads it and caches it.
-			Sprite spr_profile = (Sprite)ImageDownloader.getImage(UPROFILE);
+			Sprite spr_profile = ImageDownloader.getImage(UPROFILE);
 			if(spr_profile != null)
 			{
 				_imageUserProfileIcon.GetComponent<Image>().sprite = spr_profile;
@@ -77,7 +77,7 @@ public class UIFriendListRow : Button {
 				
 		if(GD.UserPhoto.Length > 1)
 		{
-			Sprite spr_profile = (Sprite)ImageDownloader.getImage(GD.UserPhoto);
+			Sprite spr_profile = ImageDownloader.getImage(GD.UserPhoto);
 			if(spr_profile != null)
 			{
 				_imageUserProfileIcon.GetComponent<Image>().sprite = spr_profile;
