@@ -64,10 +64,10 @@ public class UIFriendListRow : Button {
 	public void SetRowData(FriendDt GD)
 	{
 		if (GD.Icon != null) {
-			Image[] _z = 	_imageUserProfileIcon.GetComponentsInChildren<Image>();
+			Image[] _iconImages = 	_imageUserProfileIcon.GetComponentsInChildren<Image>();
 			// Only the first Image found under the profile icon, which may be its own, receives
 			// the game icon.
-			_z[0].sprite  = GD.Icon;
+			_iconImages[0].sprite  = GD.Icon;
 		}
 
 		_userName.text 	 =	""+GD.Id;
