@@ -95,7 +95,7 @@ public class StatusSpiderGraph : MonoBehaviour {
 		}
 		
 		// The angle step is truncated to whole degrees. Example: 4 items give 90 and 3 give 120.
-		float eachAngleSum = (int)(360 / _dataList.Count);
+		float eachAngleSum = 360 / _dataList.Count;
 		
 		for(int i=0, ix = _dataList.Count; i<ix; i++) {
 			Data data = _dataList[i] as Data;
