@@ -95,7 +95,7 @@ public class StatusSpiderGraph : MonoBehaviour {
 		}
 		
 		// The angle step is truncated to whole degrees. Example: 4 items give 90 and 3 give 120.
-		float eachAngleSum = 360 / _dataList.Count;
+		float angleStep = 360 / _dataList.Count;
 		
 		for(int i=0, ix = _dataList.Count; i<ix; i++) {
 			Data data = _dataList[i] as Data;
@@ -105,7 +105,7 @@ public class StatusSpiderGraph : MonoBehaviour {
 			float amountHeight = (_maxValue - 0) * _border.height / _maxValue * 0.4f;
 
 			// 기본 대각선 원점의 위치 (float 형)
-			double radianAngle = System.Math.PI / 180 * (((int)(eachAngleSum * i)) % 360);
+			double radianAngle = System.Math.PI / 180 * (((int)(angleStep * i)) % 360);
 			
 			Vector3 linePos = new Vector3((float)System.Math.Cos(radianAngle) * amountWidth, (float)System.Math.Sin(radianAngle) * amountWidth, 5);
 			Vector3 textPos = new Vector3((float)System.Math.Cos(radianAngle) * amountHeight, (float)System.Math.Sin(radianAngle) * amountHeight, 5);
@@ -193,11 +193,11 @@ public class StatusSpiderGraph : MonoBehaviour {
 	/// A tiny size change after the punch, apparently so the canvas and polygon lay out again.
 	/// </summary>
 	void OnCompleteGoToSetting() {
-		RectTransform rectTrans1 = _canvas.GetComponent<RectTransform>();
-		rectTrans1.sizeDelta = new Vector2 (rectTrans1.sizeDelta.x + 0.1f, rectTrans1.sizeDelta.y + 0.1f);
+		RectTransform canvasRect = _canvas.GetComponent<RectTransform>();
+		canvasRect.sizeDelta = new Vector2 (canvasRect.sizeDelta.x + 0.1f, canvasRect.sizeDelta.y + 0.1f);
 
-		RectTransform rectTrans2 = _filledPolygon.GetComponent<RectTransform>();
-		rectTrans2.sizeDelta = new Vector2 (rectTrans2.sizeDelta.x + 0.1f, rectTrans2.sizeDelta.y + 0.1f);
+		RectTransform polygonRect = _filledPolygon.GetComponent<RectTransform>();
+		polygonRect.sizeDelta = new Vector2 (polygonRect.sizeDelta.x + 0.1f, polygonRect.sizeDelta.y + 0.1f);
 	}
 	
 	void Update() {
