@@ -105,7 +105,7 @@ public class StatusSpiderGraph : MonoBehaviour {
 			float amountHeight = (_maxValue - 0) * _border.height / _maxValue * 0.4f;
 
 			// 기본 대각선 원점의 위치 (float 형)
-			double radianAngle = System.Math.PI / 180 * (((int)(angleStep * i)) % 360);
+			double radianAngle = System.Math.PI / 180 * ((int)(angleStep * i) % 360);
 			
 			Vector3 linePos = new Vector3((float)System.Math.Cos(radianAngle) * amountWidth, (float)System.Math.Sin(radianAngle) * amountWidth, 5);
 			Vector3 textPos = new Vector3((float)System.Math.Cos(radianAngle) * amountHeight, (float)System.Math.Sin(radianAngle) * amountHeight, 5);
