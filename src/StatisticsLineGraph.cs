@@ -172,14 +172,14 @@ public class StatisticsLineGraph : MonoBehaviour {
 			// Moving each line to the front of the sibling order draws it behind the joints.
 			drawLineLink.transform.SetSiblingIndex (i);
 			
-			GameObject nowGoA = _linePathList[i] as GameObject;
-			GameObject nowGoB = _linePathList[i + 1] as GameObject;
+			GameObject fromJoint = _linePathList[i] as GameObject;
+			GameObject toJoint = _linePathList[i + 1] as GameObject;
 			
-			if (nowGoA != null) {
+			if (fromJoint != null) {
 				var drawLine = drawLineLink.GetComponent<DrawLine> ();
-				drawLine._goA = nowGoA;
-				drawLine._goB = nowGoB;
-				drawLine.init (nowGoA, nowGoB, 10);
+				drawLine._goA = fromJoint;
+				drawLine._goB = toJoint;
+				drawLine.init (fromJoint, toJoint, 10);
 			}
 			_lineList.Add(drawLineLink);
 		}
