@@ -22,13 +22,11 @@ public class SimpleLineGraph : MonoBehaviour {
 	public Color32 BackGroundColor {
 		get
 		{
-			Image _image = GetComponent<Image> ();
-			return _image.color;
+			return GetComponent<Image> ().color;
 		}
 		set
 		{
-			Image _image = GetComponent<Image> ();
-			_image.color = value;
+			GetComponent<Image> ().color = value;
 		}
 	}
 	public bool ValueVisibility {
@@ -74,8 +72,7 @@ public class SimpleLineGraph : MonoBehaviour {
 		// resize.
 		contentRT.sizeDelta = new Vector2 (_dataList.Count * 80, contentRT.sizeDelta.y);
 		_border = _scrollViewContent.GetComponent<RectTransform> ().rect;
-		RectTransform _rt2 = _scrollViewContent.GetComponent<RectTransform> ();
-		_rt2.sizeDelta = new Vector2 (contentRT.sizeDelta.x, contentRT.sizeDelta.y);
+		_scrollViewContent.GetComponent<RectTransform> ().sizeDelta = new Vector2 (contentRT.sizeDelta.x, contentRT.sizeDelta.y);
 		// A value of 1 scrolls to the right end, where the last item sits.
 		_scrollVarHorizontal.value = 1f;
 		// With content at 80 per item, this is 80 units. For example, 10 items give 800 wide
