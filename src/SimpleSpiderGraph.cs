@@ -55,8 +55,7 @@ public class SimpleSpiderGraph : MonoBehaviour {
 		_valueList = new float[_dataList.Count];
 		for(int i=0;i<_dataList.Count;i++){
 			Data data = _dataList[i] as Data;
-			float dist  = data._value / _maxValue;
-			_valueList[i] = dist;
+			_valueList[i] = data._value / _maxValue;
 			_filledPolygon.GetComponent<UIPolygon>().VerticesDistances[i] = 0f;
 		}
 		// Negative punch briefly shrinks the graph. The callback then nudges its size by 0.1.
