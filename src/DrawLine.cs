@@ -48,6 +48,6 @@ public class DrawLine : MonoBehaviour {
 	float getAngleBetweenTwoVector3( Vector3 A , Vector3 B){
 		// Atan2 returns radians in -π..π. For example, B one unit straight above A gives 90
 		// degrees.
-		return (float)(Mathf.Atan2(B.y - A.y ,B.x - A.x) *180 / Mathf.PI);
+		return Mathf.Atan2(B.y - A.y ,B.x - A.x) *180 / Mathf.PI;
 	}
 }
