@@ -6,17 +6,17 @@ public class JointPoint : MonoBehaviour {
 	public GameObject _textValue;
 	public GameObject _textToday;
 	float _value;
-	float _valueTemp;
+	float _valueShown;
 	bool _isRefrashOn;
 	string _today = string.Empty;
 
 	void Update () {
 		if(_textValue != null && _isRefrashOn == true){
-			if(_valueTemp < _value){
+			if(_valueShown < _value){
 				// Counts up in about 30 frames. For example, 300 shows 10, 20, … and then the
 				// exact 300.
-				_valueTemp += _value / 30f;
-				_textValue.GetComponent<Text>().text = string.Empty + _valueTemp.ToString("n0");
+				_valueShown += _value / 30f;
+				_textValue.GetComponent<Text>().text = string.Empty + _valueShown.ToString("n0");
 			}else{
 				_isRefrashOn = false;
 				_textValue.GetComponent<Text>().text = string.Empty + _value.ToString("n0");
@@ -31,7 +31,7 @@ public class JointPoint : MonoBehaviour {
 	/// </summary>
 	public void setValue(float VALUE){
 		_value = VALUE;
-		_valueTemp = 0;
+		_valueShown = 0;
 		_isRefrashOn = true;
 		
 	}
