@@ -168,8 +168,7 @@ public class RankingManager : MonoBehaviour {
 			}
 			else
 			{
-				string aString = string.Format("{0:D2}:{1:D2}:{2:D2}", showTs.Hours, showTs.Minutes, showTs.Seconds);
-				_rankWorldMan._remaineTimer.text = aString; 
+				_rankWorldMan._remaineTimer.text = string.Format("{0:D2}:{1:D2}:{2:D2}", showTs.Hours, showTs.Minutes, showTs.Seconds); 
 			}
 		}
 	}
@@ -227,8 +226,7 @@ public class RankingManager : MonoBehaviour {
 
 	void LoadResources()
 	{
-		string resourceName = "flags";
-		_flagSprites = Resources.LoadAll<Sprite>(resourceName);
+		_flagSprites = Resources.LoadAll<Sprite>("flags");
 	}
 
 	// 랭킹 데이터 콜백 함수
@@ -248,14 +246,12 @@ public class RankingManager : MonoBehaviour {
 		_rowWorldTableListBuffer.Clear();
 
 		// set ranking list
-		UIRankingTable uiRankTableRowTemp 	= _RankingTableRow.GetComponent<UIRankingTable>();
+		float fRowHeightWorld	= _RankingTableRow.GetComponent<UIRankingTable>().getHeight();
 
-		float fRowHeightWorld	= uiRankTableRowTemp.getHeight();
-
-		RectTransform scTria = (RectTransform)_scrollViewContentWorld.transform;
+		RectTransform contentRect = (RectTransform)_scrollViewContentWorld.transform;
 		// The content height leaves room for one extra row plus 10 units of padding. For example,
 		// 20 rows of height 50 give 1060.
-		scTria.sizeDelta = new Vector2(scTria.sizeDelta.x, ((RANKINGLIST.Count+1) * fRowHeightWorld + 10.0f));
+		contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, ((RANKINGLIST.Count+1) * fRowHeightWorld + 10.0f));
 
 		// Turns the pixel row height into a viewport fraction and scales it by 8 to get the
 		// world-space spacing used for the row positions below.
@@ -267,17 +263,17 @@ public class RankingManager : MonoBehaviour {
 		GlobalSetting._myWorldRank = MY_RANK;
 
 
-		int index1 = 0;
+		int rowNumber = 0;
 		for(int i = 0; i < RANKINGLIST.Count; i++)
 		{
 			RankingData rankingData = RANKINGLIST[i] as RankingData;
 
 			// Counting starts at 1, so the first row sits one row step below the content's top
 			// offset of 0.4.
-			index1++;
+			rowNumber++;
 
 			// 프리펩을 기반으로 게임 오브젝트를 생성 합니다.
-			GameObject uiWorldRankRow = (GameObject)Instantiate(_RankingTableRow, new Vector3(0, _scrollViewContentWorld.transform.position.y - 0.4f - (index1 * fRowHeightWorld), 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
+			GameObject uiWorldRankRow = (GameObject)Instantiate(_RankingTableRow, new Vector3(0, _scrollViewContentWorld.transform.position.y - 0.4f - (rowNumber * fRowHeightWorld), 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
 
 			// 생성한 프리펩의 부모를 스크롤뷰 콘텐츠로 설정 합니다. 그렇게 해야 스크롤에 이동값이 동일하게 적용 됩니다.
 			uiWorldRankRow.transform.SetParent(_scrollViewContentWorld.transform);
@@ -294,7 +290,7 @@ public class RankingManager : MonoBehaviour {
 			// takes on an odd size after reparenting.
 			transUiWorldRankRow.sizeDelta 					= new Vector2(1, 1);
 			transUiWorldRankRow.anchoredPosition 			= new Vector2(0, 0);
-			transUiWorldRankRow.position 					= new Vector3(transUiWorldRankRow.position.x, _scrollViewContentWorld.transform.position.y - 0.4f - (index1 * fRowHeightWorld), 0.0f);
+			transUiWorldRankRow.position 					= new Vector3(transUiWorldRankRow.position.x, _scrollViewContentWorld.transform.position.y - 0.4f - (rowNumber * fRowHeightWorld), 0.0f);
 
 			// 컴포넌트를 얻어 옵니다.
 			UIRankingTable uiRankTableRow 					= uiWorldRankRow.GetComponent<UIRankingTable>();
@@ -371,25 +367,23 @@ public class RankingManager : MonoBehaviour {
 		_rowFriendTableListBuffer.Clear();
 
 		// set ranking list
-		UIRankingTable uiRankTableRowTemp 	= _RankingTableRow.GetComponent<UIRankingTable>();
+		float fRowHeight = _RankingTableRow.GetComponent<UIRankingTable>().getHeight();
 
-		float fRowHeight = uiRankTableRowTemp.getHeight();
-
-		RectTransform scTria = (RectTransform)_scrollViewContentFriend.transform;
-		scTria.sizeDelta = new Vector2(scTria.sizeDelta.x, ((GlobalSetting._fbFriendList.Count+1) * fRowHeight + 10.0f));
+		RectTransform contentRect = (RectTransform)_scrollViewContentFriend.transform;
+		contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, ((GlobalSetting._fbFriendList.Count+1) * fRowHeight + 10.0f));
 
 		fRowHeight = Camera.main.ScreenToViewportPoint(new Vector3(0, fRowHeight, 0)).y;
 		fRowHeight = fRowHeight * 8.0f;
 
-		int index1 = 0;
+		int rowNumber = 0;
 		for(int i = 0; i < GlobalSetting._fbFriendList.Count; i++)
 		{
 			FbUser friendRankingData = GlobalSetting._fbFriendList[i] as FbUser;
 
-			index1++;
+			rowNumber++;
 
 			// 프리펩을 기반으로 게임 오브젝트를 생성 합니다.
-			GameObject uiFriendRankRow = (GameObject)Instantiate(_friendTableRow, new Vector3(0, _scrollViewContentFriend.transform.position.y - 0.4f - (index1 * fRowHeight), 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
+			GameObject uiFriendRankRow = (GameObject)Instantiate(_friendTableRow, new Vector3(0, _scrollViewContentFriend.transform.position.y - 0.4f - (rowNumber * fRowHeight), 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
 
 			// 생성한 프리펩의 부모를 스크롤뷰 콘텐츠로 설정 합니다. 그렇게 해야 스크롤에 이동값이 동일하게 적용 됩니다.
 			uiFriendRankRow.transform.SetParent(_scrollViewContentFriend.transform);
@@ -407,7 +401,7 @@ public class RankingManager : MonoBehaviour {
 			RectTransform transUiFriendRankRow 				= (RectTransform)uiFriendRankRow.transform;
 			transUiFriendRankRow.sizeDelta 					= new Vector2(1, 1);
 			transUiFriendRankRow.anchoredPosition 			= new Vector2(0, 0);
-			transUiFriendRankRow.position 					= new Vector3(transUiFriendRankRow.position.x, _scrollViewContentFriend.transform.position.y - 0.4f - (index1 * fRowHeight), 0.0f);
+			transUiFriendRankRow.position 					= new Vector3(transUiFriendRankRow.position.x, _scrollViewContentFriend.transform.position.y - 0.4f - (rowNumber * fRowHeight), 0.0f);
 
 			// 컴포넌트를 얻어 옵니다.
 			UIFriendListRow uiFriendRankTableRow 			= uiFriendRankRow.GetComponent<UIFriendListRow>();
@@ -439,12 +433,12 @@ public class RankingManager : MonoBehaviour {
 	/// leaves the canvases as they are. Button colours are set later in OnCompleteSelectedMenu,
 	/// after the cursor tween ends.
 	/// </summary>
-	void SetMainState(ToggleButton GO, RankingState RANKST)
+	void SetMainState(ToggleButton TB, RankingState RANKST)
 	{
-		GO.Animate();
+		TB.Animate();
 
 		//0.2초 동안 자신이 현재 선택한 창으로 이동 합니다.
-		iTween.MoveTo(_imgCursor, iTween.Hash("x", GO.transform.position.x, "time", 0.2f, "delay", 0, "easeType", iTween.EaseType.easeOutBack, "oncomplete", "OnCompleteSelectedMenu", "oncompletetarget", gameObject));
+		iTween.MoveTo(_imgCursor, iTween.Hash("x", TB.transform.position.x, "time", 0.2f, "delay", 0, "easeType", iTween.EaseType.easeOutBack, "oncomplete", "OnCompleteSelectedMenu", "oncompletetarget", gameObject));
 
 		switch (RANKST)
 		{
@@ -616,60 +610,60 @@ public class RankingManager : MonoBehaviour {
 		for (int i = 0; i < 4; i ++)
 		{
 			// 프리펩을 기반으로 게임 오브젝트를 생성 합니다.
-			GameObject gameaObject = (GameObject)Instantiate(_gameRowForMatch, new Vector3(0, _panMatch.transform.localPosition.y, 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
+			GameObject matchRow = (GameObject)Instantiate(_gameRowForMatch, new Vector3(0, _panMatch.transform.localPosition.y, 0.0f), Quaternion.AngleAxis(0, Vector3.zero));
 
 			// 생성한 프리펩의 부모를 스크롤뷰 콘텐츠로 설정 합니다. 그렇게 해야 스크롤에 이동값이 동일하게 적용 됩니다.
-			gameaObject.transform.SetParent(_panMatch.transform);
+			matchRow.transform.SetParent(_panMatch.transform);
 
 			// 부모를 설정하면 사이즈가 변하기 때문에 또 다시 로컬 스케일을 조정합니다.(버그)
-			gameaObject.transform.localScale = Vector3.one;
+			matchRow.transform.localScale = Vector3.one;
 
 			// Stacks the rows 110 units apart from top to bottom. For example, i=0 gives y=60 and
 			// i=3 gives y=-270.
-			gameaObject.transform.localPosition = new Vector3(0.0f, ((3 - i) * 110) - 270, 0.0f);
+			matchRow.transform.localPosition = new Vector3(0.0f, ((3 - i) * 110) - 270, 0.0f);
 
 			// 컴포넌트를 얻어 옵니다.
-			UIGameRowForMatch uiFriendRankTableRow 			= gameaObject.GetComponent<UIGameRowForMatch>();
+			UIGameRowForMatch uiGameRow 			= matchRow.GetComponent<UIGameRowForMatch>();
 
 			// 어떤 게임 인지 가져 옵니다.
 			GameDt aGameDt = GlobalSetting._miniGameBufferForMatch[i] as GameDt;
 
-			uiFriendRankTableRow.GameIcon = aGameDt.Icon;
+			uiGameRow.GameIcon = aGameDt.Icon;
 
 			// Only rounds already finished show a player score. The opponent score is always 0
 			// here.
 			if (GlobalSetting._miniGameBufferForMatchDone.Count == 0)
 			{
-				uiFriendRankTableRow.PlayerScore = 0;
+				uiGameRow.PlayerScore = 0;
 			}
 			else if (GlobalSetting._miniGameBufferForMatchDone.Count > i)
 			{
-				MatchDt aScoreD = GlobalSetting._miniGameBufferForMatchDone[i] as MatchDt;
+				MatchDt aMatchDt = GlobalSetting._miniGameBufferForMatchDone[i] as MatchDt;
 
-				uiFriendRankTableRow.PlayerScore = aScoreD.PlayerScore;
+				uiGameRow.PlayerScore = aMatchDt.PlayerScore;
 			}
 			else 
 			{
-				uiFriendRankTableRow.PlayerScore = 0;
+				uiGameRow.PlayerScore = 0;
 			}
 	
-			uiFriendRankTableRow.OpponentScore = 0;
+			uiGameRow.OpponentScore = 0;
 
 			// The last of the four rows hides the next-round arrow.
 			if (i == 3)
 			{
-				uiFriendRankTableRow.SetVisibilityNextIcon = false;
+				uiGameRow.SetVisibilityNextIcon = false;
 			}
 			else
 			{
-				uiFriendRankTableRow.SetVisibilityNextIcon = true;
+				uiGameRow.SetVisibilityNextIcon = true;
 			}
 
-			_matchGameBuffer.Add(gameaObject);
+			_matchGameBuffer.Add(matchRow);
 
 			// Each row's grow-in takes 0.1 s longer than the one before it, so the rows land in
 			// turn.
-			iTween.ScaleFrom(gameaObject, iTween.Hash("y", 0.0f, "x", 0.0f, "time", 0.7f + (0.1 * i), "easeType", iTween.EaseType.easeOutBack, "oncompletetarget", gameObject));
+			iTween.ScaleFrom(matchRow, iTween.Hash("y", 0.0f, "x", 0.0f, "time", 0.7f + (0.1 * i), "easeType", iTween.EaseType.easeOutBack, "oncompletetarget", gameObject));
 		}
 	}
 
@@ -689,9 +683,9 @@ public class RankingManager : MonoBehaviour {
 		// 미니 게임 리스트 삭제
 		for (int i = 0; i < _matchGameBuffer.Count; i ++)
 		{
-			GameObject gameaObject = _matchGameBuffer[i] as GameObject;
+			GameObject matchRow = _matchGameBuffer[i] as GameObject;
 
-			GameObject.Destroy(gameaObject);
+			GameObject.Destroy(matchRow);
 		}
 
 		_matchGameBuffer.Clear();
@@ -747,19 +741,19 @@ public class RankingManager : MonoBehaviour {
 		// 미니 게임 리스트 삭제
 		for (int i = 0; i < _matchGameBuffer.Count; i ++)
 		{
-			GameObject gameaObject = _matchGameBuffer[i] as GameObject;
+			GameObject matchRow = _matchGameBuffer[i] as GameObject;
 
-			if (gameaObject != null)
+			if (matchRow != null)
 			{
 				// Only the last row's tween has a completion callback, so the row objects are
 				// destroyed once, after every row has moved away.
 				if (i == (_matchGameBuffer.Count - 1))
 				{
-					iTween.MoveTo(gameaObject, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnCompleteThenDestroyGameList", "oncompletetarget", gameObject));
+					iTween.MoveTo(matchRow, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBack, "oncomplete", "OnCompleteThenDestroyGameList", "oncompletetarget", gameObject));
 				}
 				else
 				{
-					iTween.MoveTo(gameaObject, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBack, "oncompletetarget", gameObject));
+					iTween.MoveTo(matchRow, iTween.Hash("y", -((3 - i) * 100 + 170), "time", 0.5 + (0.05 * i), "delay", 0.1f * i, "easeType", iTween.EaseType.easeInBack, "oncompletetarget", gameObject));
 				}
 			}
 		}
@@ -773,9 +767,9 @@ public class RankingManager : MonoBehaviour {
 	{
 		for (int i = 0; i < _matchGameBuffer.Count; i ++)
 		{
-			GameObject gameaObject = _matchGameBuffer[i] as GameObject;
+			GameObject matchRow = _matchGameBuffer[i] as GameObject;
 
-			GameObject.Destroy(gameaObject);
+			GameObject.Destroy(matchRow);
 		}
 	}
 
@@ -818,8 +812,8 @@ public class RankingManager : MonoBehaviour {
 		uiObj.transform.localScale = Vector3.one;
 		uiObj.transform.localPosition = Vector3.zero;
 
-		UIWindowInfoBox uiConfigRow = uiObj.GetComponent<UIWindowInfoBox>();
-		uiConfigRow.ShowWindow(TITLE, MESSAGE, ICONTYPE, "" + VALUE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
+		UIWindowInfoBox uiInfoBox = uiObj.GetComponent<UIWindowInfoBox>();
+		uiInfoBox.ShowWindow(TITLE, MESSAGE, ICONTYPE, "" + VALUE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
 	}
 
 	public void showWindowInfoBox(string TITLE, string MESSAGE, UIWindowInfoBox.IconType ICONTYPE)
@@ -829,7 +823,7 @@ public class RankingManager : MonoBehaviour {
 		uiObj.transform.localScale = Vector3.one;
 		uiObj.transform.localPosition = Vector3.zero;
 
-		UIWindowInfoBox uiConfigRow = uiObj.GetComponent<UIWindowInfoBox>();
-		uiConfigRow.ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
+		UIWindowInfoBox uiInfoBox = uiObj.GetComponent<UIWindowInfoBox>();
+		uiInfoBox.ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
 	}
 }

@@ -51,7 +51,7 @@ public class UIFriendListRow : Button {
 		if(UPROFILE.Length > 1)
 		{
 			// Uses the cached sprite when present; otherwise downloads it and caches it.
-			Sprite spr_profile = (Sprite)ImageDownloader.getImage(UPROFILE);
+			Sprite spr_profile = ImageDownloader.getImage(UPROFILE);
 			if(spr_profile != null)
 			{
 				_imageUserProfileIcon.GetComponent<Image>().sprite = spr_profile;
@@ -64,10 +64,10 @@ public class UIFriendListRow : Button {
 	public void SetRowData(FriendDt GD)
 	{
 		if (GD.Icon != null) {
-			Image[] _z = 	_imageUserProfileIcon.GetComponentsInChildren<Image>();
+			Image[] _iconImages = 	_imageUserProfileIcon.GetComponentsInChildren<Image>();
 			// Only the first Image found under the profile icon, which may be its own, receives
 			// the game icon.
-			_z[0].sprite  = GD.Icon;
+			_iconImages[0].sprite  = GD.Icon;
 		}
 
 		_userName.text 	 =	""+GD.Id;
@@ -77,7 +77,7 @@ public class UIFriendListRow : Button {
 				
 		if(GD.UserPhoto.Length > 1)
 		{
-			Sprite spr_profile = (Sprite)ImageDownloader.getImage(GD.UserPhoto);
+			Sprite spr_profile = ImageDownloader.getImage(GD.UserPhoto);
 			if(spr_profile != null)
 			{
 				_imageUserProfileIcon.GetComponent<Image>().sprite = spr_profile;
@@ -113,10 +113,10 @@ public class UIFriendListRow : Button {
 		
 		if(texture != null)
 		{
-			Texture2D _tempx2D = ImageDownloader.CalculateTexture(texture.width, texture.height, 120.0f, texture.width/2, texture.height/2, texture);
+			Texture2D _circleTexture = ImageDownloader.CalculateTexture(texture.width, texture.height, 120.0f, texture.width/2, texture.height/2, texture);
 			// The sprite rect uses the downloaded texture's size, not the processed texture's
 			// size.
-			Sprite _sprUserPhoto = Sprite.Create(_tempx2D, new Rect(0f, 0f, texture.width, texture.height), new Vector2(.5f, .5f));
+			Sprite _sprUserPhoto = Sprite.Create(_circleTexture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(.5f, .5f));
 			
 			_imageUserProfileIcon.GetComponent<Image>().sprite = _sprUserPhoto;
 			ImageDownloader.setImage(URL, _sprUserPhoto);
