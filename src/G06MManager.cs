@@ -502,13 +502,13 @@ public class G06MManager : MonoBehaviour
 
     /// <summary> 모든 Qurz를 다 풀었을 때...</summary>
     private void GameOver() {
-        string _title = "Result";
-        string _result_score =  string.Empty + this._resultScore.ToString("f0");
-        string _nuron_gained =  "+" + _countAnswerCorrect + " Neuron";
-        string _correct_count = ":" + _countAnswerCorrect.ToString("f0");
-        string _wrong_count = ":" + _countAnswerWrong.ToString("f0");
+        string TITLE = "Result";
+        string RESULT_SCORE =  string.Empty + this._resultScore.ToString("f0");
+        string NURON_GAINED =  "+" + _countAnswerCorrect + " Neuron";
+        string CNT_CORRECT = ":" + _countAnswerCorrect.ToString("f0");
+        string CNT_WRONG = ":" + _countAnswerWrong.ToString("f0");
 
-        showResultWindow(_title, _result_score, _nuron_gained, _correct_count, _wrong_count);
+        showResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
     }
 
 

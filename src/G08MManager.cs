@@ -428,13 +428,13 @@ public class G08MManager : MonoBehaviour {
   }
 
   void GameOver() {
-    var l1 = "Result";
-    var l2 = string.Empty + _resultScore.ToString("f0");
+    var TITLE = "Result";
+    var RESULT_SCORE = string.Empty + _resultScore.ToString("f0");
     // The neuron reward equals the number of correct quizzes.
-    var l3 = "+" + _countAnswerCorrect + " Neuron";
-    var l4 = ":" + _countAnswerCorrect.ToString("f0");
-    var l5 = ":" + _countAnswerWrong.ToString("f0");
-    showResultWindow(l1, l2, l3, l4, l5);
+    var NURON_GAINED = "+" + _countAnswerCorrect + " Neuron";
+    var CNT_CORRECT = ":" + _countAnswerCorrect.ToString("f0");
+    var CNT_WRONG = ":" + _countAnswerWrong.ToString("f0");
+    showResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
   }
 
   void Update() {
