@@ -440,12 +440,12 @@ public class G05MManager : MonoBehaviour
     /// Negative scores are shown in red with their own minus sign. Zero or positive scores are
     /// shown with a leading "+".
     /// </summary>
-    void ShowFloatingScore(Vector3 V3, float SCORE)
+    void ShowFloatingScore(Vector3 POSITION, float SCORE)
     {
         GameObject FLYING_TEXT = (GameObject)GameObject.Instantiate(_flyingScore, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0, Vector3.one));
         FLYING_TEXT.name = "gainedScore_" + SCORE;
         FLYING_TEXT.transform.SetParent(_panBoard.gameObject.transform);
-        FLYING_TEXT.transform.localPosition = V3;
+        FLYING_TEXT.transform.localPosition = POSITION;
         Text FLYING_TEXT_TEXT = FLYING_TEXT.GetComponent<Text>();
         if(SCORE < 0)
         {

@@ -452,11 +452,11 @@ public class G06MManager : MonoBehaviour
     /// A negative score is shown in red with no plus sign. Zero and positive scores get a plus sign
     /// and the teal colour.
     /// </summary>
-    void ShowFloatingScore(Vector3 V3, float SCORE) {
+    void ShowFloatingScore(Vector3 POSITION, float SCORE) {
         GameObject floatingScore = GameObject.Instantiate(this._flyingScore, new Vector3(0, 0, 0), Quaternion.AngleAxis(0, Vector3.one)) as GameObject;
         floatingScore.name = "gainedScore_" + SCORE;
         floatingScore.transform.SetParent(_panBoard.transform);
-        floatingScore.transform.localPosition = V3;
+        floatingScore.transform.localPosition = POSITION;
 
         Text scoreText = floatingScore.GetComponent<Text>();
         if (SCORE < 0) {

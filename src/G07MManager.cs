@@ -492,11 +492,11 @@ public class G07MManager : MonoBehaviour {
 		}
 	}
 
-	void ShowFloatingScore(Vector3 V3, float SCORE){
+	void ShowFloatingScore(Vector3 POSITION, float SCORE){
 		GameObject go = (GameObject) Instantiate (_flyingScore, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.one));
 		go.name = "gainedScore_" + SCORE;
 		go.transform.SetParent (_panBoard.transform);
-		go.transform.localPosition = V3;
+		go.transform.localPosition = POSITION;
 
 		Text _textScore = go.GetComponent<Text> ();
 

@@ -390,12 +390,12 @@ public class G08MManager : MonoBehaviour {
     SetState(State.RESULT);
   }
 
-  void ShowFloatingScore(Vector3 V3, float SCORE) {
+  void ShowFloatingScore(Vector3 POSITION, float SCORE) {
     var flyingScoreObj = (GameObject)
       Instantiate(_flyingScore, new Vector3(0, 0, 0), Quaternion.AngleAxis(0, Vector3.one));
     flyingScoreObj.name = "gainedScore_" + SCORE;
     flyingScoreObj.transform.SetParent(_panBoard.transform);
-    flyingScoreObj.transform.localPosition = V3;
+    flyingScoreObj.transform.localPosition = POSITION;
     var scoreScoreText = flyingScoreObj.GetComponent<Text>();
     if (SCORE < 0) {
       scoreScoreText.text = string.Empty + SCORE.ToString("f0");
