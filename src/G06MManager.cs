@@ -351,14 +351,14 @@ public class G06MManager : MonoBehaviour
 	}
 
 
-    void CheckAnswer(ToggleButton GO, Answer ANSWER) {
+    void CheckAnswer(ToggleButton BUTTON, Answer ANSWER) {
         // Clicks are ignored outside PLAY. This blocks double answers during the hide animation,
         // while paused and during the intro.
         if (this._state != State.PLAY) {
             return;
         }
 
-        GO.Animate ();
+        BUTTON.Animate ();
 
         _slectedIndex++;
         bool _answerResult = false;

@@ -422,7 +422,7 @@ public class G07MManager : MonoBehaviour {
 		SetState (State.PLAY);
 	}
 		
-	void CheckAnswer(ToggleButton GO, bool ISANSWER){
+	void CheckAnswer(ToggleButton BUTTON, bool ISANSWER){
 
 		// Rejects clicks outside PLAY, which includes during the shrink after an answer and while
 		// paused.
@@ -430,7 +430,7 @@ public class G07MManager : MonoBehaviour {
 			return;
 		}
 
-		GO.Animate ();
+		BUTTON.Animate ();
 		_slectedIndex++;
 
 		if (ISANSWER) {
@@ -457,7 +457,7 @@ public class G07MManager : MonoBehaviour {
 				ToggleButton _tb = go2.GetComponent<ToggleButton> ();
 				// On a right answer only the chosen button stays. On a wrong answer the correct
 				// button stays instead, so the player sees the right count.
-				if (_tb != GO) {
+				if (_tb != BUTTON) {
 					_tb.HideScale ();
 				}
 			}
