@@ -592,18 +592,18 @@ public class G06MManager : MonoBehaviour
 	/// <param name="MESSAGE"> 보여줄 텍스트 </param>
 	/// <param name="TIME"> 보여줄 시간 </param>
 	public void showChatBox(string MESSAGE, float TIME){
-		GameObject _GO_CHR = GameObject.Instantiate(
+		GameObject _GO_TOAST = GameObject.Instantiate(
 			this._chatBox, 
 			new Vector3(0, 0, 0), 
 			Quaternion.AngleAxis(0, Vector3.zero)
 		) as GameObject;
-		_GO_CHR.transform.SetParent(this._panBoard.gameObject.transform);
-		_GO_CHR.transform.localScale = Vector3.one;
-		_GO_CHR.transform.localPosition = new Vector3(0, -290, 0);
-		_GO_CHR.transform.name = "Toast";
+		_GO_TOAST.transform.SetParent(this._panBoard.gameObject.transform);
+		_GO_TOAST.transform.localScale = Vector3.one;
+		_GO_TOAST.transform.localPosition = new Vector3(0, -290, 0);
+		_GO_TOAST.transform.name = "Toast";
 		
-		ChatBoxManager _CBM = _GO_CHR.GetComponent<ChatBoxManager>();
-		_CBM.SetChatBox(MESSAGE, TIME);
+		ChatBoxManager _CHAT_BOX_MAN = _GO_TOAST.GetComponent<ChatBoxManager>();
+		_CHAT_BOX_MAN.SetChatBox(MESSAGE, TIME);
 	}
 
 	/// <summary> prefab을 생성해서 text를 설정한다 </summary>
@@ -623,10 +623,10 @@ public class G06MManager : MonoBehaviour
 		_GO_RESULT.transform.localPosition = Vector3.zero;
 		_GO_RESULT.transform.name = "Result Window";
         
-		MGameResultWindowUIManager _MGW = _GO_RESULT.GetComponent<MGameResultWindowUIManager>();
-        _MGW.ShowResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
+		MGameResultWindowUIManager _RESULT_WINDOW_MAN = _GO_RESULT.GetComponent<MGameResultWindowUIManager>();
+        _RESULT_WINDOW_MAN.ShowResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
 		// Closing the result window leaves for the main scene.
-		_MGW._butClose.onClick.AddListener (() => {
+		_RESULT_WINDOW_MAN._butClose.onClick.AddListener (() => {
 			this.SetState(State.GOTOMAIN);
 		});
 	}
@@ -634,23 +634,23 @@ public class G06MManager : MonoBehaviour
 
 	/// <summary> prefab을 생성해서 게임 일시정지 UI를 설정한다 </summary>
 	private void ShowPausePanel(){
-		GameObject _GO = GameObject.Instantiate(
+		GameObject _GO_PAUSE = GameObject.Instantiate(
 			this._mGamePausePanel, 
 			new Vector3(0, 0, 0), 
 			Quaternion.AngleAxis(0, Vector3.zero)
 		) as GameObject;
-		_GO.transform.SetParent(this._canvasMain.transform);
-		_GO.transform.localScale = Vector3.one;
-		_GO.transform.localPosition = Vector3.zero;
-		_GO.transform.name = "Pause panel";
+		_GO_PAUSE.transform.SetParent(this._canvasMain.transform);
+		_GO_PAUSE.transform.localScale = Vector3.one;
+		_GO_PAUSE.transform.localPosition = Vector3.zero;
+		_GO_PAUSE.transform.name = "Pause panel";
 
-		MGamePausePanelManager _MG_PAN_MAN = _GO.GetComponent<MGamePausePanelManager> ();
+		MGamePausePanelManager _PAUSE_PANEL_MAN = _GO_PAUSE.GetComponent<MGamePausePanelManager> ();
 		// STOP 버튼
-		_MG_PAN_MAN._butStop.onClick.AddListener (() => {
+		_PAUSE_PANEL_MAN._butStop.onClick.AddListener (() => {
             SetState(State.GOTOMAIN);
 		});
 		// RESUME 버튼
-		_MG_PAN_MAN._butResume.onClick.AddListener (() => {
+		_PAUSE_PANEL_MAN._butResume.onClick.AddListener (() => {
 			iTween.Resume (_panBoard, true);
 			// Resume restores the state saved by the SetState(PAUSE) call without running its
 			// entry action again, so an intro or a quiz being built goes on where it was paused.
