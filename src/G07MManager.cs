@@ -667,12 +667,12 @@ public class G07MManager : MonoBehaviour {
 	}
 
 	void ShowPausePanel(){
-		GameObject _resultObj = (GameObject) Instantiate (_mGamePausePanel, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.zero));
-		_resultObj.transform.SetParent(this._canvasMain.gameObject.transform);
-		_resultObj.transform.localScale = Vector3.one;
-		_resultObj.transform.localPosition = Vector3.zero;
-		_resultObj.transform.name = "Pause panel";
-		MGamePausePanelManager _MGamePausePanelManager = _resultObj.GetComponent<MGamePausePanelManager>();
+		GameObject _pausePanelObj = (GameObject) Instantiate (_mGamePausePanel, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.zero));
+		_pausePanelObj.transform.SetParent(this._canvasMain.gameObject.transform);
+		_pausePanelObj.transform.localScale = Vector3.one;
+		_pausePanelObj.transform.localPosition = Vector3.zero;
+		_pausePanelObj.transform.name = "Pause panel";
+		MGamePausePanelManager _MGamePausePanelManager = _pausePanelObj.GetComponent<MGamePausePanelManager>();
 		_MGamePausePanelManager._butStop.onClick.AddListener (() => {
 			this.SetState (State.GOTOMAIN);
 		});
