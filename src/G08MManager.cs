@@ -69,9 +69,9 @@ public class G08MManager : MonoBehaviour {
     obj.transform.localPosition = Vector3.zero;
     obj.transform.name = "Result Window";
 
-    MGameResultWindowUIManager ageResultWindowManager = obj.GetComponent<MGameResultWindowUIManager>();
-    ageResultWindowManager.ShowResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
-    ageResultWindowManager._butClose.onClick.AddListener(() => {
+    MGameResultWindowUIManager resultWindowManager = obj.GetComponent<MGameResultWindowUIManager>();
+    resultWindowManager.ShowResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
+    resultWindowManager._butClose.onClick.AddListener(() => {
       SetState(State.GOTOMAIN);
     });
   }
