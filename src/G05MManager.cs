@@ -224,8 +224,8 @@ public class G05MManager : MonoBehaviour
                 // before it. The line uses the same delay, so it appears with the circle.
                 if (cnt > 1)
                 {
-                    GameObject A = _objBuffer[cnt-2] as GameObject;
-                    DrawLine(A, roundObj, 1f * cnt);
+                    GameObject PREV_OBJ = _objBuffer[cnt-2] as GameObject;
+                    DrawLine(PREV_OBJ, roundObj, 1f * cnt);
                 }
 
                 // List order is the answer order that ObjectClicked checks against.
@@ -365,8 +365,8 @@ public class G05MManager : MonoBehaviour
                     //Line
                     if (i > 0)
                     {
-                        GameObject AA = _objBuffer[i - 1] as GameObject;
-                        DrawLine(AA, OBJ, 0);
+                        GameObject PREV_OBJ = _objBuffer[i - 1] as GameObject;
+                        DrawLine(PREV_OBJ, OBJ, 0);
                     }
                 }
                 else
