@@ -176,11 +176,11 @@ public class G05MManager : MonoBehaviour
                 bool TOO_CLOSE = false;
                 for(int i=0; i<_objBuffer.Count; i++)
                 {
-                    GameObject tmpObj = _objBuffer[i] as GameObject;
-                    float TMP_DISTANCE = Vector3.Distance(tmpObj.transform.localPosition, new Vector3(TARGET_X, TARGET_Y, 0));
+                    GameObject placedObj = _objBuffer[i] as GameObject;
+                    float DISTANCE = Vector3.Distance(placedObj.transform.localPosition, new Vector3(TARGET_X, TARGET_Y, 0));
                     // The circle prefab's width is the minimum spacing between centres, so circles
                     // do not overlap.
-                    if (TMP_DISTANCE <= RT.rect.width)
+                    if (DISTANCE <= RT.rect.width)
                     {
                         TOO_CLOSE = true;
                     }
@@ -231,8 +231,8 @@ public class G05MManager : MonoBehaviour
                 // List order is the answer order that ObjectClicked checks against.
                 _objBuffer.Add(roundObj);
 
-                ToggleButton addEvent = roundObj.GetComponent<ToggleButton>();
-                addEvent.onClick.AddListener(() =>
+                ToggleButton roundButton = roundObj.GetComponent<ToggleButton>();
+                roundButton.onClick.AddListener(() =>
                 {
                     ObjectClicked(roundObj);
 				});
@@ -455,8 +455,8 @@ public class G05MManager : MonoBehaviour
             FLYING_TEXT_TEXT.text = "+" + SCORE;
             FLYING_TEXT_TEXT.color = new Color32(20, 199, 174, 255);
         }
-        GameEffectManager fx2 = FLYING_TEXT.GetComponent<GameEffectManager>();
-        fx2.FlyUpAndDestroy(100f, 1.5f, 0f);
+        GameEffectManager fx = FLYING_TEXT.GetComponent<GameEffectManager>();
+        fx.FlyUpAndDestroy(100f, 1.5f, 0f);
     }
 
     /// <summary>
