@@ -537,8 +537,8 @@ public class G05MManager : MonoBehaviour
 
             // Atan2 converted to degrees gives the direction from start to end. For example, a
             // rise of 1 over a run of 1 gives 45.
-            float rotation_radians = (float)(Mathf.Atan2((y2 - y1), (x2 - x1)) * 180 / Math.PI);
-            DRAW_LINE.GetComponent<RectTransform>().Rotate(new Vector3(0.0f, 0.0f, rotation_radians));
+            float rotation_degrees = (float)(Mathf.Atan2((y2 - y1), (x2 - x1)) * 180 / Math.PI);
+            DRAW_LINE.GetComponent<RectTransform>().Rotate(new Vector3(0.0f, 0.0f, rotation_degrees));
 
             drawLineComponent.init(GO_S, GO_E, 10);
         }
