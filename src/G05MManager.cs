@@ -166,8 +166,8 @@ public class G05MManager : MonoBehaviour
         while (cnt < _objectCount)
         {
             GameObject roundObj = null;
-            bool CREATE = false;
-            while (CREATE == false)
+            bool PLACED = false;
+            while (PLACED == false)
             {
                 // Pick random points inside the board until one is farther than one circle width
                 // from every circle already placed.
@@ -192,7 +192,7 @@ public class G05MManager : MonoBehaviour
                     roundObj.name = "roundObj_" + cnt;
                     roundObj.transform.SetParent(_panBoard.gameObject.transform);
                     roundObj.transform.localPosition = new Vector3(TARGET_X, TARGET_Y, 0f);
-                    CREATE = true;
+                    PLACED = true;
                 }
             }
             
