@@ -207,11 +207,11 @@ public class G06MManager : MonoBehaviour
         while (I < _objectCount) {
             GameObject _OBJ = null;
 
-            bool _checking = false;
+            bool _placed = false;
             // This retries until a spot is found that is more than one ball width plus 10 from
             // every existing ball. It has no retry limit, so a board too small for _objectCount
             // balls would loop forever.
-            while (!_checking) {
+            while (!_placed) {
                 // pick positions and numbers
 
                 RectTransform _buttonRT = this._roundObject.GetComponent<RectTransform>();
@@ -220,23 +220,23 @@ public class G06MManager : MonoBehaviour
                 // 150 is kept clear at the top and bottom of the board so balls stay off those
                 // edges. X uses the full width.
                 float _posY = UnityEngine.Random.Range(_panBoardRT.rect.yMin+150, _panBoardRT.rect.yMax-150);
-                bool _isDuplicate = false;
+                bool _tooClose = false;
 
                 for (int J = 0; J < _objBuffer.Count; J++) {
-                    GameObject _OBJ_BUFFER = _objBuffer[J] as GameObject;
-                    float _compareDist = Vector3.Distance(_OBJ_BUFFER.transform.localPosition, new Vector3(_posX, _posY, 0));
+                    GameObject _placedObj = _objBuffer[J] as GameObject;
+                    float _compareDist = Vector3.Distance(_placedObj.transform.localPosition, new Vector3(_posX, _posY, 0));
                     if (_compareDist <= _buttonRT.rect.width + 10) {
-                        _isDuplicate = true;
+                        _tooClose = true;
                     }
                 }
 
-                if (!_isDuplicate) {
+                if (!_tooClose) {
                     _OBJ = GameObject.Instantiate(this._roundObject, new Vector3(_posX, _posY, 0), Quaternion.AngleAxis(0f, Vector3.one)) as GameObject;
                     _OBJ.name = "numberObj_" + I;
                     _OBJ.transform.SetParent(_panBoard.transform);
                     _OBJ.transform.localPosition = new Vector3(_posX, _posY, 0);
 
-                    _checking = true;
+                    _placed = true;
                 }
             }
 
@@ -250,8 +250,8 @@ public class G06MManager : MonoBehaviour
                 }
                 _calcurationResult += _number;
 
-                ButtonWithText _highlighter = _OBJ.GetComponent<ButtonWithText>();
-                _highlighter.buttonText = _number + string.Empty;
+                ButtonWithText _label = _OBJ.GetComponent<ButtonWithText>();
+                _label.buttonText = _number + string.Empty;
 
 				// Only the last ball's pop-in triggers OnCompleteLevelSetting. The timer starts
 				// once every ball is visible, and the delays grow by 0.2 seconds per ball.
