@@ -172,30 +172,30 @@ public class G08MManager : MonoBehaviour {
     _objBufferFack.Clear();
     for (int i = 0; i < _objectCount; i++) {
       GameObject roundObj = null;
-      var newPositionCheck = false;
+      var placed = false;
       // The loop retries random positions until one is farther than one ball width from every
       // target placed so far; crowded boards with many balls may take many tries.
-      while (!newPositionCheck) {
+      while (!placed) {
         var x = UnityEngine.Random.Range(_panBoardRT.rect.xMin + 70, _panBoardRT.rect.xMax - 70);
         var y = UnityEngine.Random.Range(_panBoardRT.rect.yMin + 70, _panBoardRT.rect.yMax - 70);
-        var newPosCheck = false;
+        var tooClose = false;
         // Only targets are checked against each other here; decoys from MakeFackBall are placed
         // anywhere and can overlap.
         for (int k = 0; k < _objBuffer.Count; k++) {
           var obj = _objBuffer[k] as GameObject;
           var dist = Vector3.Distance(obj.transform.localPosition, new Vector3(x, y, 0));
           if (dist <= _ballObject.GetComponent<RectTransform>().rect.width) { // 겹치는 부분 있을 경우
-            newPosCheck = true;
+            tooClose = true;
           }
         }
 
-        if (!newPosCheck) {
+        if (!tooClose) {
           roundObj = (GameObject)
           Instantiate(_ballObject, new Vector3(x, y, 0), Quaternion.AngleAxis(0, Vector3.one));
           roundObj.name = "roundObj_" + i;
           roundObj.transform.SetParent(_panBoard.transform);
           roundObj.transform.localPosition = new Vector3(x, y, 0);
-          newPositionCheck = true;
+          placed = true;
         }
       }
       if (roundObj != null) {
