@@ -203,32 +203,32 @@ public class G07MManager : MonoBehaviour {
 
 		_objBuffer.Clear ();
 		_answerButtonBuffer.Clear ();
-		RectTransform rTemp = _blockObject.GetComponent<RectTransform>();
+		RectTransform blockRT = _blockObject.GetComponent<RectTransform>();
 
-		int i2 = 0;
+		int number = 0;
 		// Builds a 5x5 grid of 25 tiles, laid out column by column from the board's bottom-left
 		// corner with a 5-unit inset.
 		for(int x=0; x<5; x++){
 			for(int y=0; y<5; y++){
-				float x2 = _panBoardRT.rect.xMin + x * rTemp.sizeDelta.x + rTemp.sizeDelta.x / 2 + 5f;
-				float y2 = _panBoardRT.rect.yMin + y * rTemp.sizeDelta.y + rTemp.sizeDelta.y / 2 + 5f;
+				float tileX = _panBoardRT.rect.xMin + x * blockRT.sizeDelta.x + blockRT.sizeDelta.x / 2 + 5f;
+				float tileY = _panBoardRT.rect.yMin + y * blockRT.sizeDelta.y + blockRT.sizeDelta.y / 2 + 5f;
 
-				GameObject go = (GameObject) Instantiate (_blockObject, new Vector3 (x2, y2, 0f), Quaternion.AngleAxis (0, Vector3.one));
-				go.name = "numberObj_"+ i2++;
+				GameObject go = (GameObject) Instantiate (_blockObject, new Vector3 (tileX, tileY, 0f), Quaternion.AngleAxis (0, Vector3.one));
+				go.name = "numberObj_"+ number++;
 				go.transform.SetParent (_panBoard.transform);
-				go.transform.localPosition = new Vector3 (x2, y2, 0f);
+				go.transform.localPosition = new Vector3 (tileX, tileY, 0f);
 				go.transform.localScale = new Vector3 (1f, 1f, 1f);
 
-				// i2 was already incremented in the name above, so it reaches 25 only on the last
+				// number was already incremented in the name above, so it reaches 25 only on the last
 				// tile. Only that tile's tween calls OnCompleteLevelSetting, and it starts after
 				// 0.75 s.
-				if (i2 == 25) {
+				if (number == 25) {
 					iTween.ScaleFrom (go, iTween.Hash (
 						"x", 0f,
 						"y", 0f,
 						"easeType", iTween.EaseType.easeOutExpo, 
 						"time", 0.5f, 
-						"delay", 0.03f*i2,     
+						"delay", 0.03f*number,     
 						"oncomplete", "OnCompleteLevelSetting", 
 						"oncompletetarget", this.gameObject)
 					);
@@ -238,7 +238,7 @@ public class G07MManager : MonoBehaviour {
 						"y", 0f,
 						"easeType", iTween.EaseType.easeOutExpo, 
 						"time", 0.2f, 
-						"delay", 0.03f*i2,     
+						"delay", 0.03f*number,     
 						"oncompletetarget", this.gameObject)
 					);
 				}
@@ -249,23 +249,23 @@ public class G07MManager : MonoBehaviour {
 		int selectedCount = 0;
 		_objBufferSelected.Clear ();
 
-		int ptTemp = 0;
+		int countOffset = 0;
 		if(_step < 2){
-			ptTemp = UnityEngine.Random.Range (0, 2);
+			countOffset = UnityEngine.Random.Range (0, 2);
 		}else if(_step < 4) {
-			ptTemp = UnityEngine.Random.Range (0, 3);
+			countOffset = UnityEngine.Random.Range (0, 3);
 		}else{
-			ptTemp = UnityEngine.Random.Range (0, 5);
+			countOffset = UnityEngine.Random.Range (0, 5);
 		}
 
-		// The `<=` picks _objectCount - ptTemp + 1 distinct tiles. For example, 4 objects with
-		// ptTemp 1 picks 4 tiles. Duplicate draws are retried, so this loop only ends if the
+		// The `<=` picks _objectCount - countOffset + 1 distinct tiles. For example, 4 objects with
+		// countOffset 1 picks 4 tiles. Duplicate draws are retried, so this loop only ends if the
 		// target is 25 or less.
-		while (selectedCount <= _objectCount - ptTemp) {
-			int rTemp2 = UnityEngine.Random.Range (0, 25);
-			GameObject go2 = _objBuffer [rTemp2] as GameObject;
-			if(!_objBufferSelected.Contains(go2)){
-				_objBufferSelected.Add(go2);
+		while (selectedCount <= _objectCount - countOffset) {
+			int tileIndex = UnityEngine.Random.Range (0, 25);
+			GameObject tile = _objBuffer [tileIndex] as GameObject;
+			if(!_objBufferSelected.Contains(tile)){
+				_objBufferSelected.Add(tile);
 				selectedCount++;
 			}
 		}
@@ -277,13 +277,13 @@ public class G07MManager : MonoBehaviour {
 		// The buttons show consecutive numbers starting at selectedCount - rVal2. Button rVal2
 		// then lands exactly on selectedCount. For example, with a count of 5 and rVal2 = 2, the
 		// buttons read 3, 4, 5, 6.
-		i2 = selectedCount - rVal2;
+		number = selectedCount - rVal2;
 		for (int m = 0; m < 4; m++) {
 			// Horizontal offset for button m. The button is created at the panel centre and then
 			// moved sideways by this amount.
 			float x2 = -rtRefAnswer.rect.width * 2 + m * rtRefAnswer.sizeDelta.x + m * 40;
 			GameObject go2 = (GameObject) Instantiate (_answerObject, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.one));
-			go2.name = "answerObj_"+ i2;
+			go2.name = "answerObj_"+ number;
 			go2.transform.SetParent (_panUIBotton.transform);
 			go2.transform.localPosition = new Vector3 (0, 0, 0);
 			go2.transform.localScale = new Vector3 (1f, 1f, 1f);
@@ -301,7 +301,7 @@ public class G07MManager : MonoBehaviour {
 					CheckAnswer (_butAnswer, true);
 				});
 			} else {
-				_butAnswer.GetComponent<ButtonWithText>().buttonText = "" + i2;
+				_butAnswer.GetComponent<ButtonWithText>().buttonText = "" + number;
 				_butAnswer.onClick.AddListener (() => {
 					CheckAnswer (_butAnswer, false);
 				});
@@ -310,10 +310,10 @@ public class G07MManager : MonoBehaviour {
 				"x", x2,
 				"easeType", iTween.EaseType.easeOutExpo, 
 				"time", 0.2f, 
-				"delay", 0.03f*i2,     
+				"delay", 0.03f*number,     
 				"oncompletetarget", this.gameObject)
 			);
-			i2++;
+			number++;
 		}
 	}
 
