@@ -273,28 +273,28 @@ public class G07MManager : MonoBehaviour {
 		RectTransform rtRefAnswer = _answerObject.GetComponent<RectTransform>();
 
 		int rVal = UnityEngine.Random.Range (selectedCount-4, selectedCount);
-		int rVal2 = UnityEngine.Random.Range (0, 4);
-		// The buttons show consecutive numbers starting at selectedCount - rVal2. Button rVal2
-		// then lands exactly on selectedCount. For example, with a count of 5 and rVal2 = 2, the
-		// buttons read 3, 4, 5, 6.
-		number = selectedCount - rVal2;
+		int correctIndex = UnityEngine.Random.Range (0, 4);
+		// The buttons show consecutive numbers starting at selectedCount - correctIndex. Button
+		// correctIndex then lands exactly on selectedCount. For example, with a count of 5 and
+		// correctIndex = 2, the buttons read 3, 4, 5, 6.
+		number = selectedCount - correctIndex;
 		for (int m = 0; m < 4; m++) {
 			// Horizontal offset for button m. The button is created at the panel centre and then
 			// moved sideways by this amount.
-			float x2 = -rtRefAnswer.rect.width * 2 + m * rtRefAnswer.sizeDelta.x + m * 40;
-			GameObject go2 = (GameObject) Instantiate (_answerObject, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.one));
-			go2.name = "answerObj_"+ number;
-			go2.transform.SetParent (_panUIBotton.transform);
-			go2.transform.localPosition = new Vector3 (0, 0, 0);
-			go2.transform.localScale = new Vector3 (1f, 1f, 1f);
+			float answerX = -rtRefAnswer.rect.width * 2 + m * rtRefAnswer.sizeDelta.x + m * 40;
+			GameObject answerObj = (GameObject) Instantiate (_answerObject, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.one));
+			answerObj.name = "answerObj_"+ number;
+			answerObj.transform.SetParent (_panUIBotton.transform);
+			answerObj.transform.localPosition = new Vector3 (0, 0, 0);
+			answerObj.transform.localScale = new Vector3 (1f, 1f, 1f);
 
-			_answerButtonBuffer.Add (go2 );
+			_answerButtonBuffer.Add (answerObj );
 
-			ToggleButton _butAnswer = go2.GetComponent<ToggleButton>();
+			ToggleButton _butAnswer = answerObj.GetComponent<ToggleButton>();
 
 			// _correctAnswer holds the button index, not the count. CheckAnswer compares it
 			// against positions in _answerButtonBuffer.
-			if (m == rVal2) {
+			if (m == correctIndex) {
 				_correctAnswer = m;
 				_butAnswer.GetComponent<ButtonWithText>().buttonText = "" + selectedCount;
 				_butAnswer.onClick.AddListener (() => {
@@ -306,8 +306,8 @@ public class G07MManager : MonoBehaviour {
 					CheckAnswer (_butAnswer, false);
 				});
 			}
-			iTween.MoveBy (go2, iTween.Hash (
-				"x", x2,
+			iTween.MoveBy (answerObj, iTween.Hash (
+				"x", answerX,
 				"easeType", iTween.EaseType.easeOutExpo, 
 				"time", 0.2f, 
 				"delay", 0.03f*number,     
@@ -450,8 +450,8 @@ public class G07MManager : MonoBehaviour {
 			ShowFloatingScore (_panBoard.transform.localPosition, temp);
 
 			for (int i = 0; i < _answerButtonBuffer.Count; i++) {
-				GameObject go2 = _answerButtonBuffer [i] as GameObject;
-				ToggleButton _tb = go2.GetComponent<ToggleButton> ();
+				GameObject answerObj = _answerButtonBuffer [i] as GameObject;
+				ToggleButton _tb = answerObj.GetComponent<ToggleButton> ();
 				// On a right answer only the chosen button stays. On a wrong answer the correct
 				// button stays instead, so the player sees the right count.
 				if (_tb != BUTTON) {
@@ -472,8 +472,8 @@ public class G07MManager : MonoBehaviour {
 			ShowFloatingScore (_panBoard.transform.localPosition, 0);
 
 			for (int i = 0; i < _answerButtonBuffer.Count; i++) {
-				GameObject go2 = _answerButtonBuffer [i] as GameObject;
-				ToggleButton _tb = go2.GetComponent<ToggleButton> ();
+				GameObject answerObj = _answerButtonBuffer [i] as GameObject;
+				ToggleButton _tb = answerObj.GetComponent<ToggleButton> ();
 				if (i != _correctAnswer) {
 					_tb.HideScale ();
 				}
