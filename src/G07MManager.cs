@@ -64,7 +64,7 @@ public class G07MManager : MonoBehaviour {
 	ArrayList _objBufferSelected = new ArrayList();
 	ArrayList _answerButtonBuffer = new ArrayList();
 
-	private Sprite[] _flagSprites;
+	private Sprite[] _cardSprites;
 
 	private RectTransform _panBoardRT;
 
@@ -381,12 +381,12 @@ public class G07MManager : MonoBehaviour {
 	void OnCompleteLevelSetting(){
 		// Every selected tile shows the same randomly chosen sprite, and that shared picture is
 		// what the player counts.
-		Sprite sprTemp = GetSpriteByRandom (_flagSprites);
+		Sprite cardSprite = GetSpriteByRandom (_cardSprites);
 		for (int i = 0; i < _objBufferSelected.Count; i++) {
 			GameObject go = _objBufferSelected [i] as GameObject;
 
 			go.GetComponent<Image>().color = new Color32 (255, 255, 255, 255);
-			go.GetComponent<Image>().sprite = sprTemp;
+			go.GetComponent<Image>().sprite = cardSprite;
 
 			// The last selected tile's pop-in starts the round timer, so time only runs once all
 			// the pictures are visible.
@@ -619,8 +619,8 @@ public class G07MManager : MonoBehaviour {
 	}
 
 	void LoadResources(){
-		string pathForFlagSprites = "uiCards";
-		_flagSprites = Resources.LoadAll<Sprite> (pathForFlagSprites);
+		string pathForCardSprites = "uiCards";
+		_cardSprites = Resources.LoadAll<Sprite> (pathForCardSprites);
 	}
 
 	public Sprite GetSpriteByName(string SPRNAME, Sprite[] SPRARRAY){
