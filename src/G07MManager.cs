@@ -442,12 +442,12 @@ public class G07MManager : MonoBehaviour {
 
 			// For example, with MaxTime 10, CurrentTime 6 (4 seconds used) and 5 objects, the round
 			// scores 10 - 4*5*0.1 = 8. A negative result is clamped to 0.
-			float temp = (_mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime)*_objectCount*0.1f));
-			if (temp < 0) {
-				temp = 0f;
+			float score = (_mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime)*_objectCount*0.1f));
+			if (score < 0) {
+				score = 0f;
 			}
-			_resultScore += temp;
-			ShowFloatingScore (_panBoard.transform.localPosition, temp);
+			_resultScore += score;
+			ShowFloatingScore (_panBoard.transform.localPosition, score);
 
 			for (int i = 0; i < _answerButtonBuffer.Count; i++) {
 				GameObject answerObj = _answerButtonBuffer [i] as GameObject;
@@ -634,8 +634,8 @@ public class G07MManager : MonoBehaviour {
 	public Sprite GetSpriteByRandom(Sprite[] SPRARRAY){
 		// Range with int bounds excludes the upper bound, so any index is valid. An empty array
 		// makes the indexing throw.
-		int ptValue = UnityEngine.Random.Range (0, SPRARRAY.Length);
-		return SPRARRAY [ptValue];
+		int index = UnityEngine.Random.Range (0, SPRARRAY.Length);
+		return SPRARRAY [index];
 	}
 
 	public void showChatBox(string MESSAGE, float TIME){
