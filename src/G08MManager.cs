@@ -208,8 +208,8 @@ public class G08MManager : MonoBehaviour {
         } else {
           iTween.ScaleFrom(roundObj, iTween.Hash("x", 0, "y", 0, "easeType", iTween.EaseType.easeOutBack, "time", 0.5f, "delay", 0.5f, "oncompletetarget", gameObject));
         }
-        var gemRoundObjScrtip = roundObj.GetComponent<GameEffectManager>();
-        gemRoundObjScrtip.FlyForward();
+        var effectScript = roundObj.GetComponent<GameEffectManager>();
+        effectScript.FlyForward();
         _objBuffer.Add(roundObj);
         var toggleButtonObjScript = roundObj.GetComponent<ToggleButton>();
         toggleButtonObjScript.onClick.AddListener(() => {
@@ -245,8 +245,8 @@ public class G08MManager : MonoBehaviour {
       // The 1.5 second delay keeps a new decoy invisible at first, so it seems to join the moving
       // balls after a moment.
       iTween.ScaleFrom(roundObj, iTween.Hash("x", 0, "y", 0, "easeType", iTween.EaseType.easeOutBack, "time", 0.5f, "delay", 1.5f, "oncompletetarget", gameObject));
-      var gemRoundObjScrtip = roundObj.GetComponent<GameEffectManager>();
-      gemRoundObjScrtip.FlyForward();
+      var effectScript = roundObj.GetComponent<GameEffectManager>();
+      effectScript.FlyForward();
       _objBufferFack.Add(roundObj);
       var toggleButtonObjScript = roundObj.GetComponent<ToggleButton>();
       toggleButtonObjScript.onClick.AddListener(() => {
@@ -260,13 +260,13 @@ public class G08MManager : MonoBehaviour {
   void StopAllBalls() {
     for (int i = 0; i < _objBuffer.Count; i++) {
       var obj = _objBuffer[i] as GameObject;
-      var gemRoundObjScrtip = obj.GetComponent<GameEffectManager>();
-      gemRoundObjScrtip.FlyStop();
+      var effectScript = obj.GetComponent<GameEffectManager>();
+      effectScript.FlyStop();
     }
     for (int i = 0; i < _objBufferFack.Count; i++) {
       var obj = _objBufferFack[i] as GameObject;
-      var gemRoundObjScrtip = obj.GetComponent<GameEffectManager>();
-      gemRoundObjScrtip.FlyStop();
+      var effectScript = obj.GetComponent<GameEffectManager>();
+      effectScript.FlyStop();
     }
   }
 
@@ -394,13 +394,13 @@ public class G08MManager : MonoBehaviour {
     flyingScoreObj.name = "gainedScore_" + SCORE;
     flyingScoreObj.transform.SetParent(_panBoard.transform);
     flyingScoreObj.transform.localPosition = POSITION;
-    var scoreScoreText = flyingScoreObj.GetComponent<Text>();
+    var scoreText = flyingScoreObj.GetComponent<Text>();
     if (SCORE < 0) {
-      scoreScoreText.text = string.Empty + SCORE.ToString("f0");
-      scoreScoreText.color = new Color32(255, 0, 0, 255);
+      scoreText.text = string.Empty + SCORE.ToString("f0");
+      scoreText.color = new Color32(255, 0, 0, 255);
     } else {
-      scoreScoreText.text = "+" + SCORE.ToString("f0");
-      scoreScoreText.color = new Color32(20, 199, 174, 255);
+      scoreText.text = "+" + SCORE.ToString("f0");
+      scoreText.color = new Color32(20, 199, 174, 255);
     }
     var flyingScoreScript = flyingScoreObj.GetComponent<GameEffectManager>();
     flyingScoreScript.FlyUpAndDestroy(100f, 1.5f, 0f);
