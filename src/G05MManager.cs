@@ -82,8 +82,6 @@ public class G05MManager : MonoBehaviour
 
     void ShowUI()
     {
-        RectTransform AA_RT = _panUITop.GetComponent<RectTransform>();
-
         // This slide and the intro punch below run at the same time; the punch's completion, not
         // this one, moves the intro on to "START".
         iTween.MoveBy(_panUITop, iTween.Hash("y", -75f, "easeType", iTween.EaseType.linear, "time", 0.6f, "oncomplete", "OnCompleteShowUI", "oncompletetarget", gameObject));
@@ -168,8 +166,8 @@ public class G05MManager : MonoBehaviour
         while (cnt < _objectCount)
         {
             GameObject roundObj = null;
-            bool CREATE = false;
-            while (CREATE == false)
+            bool PLACED = false;
+            while (PLACED == false)
             {
                 // Pick random points inside the board until one is farther than one circle width
                 // from every circle already placed.
@@ -178,11 +176,11 @@ public class G05MManager : MonoBehaviour
                 bool TOO_CLOSE = false;
                 for(int i=0; i<_objBuffer.Count; i++)
                 {
-                    GameObject tmpObj = _objBuffer[i] as GameObject;
-                    float TMP_DISTANCE = Vector3.Distance(tmpObj.transform.localPosition, new Vector3(TARGET_X, TARGET_Y, 0));
+                    GameObject placedObj = _objBuffer[i] as GameObject;
+                    float DISTANCE = Vector3.Distance(placedObj.transform.localPosition, new Vector3(TARGET_X, TARGET_Y, 0));
                     // The circle prefab's width is the minimum spacing between centres, so circles
                     // do not overlap.
-                    if (TMP_DISTANCE <= RT.rect.width)
+                    if (DISTANCE <= RT.rect.width)
                     {
                         TOO_CLOSE = true;
                     }
@@ -194,7 +192,7 @@ public class G05MManager : MonoBehaviour
                     roundObj.name = "roundObj_" + cnt;
                     roundObj.transform.SetParent(_panBoard.gameObject.transform);
                     roundObj.transform.localPosition = new Vector3(TARGET_X, TARGET_Y, 0f);
-                    CREATE = true;
+                    PLACED = true;
                 }
             }
             
@@ -226,15 +224,15 @@ public class G05MManager : MonoBehaviour
                 // before it. The line uses the same delay, so it appears with the circle.
                 if (cnt > 1)
                 {
-                    GameObject A = _objBuffer[cnt-2] as GameObject;
-                    DrawLine(A, roundObj, 1f * cnt);
+                    GameObject PREV_OBJ = _objBuffer[cnt-2] as GameObject;
+                    DrawLine(PREV_OBJ, roundObj, 1f * cnt);
                 }
 
                 // List order is the answer order that ObjectClicked checks against.
                 _objBuffer.Add(roundObj);
 
-                ToggleButton addEvent = roundObj.GetComponent<ToggleButton>();
-                addEvent.onClick.AddListener(() =>
+                ToggleButton roundButton = roundObj.GetComponent<ToggleButton>();
+                roundButton.onClick.AddListener(() =>
                 {
                     ObjectClicked(roundObj);
 				});
@@ -367,8 +365,8 @@ public class G05MManager : MonoBehaviour
                     //Line
                     if (i > 0)
                     {
-                        GameObject AA = _objBuffer[i - 1] as GameObject;
-                        DrawLine(AA, OBJ, 0);
+                        GameObject PREV_OBJ = _objBuffer[i - 1] as GameObject;
+                        DrawLine(PREV_OBJ, OBJ, 0);
                     }
                 }
                 else
@@ -440,12 +438,12 @@ public class G05MManager : MonoBehaviour
     /// Negative scores are shown in red with their own minus sign. Zero or positive scores are
     /// shown with a leading "+".
     /// </summary>
-    void ShowFloatingScore(Vector3 V3, float SCORE)
+    void ShowFloatingScore(Vector3 POSITION, float SCORE)
     {
         GameObject FLYING_TEXT = (GameObject)GameObject.Instantiate(_flyingScore, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0, Vector3.one));
         FLYING_TEXT.name = "gainedScore_" + SCORE;
         FLYING_TEXT.transform.SetParent(_panBoard.gameObject.transform);
-        FLYING_TEXT.transform.localPosition = V3;
+        FLYING_TEXT.transform.localPosition = POSITION;
         Text FLYING_TEXT_TEXT = FLYING_TEXT.GetComponent<Text>();
         if(SCORE < 0)
         {
@@ -457,8 +455,8 @@ public class G05MManager : MonoBehaviour
             FLYING_TEXT_TEXT.text = "+" + SCORE;
             FLYING_TEXT_TEXT.color = new Color32(20, 199, 174, 255);
         }
-        GameEffectManager fx2 = FLYING_TEXT.GetComponent<GameEffectManager>();
-        fx2.FlyUpAndDestroy(100f, 1.5f, 0f);
+        GameEffectManager fx = FLYING_TEXT.GetComponent<GameEffectManager>();
+        fx.FlyUpAndDestroy(100f, 1.5f, 0f);
     }
 
     /// <summary>
@@ -525,7 +523,6 @@ public class G05MManager : MonoBehaviour
             // The line is as long as the local-space distance between the two centres, and 10
             // units thick.
             float fDist = Vector3.Distance(GO_S.transform.localPosition, GO_E.transform.localPosition);
-            float angle = Vector3.Angle(GO_S.transform.position, GO_E.transform.position);
 
             DRAW_LINE.GetComponent<RectTransform>().sizeDelta = new Vector2(fDist, 10);
 
@@ -540,8 +537,8 @@ public class G05MManager : MonoBehaviour
 
             // Atan2 converted to degrees gives the direction from start to end. For example, a
             // rise of 1 over a run of 1 gives 45.
-            float rotation_radians = (float)(Mathf.Atan2((y2 - y1), (x2 - x1)) * 180 / Math.PI);
-            DRAW_LINE.GetComponent<RectTransform>().Rotate(new Vector3(0.0f, 0.0f, rotation_radians));
+            float rotation_degrees = (float)(Mathf.Atan2((y2 - y1), (x2 - x1)) * 180 / Math.PI);
+            DRAW_LINE.GetComponent<RectTransform>().Rotate(new Vector3(0.0f, 0.0f, rotation_degrees));
 
             drawLineComponent.init(GO_S, GO_E, 10);
         }

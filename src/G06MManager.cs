@@ -207,11 +207,11 @@ public class G06MManager : MonoBehaviour
         while (I < _objectCount) {
             GameObject _OBJ = null;
 
-            bool _checking = false;
+            bool _placed = false;
             // This retries until a spot is found that is more than one ball width plus 10 from
             // every existing ball. It has no retry limit, so a board too small for _objectCount
             // balls would loop forever.
-            while (!_checking) {
+            while (!_placed) {
                 // pick positions and numbers
 
                 RectTransform _buttonRT = this._roundObject.GetComponent<RectTransform>();
@@ -220,23 +220,23 @@ public class G06MManager : MonoBehaviour
                 // 150 is kept clear at the top and bottom of the board so balls stay off those
                 // edges. X uses the full width.
                 float _posY = UnityEngine.Random.Range(_panBoardRT.rect.yMin+150, _panBoardRT.rect.yMax-150);
-                bool _isDuplicate = false;
+                bool _tooClose = false;
 
                 for (int J = 0; J < _objBuffer.Count; J++) {
-                    GameObject _OBJ_BUFFER = _objBuffer[J] as GameObject;
-                    float _compareDist = Vector3.Distance(_OBJ_BUFFER.transform.localPosition, new Vector3(_posX, _posY, 0));
+                    GameObject _placedObj = _objBuffer[J] as GameObject;
+                    float _compareDist = Vector3.Distance(_placedObj.transform.localPosition, new Vector3(_posX, _posY, 0));
                     if (_compareDist <= _buttonRT.rect.width + 10) {
-                        _isDuplicate = true;
+                        _tooClose = true;
                     }
                 }
 
-                if (!_isDuplicate) {
+                if (!_tooClose) {
                     _OBJ = GameObject.Instantiate(this._roundObject, new Vector3(_posX, _posY, 0), Quaternion.AngleAxis(0f, Vector3.one)) as GameObject;
                     _OBJ.name = "numberObj_" + I;
                     _OBJ.transform.SetParent(_panBoard.transform);
                     _OBJ.transform.localPosition = new Vector3(_posX, _posY, 0);
 
-                    _checking = true;
+                    _placed = true;
                 }
             }
 
@@ -250,8 +250,8 @@ public class G06MManager : MonoBehaviour
                 }
                 _calcurationResult += _number;
 
-                ButtonWithText _highlighter = _OBJ.GetComponent<ButtonWithText>();
-                _highlighter.buttonText = _number + string.Empty;
+                ButtonWithText _label = _OBJ.GetComponent<ButtonWithText>();
+                _label.buttonText = _number + string.Empty;
 
 				// Only the last ball's pop-in triggers OnCompleteLevelSetting. The timer starts
 				// once every ball is visible, and the delays grow by 0.2 seconds per ball.
@@ -351,14 +351,14 @@ public class G06MManager : MonoBehaviour
 	}
 
 
-    void CheckAnswer(ToggleButton GO, Answer ANSWER) {
+    void CheckAnswer(ToggleButton BUTTON, Answer ANSWER) {
         // Clicks are ignored outside PLAY. This blocks double answers during the hide animation,
         // while paused and during the intro.
         if (this._state != State.PLAY) {
             return;
         }
 
-        GO.Animate ();
+        BUTTON.Animate ();
 
         _slectedIndex++;
         bool _answerResult = false;
@@ -452,11 +452,11 @@ public class G06MManager : MonoBehaviour
     /// A negative score is shown in red with no plus sign. Zero and positive scores get a plus sign
     /// and the teal colour.
     /// </summary>
-    void ShowFloatingScore(Vector3 V3, float SCORE) {
+    void ShowFloatingScore(Vector3 POSITION, float SCORE) {
         GameObject floatingScore = GameObject.Instantiate(this._flyingScore, new Vector3(0, 0, 0), Quaternion.AngleAxis(0, Vector3.one)) as GameObject;
         floatingScore.name = "gainedScore_" + SCORE;
         floatingScore.transform.SetParent(_panBoard.transform);
-        floatingScore.transform.localPosition = V3;
+        floatingScore.transform.localPosition = POSITION;
 
         Text scoreText = floatingScore.GetComponent<Text>();
         if (SCORE < 0) {
@@ -502,13 +502,13 @@ public class G06MManager : MonoBehaviour
 
     /// <summary> 모든 Qurz를 다 풀었을 때...</summary>
     private void GameOver() {
-        string _title = "Result";
-        string _result_score =  string.Empty + this._resultScore.ToString("f0");
-        string _nuron_gained =  "+" + _countAnswerCorrect + " Neuron";
-        string _correct_count = ":" + _countAnswerCorrect.ToString("f0");
-        string _wrong_count = ":" + _countAnswerWrong.ToString("f0");
+        string TITLE = "Result";
+        string RESULT_SCORE =  string.Empty + this._resultScore.ToString("f0");
+        string NURON_GAINED =  "+" + _countAnswerCorrect + " Neuron";
+        string CNT_CORRECT = ":" + _countAnswerCorrect.ToString("f0");
+        string CNT_WRONG = ":" + _countAnswerWrong.ToString("f0");
 
-        showResultWindow(_title, _result_score, _nuron_gained, _correct_count, _wrong_count);
+        showResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
     }
 
 
@@ -592,18 +592,18 @@ public class G06MManager : MonoBehaviour
 	/// <param name="MESSAGE"> 보여줄 텍스트 </param>
 	/// <param name="TIME"> 보여줄 시간 </param>
 	public void showChatBox(string MESSAGE, float TIME){
-		GameObject _GO_CHR = GameObject.Instantiate(
+		GameObject _GO_TOAST = GameObject.Instantiate(
 			this._chatBox, 
 			new Vector3(0, 0, 0), 
 			Quaternion.AngleAxis(0, Vector3.zero)
 		) as GameObject;
-		_GO_CHR.transform.SetParent(this._panBoard.gameObject.transform);
-		_GO_CHR.transform.localScale = Vector3.one;
-		_GO_CHR.transform.localPosition = new Vector3(0, -290, 0);
-		_GO_CHR.transform.name = "Toast";
+		_GO_TOAST.transform.SetParent(this._panBoard.gameObject.transform);
+		_GO_TOAST.transform.localScale = Vector3.one;
+		_GO_TOAST.transform.localPosition = new Vector3(0, -290, 0);
+		_GO_TOAST.transform.name = "Toast";
 		
-		ChatBoxManager _CBM = _GO_CHR.GetComponent<ChatBoxManager>();
-		_CBM.SetChatBox(MESSAGE, TIME);
+		ChatBoxManager _CHAT_BOX_MAN = _GO_TOAST.GetComponent<ChatBoxManager>();
+		_CHAT_BOX_MAN.SetChatBox(MESSAGE, TIME);
 	}
 
 	/// <summary> prefab을 생성해서 text를 설정한다 </summary>
@@ -623,10 +623,10 @@ public class G06MManager : MonoBehaviour
 		_GO_RESULT.transform.localPosition = Vector3.zero;
 		_GO_RESULT.transform.name = "Result Window";
         
-		MGameResultWindowUIManager _MGW = _GO_RESULT.GetComponent<MGameResultWindowUIManager>();
-        _MGW.ShowResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
+		MGameResultWindowUIManager _RESULT_WINDOW_MAN = _GO_RESULT.GetComponent<MGameResultWindowUIManager>();
+        _RESULT_WINDOW_MAN.ShowResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
 		// Closing the result window leaves for the main scene.
-		_MGW._butClose.onClick.AddListener (() => {
+		_RESULT_WINDOW_MAN._butClose.onClick.AddListener (() => {
 			this.SetState(State.GOTOMAIN);
 		});
 	}
@@ -634,23 +634,23 @@ public class G06MManager : MonoBehaviour
 
 	/// <summary> prefab을 생성해서 게임 일시정지 UI를 설정한다 </summary>
 	private void ShowPausePanel(){
-		GameObject _GO = GameObject.Instantiate(
+		GameObject _GO_PAUSE = GameObject.Instantiate(
 			this._mGamePausePanel, 
 			new Vector3(0, 0, 0), 
 			Quaternion.AngleAxis(0, Vector3.zero)
 		) as GameObject;
-		_GO.transform.SetParent(this._canvasMain.transform);
-		_GO.transform.localScale = Vector3.one;
-		_GO.transform.localPosition = Vector3.zero;
-		_GO.transform.name = "Pause panel";
+		_GO_PAUSE.transform.SetParent(this._canvasMain.transform);
+		_GO_PAUSE.transform.localScale = Vector3.one;
+		_GO_PAUSE.transform.localPosition = Vector3.zero;
+		_GO_PAUSE.transform.name = "Pause panel";
 
-		MGamePausePanelManager _MG_PAN_MAN = _GO.GetComponent<MGamePausePanelManager> ();
+		MGamePausePanelManager _PAUSE_PANEL_MAN = _GO_PAUSE.GetComponent<MGamePausePanelManager> ();
 		// STOP 버튼
-		_MG_PAN_MAN._butStop.onClick.AddListener (() => {
+		_PAUSE_PANEL_MAN._butStop.onClick.AddListener (() => {
             SetState(State.GOTOMAIN);
 		});
 		// RESUME 버튼
-		_MG_PAN_MAN._butResume.onClick.AddListener (() => {
+		_PAUSE_PANEL_MAN._butResume.onClick.AddListener (() => {
 			iTween.Resume (_panBoard, true);
 			// Resume restores the state saved by the SetState(PAUSE) call without running its
 			// entry action again, so an intro or a quiz being built goes on where it was paused.

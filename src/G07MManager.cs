@@ -64,7 +64,7 @@ public class G07MManager : MonoBehaviour {
 	ArrayList _objBufferSelected = new ArrayList();
 	ArrayList _answerButtonBuffer = new ArrayList();
 
-	private Sprite[] _flagSprites;
+	private Sprite[] _cardSprites;
 
 	private RectTransform _panBoardRT;
 
@@ -109,8 +109,6 @@ public class G07MManager : MonoBehaviour {
 	}
 
 	void ShowUI(){
-		RectTransform rt = _panUITop.GetComponent<RectTransform>();
-
 		iTween.MoveBy (_panUITop, iTween.Hash (
 			"y", -75f,
 			"easeType", iTween.EaseType.linear, 
@@ -205,32 +203,32 @@ public class G07MManager : MonoBehaviour {
 
 		_objBuffer.Clear ();
 		_answerButtonBuffer.Clear ();
-		RectTransform rTemp = _blockObject.GetComponent<RectTransform>();
+		RectTransform blockRT = _blockObject.GetComponent<RectTransform>();
 
-		int i2 = 0;
+		int number = 0;
 		// Builds a 5x5 grid of 25 tiles, laid out column by column from the board's bottom-left
 		// corner with a 5-unit inset.
 		for(int x=0; x<5; x++){
 			for(int y=0; y<5; y++){
-				float x2 = _panBoardRT.rect.xMin + x * rTemp.sizeDelta.x + rTemp.sizeDelta.x / 2 + 5f;
-				float y2 = _panBoardRT.rect.yMin + y * rTemp.sizeDelta.y + rTemp.sizeDelta.y / 2 + 5f;
+				float tileX = _panBoardRT.rect.xMin + x * blockRT.sizeDelta.x + blockRT.sizeDelta.x / 2 + 5f;
+				float tileY = _panBoardRT.rect.yMin + y * blockRT.sizeDelta.y + blockRT.sizeDelta.y / 2 + 5f;
 
-				GameObject go = (GameObject) Instantiate (_blockObject, new Vector3 (x2, y2, 0f), Quaternion.AngleAxis (0, Vector3.one));
-				go.name = "numberObj_"+ i2++;
+				GameObject go = (GameObject) Instantiate (_blockObject, new Vector3 (tileX, tileY, 0f), Quaternion.AngleAxis (0, Vector3.one));
+				go.name = "numberObj_"+ number++;
 				go.transform.SetParent (_panBoard.transform);
-				go.transform.localPosition = new Vector3 (x2, y2, 0f);
+				go.transform.localPosition = new Vector3 (tileX, tileY, 0f);
 				go.transform.localScale = new Vector3 (1f, 1f, 1f);
 
-				// i2 was already incremented in the name above, so it reaches 25 only on the last
+				// number was already incremented in the name above, so it reaches 25 only on the last
 				// tile. Only that tile's tween calls OnCompleteLevelSetting, and it starts after
 				// 0.75 s.
-				if (i2 == 25) {
+				if (number == 25) {
 					iTween.ScaleFrom (go, iTween.Hash (
 						"x", 0f,
 						"y", 0f,
 						"easeType", iTween.EaseType.easeOutExpo, 
 						"time", 0.5f, 
-						"delay", 0.03f*i2,     
+						"delay", 0.03f*number,     
 						"oncomplete", "OnCompleteLevelSetting", 
 						"oncompletetarget", this.gameObject)
 					);
@@ -240,7 +238,7 @@ public class G07MManager : MonoBehaviour {
 						"y", 0f,
 						"easeType", iTween.EaseType.easeOutExpo, 
 						"time", 0.2f, 
-						"delay", 0.03f*i2,     
+						"delay", 0.03f*number,     
 						"oncompletetarget", this.gameObject)
 					);
 				}
@@ -251,72 +249,71 @@ public class G07MManager : MonoBehaviour {
 		int selectedCount = 0;
 		_objBufferSelected.Clear ();
 
-		int ptTemp = 0;
+		int countOffset = 0;
 		if(_step < 2){
-			ptTemp = UnityEngine.Random.Range (0, 2);
+			countOffset = UnityEngine.Random.Range (0, 2);
 		}else if(_step < 4) {
-			ptTemp = UnityEngine.Random.Range (0, 3);
+			countOffset = UnityEngine.Random.Range (0, 3);
 		}else{
-			ptTemp = UnityEngine.Random.Range (0, 5);
+			countOffset = UnityEngine.Random.Range (0, 5);
 		}
 
-		// The `<=` picks _objectCount - ptTemp + 1 distinct tiles. For example, 4 objects with
-		// ptTemp 1 picks 4 tiles. Duplicate draws are retried, so this loop only ends if the
+		// The `<=` picks _objectCount - countOffset + 1 distinct tiles. For example, 4 objects with
+		// countOffset 1 picks 4 tiles. Duplicate draws are retried, so this loop only ends if the
 		// target is 25 or less.
-		while (selectedCount <= _objectCount - ptTemp) {
-			int rTemp2 = UnityEngine.Random.Range (0, 25);
-			GameObject go2 = _objBuffer [rTemp2] as GameObject;
-			if(!_objBufferSelected.Contains(go2)){
-				_objBufferSelected.Add(go2);
+		while (selectedCount <= _objectCount - countOffset) {
+			int tileIndex = UnityEngine.Random.Range (0, 25);
+			GameObject tile = _objBuffer [tileIndex] as GameObject;
+			if(!_objBufferSelected.Contains(tile)){
+				_objBufferSelected.Add(tile);
 				selectedCount++;
 			}
 		}
 
-		RectTransform rtUIBottom = _panUIBotton.GetComponent<RectTransform>();
 		RectTransform rtRefAnswer = _answerObject.GetComponent<RectTransform>();
 
 		int rVal = UnityEngine.Random.Range (selectedCount-4, selectedCount);
-		int rVal2 = UnityEngine.Random.Range (0, 4);
-		// The buttons show consecutive numbers starting at selectedCount - rVal2. Button rVal2
-		// then lands exactly on selectedCount. For example, with a count of 5 and rVal2 = 2, the
-		// buttons read 3, 4, 5, 6.
-		i2 = selectedCount - rVal2;
+		int correctIndex = UnityEngine.Random.Range (0, 4);
+		// The buttons show consecutive numbers starting at selectedCount - correctIndex. Button
+		// correctIndex then lands exactly on selectedCount. For example, with a count of 5 and
+		// correctIndex = 2, the buttons read 3, 4, 5, 6.
+		number = selectedCount - correctIndex;
 		for (int m = 0; m < 4; m++) {
 			// Horizontal offset for button m. The button is created at the panel centre and then
 			// moved sideways by this amount.
-			float x2 = -rtRefAnswer.rect.width * 2 + m * rtRefAnswer.sizeDelta.x + m * 40;
-			GameObject go2 = (GameObject) Instantiate (_answerObject, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.one));
-			go2.name = "answerObj_"+ i2;
-			go2.transform.SetParent (_panUIBotton.transform);
-			go2.transform.localPosition = new Vector3 (0, 0, 0);
-			go2.transform.localScale = new Vector3 (1f, 1f, 1f);
+			float answerX = -rtRefAnswer.rect.width * 2 + m * rtRefAnswer.sizeDelta.x + m * 40;
+			GameObject answerObj = (GameObject) Instantiate (_answerObject, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.one));
+			answerObj.name = "answerObj_"+ number;
+			answerObj.transform.SetParent (_panUIBotton.transform);
+			answerObj.transform.localPosition = new Vector3 (0, 0, 0);
+			answerObj.transform.localScale = new Vector3 (1f, 1f, 1f);
 
-			_answerButtonBuffer.Add (go2 );
+			_answerButtonBuffer.Add (answerObj );
 
-			ToggleButton _butAnswer = go2.GetComponent<ToggleButton>();
+			ToggleButton _butAnswer = answerObj.GetComponent<ToggleButton>();
 
 			// _correctAnswer holds the button index, not the count. CheckAnswer compares it
 			// against positions in _answerButtonBuffer.
-			if (m == rVal2) {
+			if (m == correctIndex) {
 				_correctAnswer = m;
 				_butAnswer.GetComponent<ButtonWithText>().buttonText = "" + selectedCount;
 				_butAnswer.onClick.AddListener (() => {
 					CheckAnswer (_butAnswer, true);
 				});
 			} else {
-				_butAnswer.GetComponent<ButtonWithText>().buttonText = "" + i2;
+				_butAnswer.GetComponent<ButtonWithText>().buttonText = "" + number;
 				_butAnswer.onClick.AddListener (() => {
 					CheckAnswer (_butAnswer, false);
 				});
 			}
-			iTween.MoveBy (go2, iTween.Hash (
-				"x", x2,
+			iTween.MoveBy (answerObj, iTween.Hash (
+				"x", answerX,
 				"easeType", iTween.EaseType.easeOutExpo, 
 				"time", 0.2f, 
-				"delay", 0.03f*i2,     
+				"delay", 0.03f*number,     
 				"oncompletetarget", this.gameObject)
 			);
-			i2++;
+			number++;
 		}
 	}
 
@@ -384,12 +381,12 @@ public class G07MManager : MonoBehaviour {
 	void OnCompleteLevelSetting(){
 		// Every selected tile shows the same randomly chosen sprite, and that shared picture is
 		// what the player counts.
-		Sprite sprTemp = GetSpriteByRandom (_flagSprites);
+		Sprite cardSprite = GetSpriteByRandom (_cardSprites);
 		for (int i = 0; i < _objBufferSelected.Count; i++) {
 			GameObject go = _objBufferSelected [i] as GameObject;
 
 			go.GetComponent<Image>().color = new Color32 (255, 255, 255, 255);
-			go.GetComponent<Image>().sprite = sprTemp;
+			go.GetComponent<Image>().sprite = cardSprite;
 
 			// The last selected tile's pop-in starts the round timer, so time only runs once all
 			// the pictures are visible.
@@ -422,7 +419,7 @@ public class G07MManager : MonoBehaviour {
 		SetState (State.PLAY);
 	}
 		
-	void CheckAnswer(ToggleButton GO, bool ISANSWER){
+	void CheckAnswer(ToggleButton BUTTON, bool ISANSWER){
 
 		// Rejects clicks outside PLAY, which includes during the shrink after an answer and while
 		// paused.
@@ -430,7 +427,7 @@ public class G07MManager : MonoBehaviour {
 			return;
 		}
 
-		GO.Animate ();
+		BUTTON.Animate ();
 		_slectedIndex++;
 
 		if (ISANSWER) {
@@ -445,19 +442,19 @@ public class G07MManager : MonoBehaviour {
 
 			// For example, with MaxTime 10, CurrentTime 6 (4 seconds used) and 5 objects, the round
 			// scores 10 - 4*5*0.1 = 8. A negative result is clamped to 0.
-			float temp = (_mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime)*_objectCount*0.1f));
-			if (temp < 0) {
-				temp = 0f;
+			float score = (_mGameTopUIMan.MaxTime - ((_mGameTopUIMan.MaxTime - _mGameTopUIMan.CurrentTime)*_objectCount*0.1f));
+			if (score < 0) {
+				score = 0f;
 			}
-			_resultScore += temp;
-			ShowFloatingScore (_panBoard.transform.localPosition, temp);
+			_resultScore += score;
+			ShowFloatingScore (_panBoard.transform.localPosition, score);
 
 			for (int i = 0; i < _answerButtonBuffer.Count; i++) {
-				GameObject go2 = _answerButtonBuffer [i] as GameObject;
-				ToggleButton _tb = go2.GetComponent<ToggleButton> ();
+				GameObject answerObj = _answerButtonBuffer [i] as GameObject;
+				ToggleButton _tb = answerObj.GetComponent<ToggleButton> ();
 				// On a right answer only the chosen button stays. On a wrong answer the correct
 				// button stays instead, so the player sees the right count.
-				if (_tb != GO) {
+				if (_tb != BUTTON) {
 					_tb.HideScale ();
 				}
 			}
@@ -475,8 +472,8 @@ public class G07MManager : MonoBehaviour {
 			ShowFloatingScore (_panBoard.transform.localPosition, 0);
 
 			for (int i = 0; i < _answerButtonBuffer.Count; i++) {
-				GameObject go2 = _answerButtonBuffer [i] as GameObject;
-				ToggleButton _tb = go2.GetComponent<ToggleButton> ();
+				GameObject answerObj = _answerButtonBuffer [i] as GameObject;
+				ToggleButton _tb = answerObj.GetComponent<ToggleButton> ();
 				if (i != _correctAnswer) {
 					_tb.HideScale ();
 				}
@@ -492,11 +489,11 @@ public class G07MManager : MonoBehaviour {
 		}
 	}
 
-	void ShowFloatingScore(Vector3 V3, float SCORE){
+	void ShowFloatingScore(Vector3 POSITION, float SCORE){
 		GameObject go = (GameObject) Instantiate (_flyingScore, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.one));
 		go.name = "gainedScore_" + SCORE;
 		go.transform.SetParent (_panBoard.transform);
-		go.transform.localPosition = V3;
+		go.transform.localPosition = POSITION;
 
 		Text _textScore = go.GetComponent<Text> ();
 
@@ -622,8 +619,8 @@ public class G07MManager : MonoBehaviour {
 	}
 
 	void LoadResources(){
-		string pathForFlagSprites = "uiCards";
-		_flagSprites = Resources.LoadAll<Sprite> (pathForFlagSprites);
+		string pathForCardSprites = "uiCards";
+		_cardSprites = Resources.LoadAll<Sprite> (pathForCardSprites);
 	}
 
 	public Sprite GetSpriteByName(string SPRNAME, Sprite[] SPRARRAY){
@@ -637,8 +634,8 @@ public class G07MManager : MonoBehaviour {
 	public Sprite GetSpriteByRandom(Sprite[] SPRARRAY){
 		// Range with int bounds excludes the upper bound, so any index is valid. An empty array
 		// makes the indexing throw.
-		int ptValue = UnityEngine.Random.Range (0, SPRARRAY.Length);
-		return SPRARRAY [ptValue];
+		int index = UnityEngine.Random.Range (0, SPRARRAY.Length);
+		return SPRARRAY [index];
 	}
 
 	public void showChatBox(string MESSAGE, float TIME){
@@ -667,12 +664,12 @@ public class G07MManager : MonoBehaviour {
 	}
 
 	void ShowPausePanel(){
-		GameObject _resultObj = (GameObject) Instantiate (_mGamePausePanel, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.zero));
-		_resultObj.transform.SetParent(this._canvasMain.gameObject.transform);
-		_resultObj.transform.localScale = Vector3.one;
-		_resultObj.transform.localPosition = Vector3.zero;
-		_resultObj.transform.name = "Pause panel";
-		MGamePausePanelManager _MGamePausePanelManager = _resultObj.GetComponent<MGamePausePanelManager>();
+		GameObject _pausePanelObj = (GameObject) Instantiate (_mGamePausePanel, new Vector3 (0, 0, 0), Quaternion.AngleAxis (0, Vector3.zero));
+		_pausePanelObj.transform.SetParent(this._canvasMain.gameObject.transform);
+		_pausePanelObj.transform.localScale = Vector3.one;
+		_pausePanelObj.transform.localPosition = Vector3.zero;
+		_pausePanelObj.transform.name = "Pause panel";
+		MGamePausePanelManager _MGamePausePanelManager = _pausePanelObj.GetComponent<MGamePausePanelManager>();
 		_MGamePausePanelManager._butStop.onClick.AddListener (() => {
 			this.SetState (State.GOTOMAIN);
 		});

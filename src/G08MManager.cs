@@ -69,9 +69,9 @@ public class G08MManager : MonoBehaviour {
     obj.transform.localPosition = Vector3.zero;
     obj.transform.name = "Result Window";
 
-    MGameResultWindowUIManager ageResultWindowManager = obj.GetComponent<MGameResultWindowUIManager>();
-    ageResultWindowManager.ShowResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
-    ageResultWindowManager._butClose.onClick.AddListener(() => {
+    MGameResultWindowUIManager resultWindowManager = obj.GetComponent<MGameResultWindowUIManager>();
+    resultWindowManager.ShowResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
+    resultWindowManager._butClose.onClick.AddListener(() => {
       SetState(State.GOTOMAIN);
     });
   }
@@ -120,7 +120,6 @@ public class G08MManager : MonoBehaviour {
   }
 
   void ShowUI() {
-    var rt = _panUITop.GetComponent<RectTransform>();
     iTween.MoveBy(_panUITop, iTween.Hash("y", -75, "easeType", iTween.EaseType.easeOutExpo, "time", 0.6f, "oncomplete", "OnCompleteShowUI", "oncompletetarget", gameObject));
     iTween.PunchPosition(_panIntroMessage, iTween.Hash("y", 0.5f, "easeType", iTween.EaseType.spring, "time", 0.5f, "delay", 0.5f,
       "oncomplete", "OnCompleteIntroReady", "oncompletetarget", gameObject));
@@ -173,30 +172,30 @@ public class G08MManager : MonoBehaviour {
     _objBufferFack.Clear();
     for (int i = 0; i < _objectCount; i++) {
       GameObject roundObj = null;
-      var newPositionCheck = false;
+      var placed = false;
       // The loop retries random positions until one is farther than one ball width from every
       // target placed so far; crowded boards with many balls may take many tries.
-      while (!newPositionCheck) {
+      while (!placed) {
         var x = UnityEngine.Random.Range(_panBoardRT.rect.xMin + 70, _panBoardRT.rect.xMax - 70);
         var y = UnityEngine.Random.Range(_panBoardRT.rect.yMin + 70, _panBoardRT.rect.yMax - 70);
-        var newPosCheck = false;
+        var tooClose = false;
         // Only targets are checked against each other here; decoys from MakeFackBall are placed
         // anywhere and can overlap.
         for (int k = 0; k < _objBuffer.Count; k++) {
           var obj = _objBuffer[k] as GameObject;
           var dist = Vector3.Distance(obj.transform.localPosition, new Vector3(x, y, 0));
           if (dist <= _ballObject.GetComponent<RectTransform>().rect.width) { // 겹치는 부분 있을 경우
-            newPosCheck = true;
+            tooClose = true;
           }
         }
 
-        if (!newPosCheck) {
+        if (!tooClose) {
           roundObj = (GameObject)
           Instantiate(_ballObject, new Vector3(x, y, 0), Quaternion.AngleAxis(0, Vector3.one));
           roundObj.name = "roundObj_" + i;
           roundObj.transform.SetParent(_panBoard.transform);
           roundObj.transform.localPosition = new Vector3(x, y, 0);
-          newPositionCheck = true;
+          placed = true;
         }
       }
       if (roundObj != null) {
@@ -209,8 +208,8 @@ public class G08MManager : MonoBehaviour {
         } else {
           iTween.ScaleFrom(roundObj, iTween.Hash("x", 0, "y", 0, "easeType", iTween.EaseType.easeOutBack, "time", 0.5f, "delay", 0.5f, "oncompletetarget", gameObject));
         }
-        var gemRoundObjScrtip = roundObj.GetComponent<GameEffectManager>();
-        gemRoundObjScrtip.FlyForward();
+        var effectScript = roundObj.GetComponent<GameEffectManager>();
+        effectScript.FlyForward();
         _objBuffer.Add(roundObj);
         var toggleButtonObjScript = roundObj.GetComponent<ToggleButton>();
         toggleButtonObjScript.onClick.AddListener(() => {
@@ -230,7 +229,6 @@ public class G08MManager : MonoBehaviour {
 
   void MakeFackBall() {
     int i = 0;
-    var rt = _ballObject.GetComponent<RectTransform>();
     GameObject roundObj = null;
     var x = UnityEngine.Random.Range(_panBoardRT.rect.xMin + 70, _panBoardRT.rect.xMax - 70);
     var y = UnityEngine.Random.Range(_panBoardRT.rect.yMin + 70, _panBoardRT.rect.yMax - 70);
@@ -247,8 +245,8 @@ public class G08MManager : MonoBehaviour {
       // The 1.5 second delay keeps a new decoy invisible at first, so it seems to join the moving
       // balls after a moment.
       iTween.ScaleFrom(roundObj, iTween.Hash("x", 0, "y", 0, "easeType", iTween.EaseType.easeOutBack, "time", 0.5f, "delay", 1.5f, "oncompletetarget", gameObject));
-      var gemRoundObjScrtip = roundObj.GetComponent<GameEffectManager>();
-      gemRoundObjScrtip.FlyForward();
+      var effectScript = roundObj.GetComponent<GameEffectManager>();
+      effectScript.FlyForward();
       _objBufferFack.Add(roundObj);
       var toggleButtonObjScript = roundObj.GetComponent<ToggleButton>();
       toggleButtonObjScript.onClick.AddListener(() => {
@@ -262,13 +260,13 @@ public class G08MManager : MonoBehaviour {
   void StopAllBalls() {
     for (int i = 0; i < _objBuffer.Count; i++) {
       var obj = _objBuffer[i] as GameObject;
-      var gemRoundObjScrtip = obj.GetComponent<GameEffectManager>();
-      gemRoundObjScrtip.FlyStop();
+      var effectScript = obj.GetComponent<GameEffectManager>();
+      effectScript.FlyStop();
     }
     for (int i = 0; i < _objBufferFack.Count; i++) {
       var obj = _objBufferFack[i] as GameObject;
-      var gemRoundObjScrtip = obj.GetComponent<GameEffectManager>();
-      gemRoundObjScrtip.FlyStop();
+      var effectScript = obj.GetComponent<GameEffectManager>();
+      effectScript.FlyStop();
     }
   }
 
@@ -390,19 +388,19 @@ public class G08MManager : MonoBehaviour {
     SetState(State.RESULT);
   }
 
-  void ShowFloatingScore(Vector3 V3, float SCORE) {
+  void ShowFloatingScore(Vector3 POSITION, float SCORE) {
     var flyingScoreObj = (GameObject)
       Instantiate(_flyingScore, new Vector3(0, 0, 0), Quaternion.AngleAxis(0, Vector3.one));
     flyingScoreObj.name = "gainedScore_" + SCORE;
     flyingScoreObj.transform.SetParent(_panBoard.transform);
-    flyingScoreObj.transform.localPosition = V3;
-    var scoreScoreText = flyingScoreObj.GetComponent<Text>();
+    flyingScoreObj.transform.localPosition = POSITION;
+    var scoreText = flyingScoreObj.GetComponent<Text>();
     if (SCORE < 0) {
-      scoreScoreText.text = string.Empty + SCORE.ToString("f0");
-      scoreScoreText.color = new Color32(255, 0, 0, 255);
+      scoreText.text = string.Empty + SCORE.ToString("f0");
+      scoreText.color = new Color32(255, 0, 0, 255);
     } else {
-      scoreScoreText.text = "+" + SCORE.ToString("f0");
-      scoreScoreText.color = new Color32(20, 199, 174, 255);
+      scoreText.text = "+" + SCORE.ToString("f0");
+      scoreText.color = new Color32(20, 199, 174, 255);
     }
     var flyingScoreScript = flyingScoreObj.GetComponent<GameEffectManager>();
     flyingScoreScript.FlyUpAndDestroy(100f, 1.5f, 0f);
@@ -428,13 +426,13 @@ public class G08MManager : MonoBehaviour {
   }
 
   void GameOver() {
-    var l1 = "Result";
-    var l2 = string.Empty + _resultScore.ToString("f0");
+    var TITLE = "Result";
+    var RESULT_SCORE = string.Empty + _resultScore.ToString("f0");
     // The neuron reward equals the number of correct quizzes.
-    var l3 = "+" + _countAnswerCorrect + " Neuron";
-    var l4 = ":" + _countAnswerCorrect.ToString("f0");
-    var l5 = ":" + _countAnswerWrong.ToString("f0");
-    showResultWindow(l1, l2, l3, l4, l5);
+    var NURON_GAINED = "+" + _countAnswerCorrect + " Neuron";
+    var CNT_CORRECT = ":" + _countAnswerCorrect.ToString("f0");
+    var CNT_WRONG = ":" + _countAnswerWrong.ToString("f0");
+    showResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
   }
 
   void Update() {
