@@ -393,9 +393,9 @@ public class G13MManager : MonoBehaviour
         _answerButtonBuffer.Clear();
 
         // create a random value in Range.
-        int randVal = UnityEngine.Random.Range(_rangeMin, _rangeMax);
+        int missingCount = UnityEngine.Random.Range(_rangeMin, _rangeMax);
 
-        CreateBlocks(3, 3, 3, randVal);
+        CreateBlocks(3, 3, 3, missingCount);
 
 
         // create three numbers that one of them is a right answer.
@@ -405,9 +405,9 @@ public class G13MManager : MonoBehaviour
         int _answerIndex = UnityEngine.Random.Range(0, _answerGridCount);
 
         // The four buttons show consecutive numbers, with the real count at _answerIndex. For
-        // example, randVal 5 at index 2 shows 3, 4, 5, 6. Because randVal is at least 3 and the
-        // index at most 3, _lower never drops below 0.
-        int _lower = randVal - (_answerIndex);
+        // example, missingCount 5 at index 2 shows 3, 4, 5, 6. Because missingCount is at least 3
+        // and the index at most 3, _lower never drops below 0.
+        int _lower = missingCount - (_answerIndex);
 
         if (_lower <= 0)
         {
@@ -436,7 +436,7 @@ public class G13MManager : MonoBehaviour
                 // _correctAnswer is the button's grid position, not the count. CheckAnswer uses it
                 // to keep the correct button visible after a wrong pick.
                 _correctAnswer = i;
-                _butAnswer.GetComponent<ButtonWithText>().buttonText = "" + randVal;
+                _butAnswer.GetComponent<ButtonWithText>().buttonText = "" + missingCount;
                 _butAnswer.onClick.AddListener(() => { CheckAnswer(_butAnswer, true); });    
             }
             else
@@ -455,7 +455,7 @@ public class G13MManager : MonoBehaviour
                         ));
 
             // _lower also advances on the correct slot, so the numbers shown stay consecutive
-            // around randVal.
+            // around missingCount.
             _lower++;
         }
     }

@@ -347,16 +347,16 @@ public class G14MManager : MonoBehaviour
         
         // Random.Range(int,int) excludes the maximum. With the initial 3..5 each cluster loses 3
         // or 4 cubes.
-        int renRangeLimit = Random.Range(this._rangeMin, this._rangeMax);
+        int missingCount = Random.Range(this._rangeMin, this._rangeMax);
 
         RectTransform rectTrans_panRightBot = this._panUIBotton.GetComponent<RectTransform>();
         RectTransform rectAnswerObj = this._answerObject.GetComponent<RectTransform>();
 
         int positionOfAnswer = Random.Range(0, 4);
         // オブジェクト生成
-        CreateBlocks(3, 3, 3, renRangeLimit, positionOfAnswer);
+        CreateBlocks(3, 3, 3, missingCount, positionOfAnswer);
 
-        int answerValue = (renRangeLimit - positionOfAnswer);
+        int answerValue = (missingCount - positionOfAnswer);
         // Button labels run 1 to 4 left to right whatever the answer position, and the label also
         // sets each button's slide-in delay.
         answerValue = 1;
