@@ -193,9 +193,9 @@ public class G13MManager : MonoBehaviour
         _blockObj.transform.localPosition = new Vector3(0f, 0f, 900f);
         _blockObj.transform.localScale = new Vector3(1f, 1f, 1f);
 
-        float CENTER_Z = SIZE_OUTLINE * SIZE_HIGHT;
-        float CENTER_X = SIZE_OUTLINE * SIZE_WIDTH;
-        float CENTER_Y = SIZE_OUTLINE * SIZE_TALL;
+        float LENGTH_Z = SIZE_OUTLINE * SIZE_HIGHT;
+        float LENGTH_X = SIZE_OUTLINE * SIZE_WIDTH;
+        float LENGTH_Y = SIZE_OUTLINE * SIZE_TALL;
 
         int countX = 0;
         
@@ -206,12 +206,12 @@ public class G13MManager : MonoBehaviour
                 for (int z = 0; z < SIZE_HIGHT; z++)
                 {
                     GameObject square = (GameObject)Instantiate(_cubeBlock, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
-                    // Each block is centred on the group. For a width of 3, CENTER_X is 300, so x
+                    // Each block is centred on the group. For a width of 3, LENGTH_X is 300, so x
                     // = 0 gives 150 - 0 - 50 = 100 and x = 2 gives 150 - 200 - 50 = -100. The same
                     // applies on y, and on z around 900.
-                    square.transform.localPosition = new Vector3((CENTER_X/2)-(SIZE_OUTLINE * x)-(SIZE_OUTLINE/2),
-                                                                (CENTER_Y/2)-(SIZE_OUTLINE * y)-(SIZE_OUTLINE/2),
-                                                                900f+(CENTER_Z/2)-(SIZE_OUTLINE * z)-(SIZE_OUTLINE/2)
+                    square.transform.localPosition = new Vector3((LENGTH_X/2)-(SIZE_OUTLINE * x)-(SIZE_OUTLINE/2),
+                                                                (LENGTH_Y/2)-(SIZE_OUTLINE * y)-(SIZE_OUTLINE/2),
+                                                                900f+(LENGTH_Z/2)-(SIZE_OUTLINE * z)-(SIZE_OUTLINE/2)
                                                                 );
                     
                     // Blocks start at zero scale and pop in one after another. countX adds 0.01s

@@ -210,9 +210,9 @@ public class G14MManager : MonoBehaviour
             _blockObj[n].transform.localPosition = new Vector3(0.0F, 0.0F, 900F);
             _blockObj[n].transform.localScale    = new Vector3(1.0F, 1.0F, 1.0F);
 
-            float zPosHalf = scale * hight;
-            float xPosHalf = scale * width;
-            float yPosHalf = scale * tall;
+            float lengthZ = scale * hight;
+            float lengthX = scale * width;
+            float lengthY = scale * tall;
 
             int idxCountCubeObj = 0;
 			for (int j = 0; j < tall; j++) {
@@ -222,7 +222,7 @@ public class G14MManager : MonoBehaviour
                         // Centres the grid on the cluster pivot. With scale 100 and width 3, x =
                         // 150 - 100*i - 50 gives 100, 0 and -100. z is pushed back by 900 in the
                         // same way.
-                        objCube.transform.localPosition = new Vector3(xPosHalf / 2 - scale * i - scale / 2, yPosHalf / 2 - scale * j - scale / 2, 900  + (zPosHalf / 2 - scale * k - scale / 2));
+                        objCube.transform.localPosition = new Vector3(lengthX / 2 - scale * i - scale / 2, lengthY / 2 - scale * j - scale / 2, 900  + (lengthZ / 2 - scale * k - scale / 2));
                         // Cubes start at zero size and grow in with a staggered delay of 0.01s per
                         // cube, so the cluster builds up one cube at a time.
                         objCube.transform.localScale    = new Vector3( 0, 0, 0);
