@@ -197,7 +197,7 @@ public class G13MManager : MonoBehaviour
         float LENGTH_X = SIZE_OUTLINE * SIZE_WIDTH;
         float LENGTH_Y = SIZE_OUTLINE * SIZE_TALL;
 
-        int countX = 0;
+        int countCreated = 0;
         
         for (int y = 0; y < SIZE_TALL; y++)
         {
@@ -214,8 +214,8 @@ public class G13MManager : MonoBehaviour
                                                                 900f+(LENGTH_Z/2)-(SIZE_OUTLINE * z)-(SIZE_OUTLINE/2)
                                                                 );
                     
-                    // Blocks start at zero scale and pop in one after another. countX adds 0.01s
-                    // per block, so the 27th block starts at 0.76s.
+                    // Blocks start at zero scale and pop in one after another. countCreated adds
+                    // 0.01s per block, so the 27th block starts at 0.76s.
                     square.transform.localScale = new Vector3(0f, 0f, 0f);
                     square.transform.parent = _blockObj.transform;
 
@@ -227,14 +227,14 @@ public class G13MManager : MonoBehaviour
                             "z", 1f,
                             "easeType", iTween.EaseType.easeOutElastic,
                             "time", 0.5f, 
-                            "delay", 0.5f + (0.01f * countX++),
+                            "delay", 0.5f + (0.01f * countCreated++),
                             "oncompletetarget", this.gameObject
                             ));
 
-                    // countX has already been incremented by the delay expression above, so the
-                    // first block has countX 1 and gets red. The colours then cycle red, green,
-                    // blue.
-                    if (countX % 3 == 0)
+                    // countCreated has already been incremented by the delay expression above, so
+                    // the first block has countCreated 1 and gets red. The colours then cycle red,
+                    // green, blue.
+                    if (countCreated % 3 == 0)
                     {
                         iTween.ColorTo(square, iTween.Hash(
                             "color", Color.blue,
@@ -244,7 +244,7 @@ public class G13MManager : MonoBehaviour
                             "oncompletetarget", this.gameObject
                             ));
                     }
-                    else if (countX % 3 == 1)
+                    else if (countCreated % 3 == 1)
                     {
                         iTween.ColorTo(square, iTween.Hash(
                             "color", Color.red,
@@ -269,7 +269,7 @@ public class G13MManager : MonoBehaviour
             }
         } //!< end for
 
-        int countAppeared = 1;
+        int countHidden = 1;
         GameObject blockToKill = null;
 
         
@@ -296,7 +296,7 @@ public class G13MManager : MonoBehaviour
             if (blockToKill != null)
             {
                 // Only the last hidden block carries OnCompleteBlockSelected. Its delay, 1 + 0.1 *
-                // countAppeared, is the largest, so play and the timer start once every hidden
+                // countHidden, is the largest, so play and the timer start once every hidden
                 // block has vanished. Zero missing blocks would never reach PLAY.
                 if(i < (MISSING_BLOCKS-1))
                 {
@@ -306,7 +306,7 @@ public class G13MManager : MonoBehaviour
                         "z", 0f,
                         "easeType", iTween.EaseType.easeOutElastic,
                         "time", 0.5f, 
-                        "delay", 1f + (0.1f * countAppeared),
+                        "delay", 1f + (0.1f * countHidden),
                         "oncompletetarget", this.gameObject
                         ));
                 }
@@ -318,7 +318,7 @@ public class G13MManager : MonoBehaviour
                         "z", 0f,
                         "easeType", iTween.EaseType.easeOutElastic,
                         "time", 0.5f, 
-                        "delay", 1f + (0.1f * countAppeared),
+                        "delay", 1f + (0.1f * countHidden),
                         "oncomplete", "OnCompleteBlockSelected",
                         "oncompletetarget", this.gameObject
                         ));
@@ -326,7 +326,7 @@ public class G13MManager : MonoBehaviour
                 }
                 
 
-                countAppeared++;
+                countHidden++;
             }
         }
 
