@@ -569,28 +569,28 @@ public class G13MManager : MonoBehaviour
 
     void ShowFloatingScore(Vector3 V3, float SCORE)
     {
-        GameObject _result = (GameObject)Instantiate(_flyingScore, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
-        _result.name = "gainedScore_" + SCORE;
-        _result.transform.SetParent(_panBoard.transform);
-        _result.transform.localPosition =  V3;
+        GameObject _goScore = (GameObject)Instantiate(_flyingScore, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
+        _goScore.name = "gainedScore_" + SCORE;
+        _goScore.transform.SetParent(_panBoard.transform);
+        _goScore.transform.localPosition =  V3;
         
-        Text _resultScore = _result.GetComponent<Text>();
+        Text _textScore = _goScore.GetComponent<Text>();
 
         // Zero and positive scores get a "+" prefix and the teal colour. Red is used only for
         // negative values.
         if(SCORE < 0)
         {
-            _resultScore.text = "" + SCORE.ToString("f0");    
-            _resultScore.color = new Color32(255, 0, 0, 255);
+            _textScore.text = "" + SCORE.ToString("f0");    
+            _textScore.color = new Color32(255, 0, 0, 255);
         }
         else
         {
-            _resultScore.text = "+" + SCORE.ToString("f0");    
-            _resultScore.color = new Color32(20, 199, 174, 255);
+            _textScore.text = "+" + SCORE.ToString("f0");    
+            _textScore.color = new Color32(20, 199, 174, 255);
         }
         
 
-        GameEffectManager _ge = _result.GetComponent<GameEffectManager>();
+        GameEffectManager _ge = _goScore.GetComponent<GameEffectManager>();
         _ge.FlyUpAndDestroy(100, 1.5f, 0f);
     }
 
