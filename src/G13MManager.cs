@@ -477,11 +477,11 @@ public class G13MManager : MonoBehaviour
         {
             _countAnswerCorrect++;
 
-            GameObject _result = (GameObject)Instantiate(_resultCorrectImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
-            _result.name = "resultO";
-            _result.transform.SetParent(_panBoard.transform);
-             _result.transform.localPosition =  new Vector3(0f, 0f, 0f);
-            GameEffectManager _ge = _result.GetComponent<GameEffectManager>();
+            GameObject _resultO = (GameObject)Instantiate(_resultCorrectImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
+            _resultO.name = "resultO";
+            _resultO.transform.SetParent(_panBoard.transform);
+             _resultO.transform.localPosition =  new Vector3(0f, 0f, 0f);
+            GameEffectManager _ge = _resultO.GetComponent<GameEffectManager>();
             _ge.ShowAndDestroy(0.5f, 0.2f, 1.5f);
 
             // Calculate score
@@ -518,11 +518,11 @@ public class G13MManager : MonoBehaviour
 
             _wrongSelectionPerQuiz++;
 
-            GameObject _result = (GameObject)Instantiate(_resultWrongImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
-            _result.name = "resultX";
-            _result.transform.SetParent(_panBoard.transform);
-            _result.transform.localPosition =  new Vector3(0f, 0f, 0f);
-            GameEffectManager _ge = _result.GetComponent<GameEffectManager>();
+            GameObject _resultX = (GameObject)Instantiate(_resultWrongImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
+            _resultX.name = "resultX";
+            _resultX.transform.SetParent(_panBoard.transform);
+            _resultX.transform.localPosition =  new Vector3(0f, 0f, 0f);
+            GameEffectManager _ge = _resultX.GetComponent<GameEffectManager>();
             _ge.ShowAndDestroy(0.5f, 0.2f, 1.5f);
 
             ShowFloatingScore(_panBoard.transform.localPosition, 0);
@@ -767,11 +767,11 @@ public class G13MManager : MonoBehaviour
 
         _wrongSelectionPerQuiz++;
 
-        GameObject _result = (GameObject)Instantiate(_resultWrongImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
-        _result.name = "resultX";
-        _result.transform.SetParent(_panBoard.transform);
-         _result.transform.localPosition =  new Vector3(0f, 0f, 0f);
-        GameEffectManager _ge = _result.GetComponent<GameEffectManager>();
+        GameObject _resultX = (GameObject)Instantiate(_resultWrongImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
+        _resultX.name = "resultX";
+        _resultX.transform.SetParent(_panBoard.transform);
+         _resultX.transform.localPosition =  new Vector3(0f, 0f, 0f);
+        GameEffectManager _ge = _resultX.GetComponent<GameEffectManager>();
         _ge.ShowAndDestroy(0.5f, 0.2f, 0.5f);
 
         _mGameTopUIMan.CurrentQuizCount = _mGameTopUIMan.CurrentQuizCount + 1;

@@ -412,12 +412,12 @@ public class G14MManager : MonoBehaviour
         if (ISANSWER == true)
         {
             _countAnswerCorrect = _countAnswerCorrect + 1;
-            GameObject _imgSubObj2 = (GameObject)Instantiate(_resultCorrectImage, new Vector3(0.0F, 0.0F, 0.0F),
+            GameObject _resultO = (GameObject)Instantiate(_resultCorrectImage, new Vector3(0.0F, 0.0F, 0.0F),
                                      Quaternion.AngleAxis(0.0f, Vector3.one));
-            _imgSubObj2.name = "resultO";
-            _imgSubObj2.transform.SetParent(_panBoard.transform);
-            _imgSubObj2.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
-            GameEffectManager _GameEffectManager = _imgSubObj2.GetComponent<GameEffectManager>();
+            _resultO.name = "resultO";
+            _resultO.transform.SetParent(_panBoard.transform);
+            _resultO.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
+            GameEffectManager _GameEffectManager = _resultO.GetComponent<GameEffectManager>();
             _GameEffectManager.ShowAndDestroy(0.5F, 0.2F, 1.5F);
 
             // Score scales with the time left. A full 10 of 15 seconds gives 6.67, and half of
@@ -448,11 +448,11 @@ public class G14MManager : MonoBehaviour
             _countAnswerWrong++;
             _wrongSelectionPerQuiz++;
 
-            GameObject _imgSubObj = (GameObject)Instantiate(_resultWrongImage, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.one));
-            _imgSubObj.name = "resultX";
-            _imgSubObj.transform.SetParent(_panBoard.transform);
-            _imgSubObj.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
-            GameEffectManager _GameEffectManager = _imgSubObj.GetComponent<GameEffectManager>();
+            GameObject _resultX = (GameObject)Instantiate(_resultWrongImage, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.one));
+            _resultX.name = "resultX";
+            _resultX.transform.SetParent(_panBoard.transform);
+            _resultX.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
+            GameEffectManager _GameEffectManager = _resultX.GetComponent<GameEffectManager>();
             _GameEffectManager.ShowAndDestroy(0.5F, 0.2F, 1.5F);
 
             ShowFloatingScore(_panBoard.transform.localPosition, 0.0f);
@@ -682,11 +682,11 @@ public class G14MManager : MonoBehaviour
         _countAnswerWrong++;
         _wrongSelectionPerQuiz++;
 
-        GameObject _imgSubObj = (GameObject)Instantiate(_resultWrongImage, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.one));
-        _imgSubObj.name = "resultX";
-        _imgSubObj.transform.SetParent(_panBoard.transform);
-        _imgSubObj.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
-        GameEffectManager _GameEffectManager = _imgSubObj.GetComponent<GameEffectManager>();
+        GameObject _resultX = (GameObject)Instantiate(_resultWrongImage, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.one));
+        _resultX.name = "resultX";
+        _resultX.transform.SetParent(_panBoard.transform);
+        _resultX.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
+        GameEffectManager _GameEffectManager = _resultX.GetComponent<GameEffectManager>();
         _GameEffectManager.ShowAndDestroy(0.5F, 0.2F, 0.5F);
 
         _mGameTopUIMan.CurrentQuizCount = _mGameTopUIMan.CurrentQuizCount + 1;
