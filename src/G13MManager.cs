@@ -460,7 +460,7 @@ public class G13MManager : MonoBehaviour
         }
     }
 
-    void CheckAnswer(ToggleButton GO, bool ISANSWER)
+    void CheckAnswer(ToggleButton BUTTON, bool ISANSWER)
     {
         // 버튼 한번만 동작 하도록 static으로 lock을 걸려 했지만
         // 상태체크로 refactoring
@@ -469,7 +469,7 @@ public class G13MManager : MonoBehaviour
             return;
         }
 
-        GO.Animate();
+        BUTTON.Animate();
 
         _slectedIndex++;
 
@@ -506,7 +506,7 @@ public class G13MManager : MonoBehaviour
 
                 ToggleButton _tb = go.GetComponent<ToggleButton>();
 
-                if (_tb != GO)
+                if (_tb != BUTTON)
                 {
                     _tb.HideScale();
                 }

@@ -398,7 +398,7 @@ public class G14MManager : MonoBehaviour
     
     }
 
-    private void CheckAnswer(ToggleButton GO, bool ISANSWER)
+    private void CheckAnswer(ToggleButton BUTTON, bool ISANSWER)
     {
         // Clicks are ignored outside PLAY, which blocks double answers while hideBlocks runs under
         // PLAY_HOLDTIMER, and blocks input during pause.
@@ -406,7 +406,7 @@ public class G14MManager : MonoBehaviour
         {
             return;
         }
-        GO.Animate();
+        BUTTON.Animate();
 
         _slectedIndex++;
         if (ISANSWER == true)
@@ -435,7 +435,7 @@ public class G14MManager : MonoBehaviour
                 GameObject answerObj   = _answerButtonBuffer[i] as GameObject;
                 ToggleButton _butAnswer = answerObj.GetComponent<ToggleButton>();
                 
-                if (_butAnswer != GO)
+                if (_butAnswer != BUTTON)
                 {
                     // Hides every other button so only the chosen one stays on screen.
                     _butAnswer.HideScale();

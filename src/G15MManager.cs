@@ -420,7 +420,7 @@ public class G15MManager : MonoBehaviour
 		}
 	}
 	
-	void CheckAnswer(ToggleButton GO, GameObject GAMEOBJ)
+	void CheckAnswer(ToggleButton BUTTON, GameObject GAMEOBJ)
 	{
 		// Taps during the intro, pulsing, rotation setup or hiding are ignored.
 		if(_state != State.PLAY) return;
