@@ -203,7 +203,7 @@ public class G14MManager : MonoBehaviour
 
         // One random offset shared by all four clusters, so their start poses differ from round to
         // round but stay 90 degrees apart from each other.
-        int idxTempPosNegDir = UnityEngine.Random.Range(0, 10);
+        int turnOffset = UnityEngine.Random.Range(0, 10);
         for (int n = 0; n < 4; n++)
         {
             _blockObj[n] = (GameObject)Instantiate(_blockObjDummy, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.one));
@@ -290,7 +290,7 @@ public class G14MManager : MonoBehaviour
             // AngleAxis normalises the (1,1,1) axis. Cluster n is turned 45 + (n + offset) * 90
             // degrees, so no two clusters face the player the same way and they must be rotated to
             // compare.
-            _blockObj[n].transform.rotation = UnityEngine.Quaternion.AngleAxis(45 + (n+ idxTempPosNegDir) * 90, Vector3.one);
+            _blockObj[n].transform.rotation = UnityEngine.Quaternion.AngleAxis(45 + (n+ turnOffset) * 90, Vector3.one);
 
             // Half scale lets the four clusters fit in the 2x2 layout at plus or minus 160.
             _blockObj[n].transform.localScale = new Vector3( 0.5F, 0.5F, 0.5F);
