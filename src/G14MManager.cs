@@ -747,12 +747,12 @@ public class G14MManager : MonoBehaviour
     {
         _panBoard.SetActive(false);
 
-        string str_CPTitle       = "Result";
-        string str_CPResultScore = string.Empty + _resultScore.ToString("f0");
-        string str_CPNuronGained = "+" + _countAnswerCorrect + " Neuron";
-        string str_CPCollectNum  = ":" + _countAnswerCorrect.ToString("f0");
-        string str_CPMistakeNum  = ":" + _countAnswerWrong.ToString("f0");
-        showResultWindow(str_CPTitle, str_CPResultScore, str_CPNuronGained, str_CPCollectNum, str_CPMistakeNum);
+        string str_Title       = "Result";
+        string str_ResultScore = string.Empty + _resultScore.ToString("f0");
+        string str_NuronGained = "+" + _countAnswerCorrect + " Neuron";
+        string str_CorrectNum  = ":" + _countAnswerCorrect.ToString("f0");
+        string str_MistakeNum  = ":" + _countAnswerWrong.ToString("f0");
+        showResultWindow(str_Title, str_ResultScore, str_NuronGained, str_CorrectNum, str_MistakeNum);
     }
 
     //==============================================================================================================================================
