@@ -771,13 +771,13 @@ public class G14MManager : MonoBehaviour
     //----------------------------------------------
     public void showResultWindow(string TITLE, string RESULT_SCORE, string NURON_GAINED, string CNT_CORRECT, string CNT_WRONG)
     {
-        GameObject _resWIndow = (GameObject)Instantiate(_mGameResultWindow, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.zero));
-        _resWIndow.transform.SetParent(_canvasMain.gameObject.transform);
-        _resWIndow.transform.localScale = Vector3.one;
-        _resWIndow.transform.localPosition = Vector3.zero;
-        _resWIndow.transform.name = "Result Window";
+        GameObject _resultWindow = (GameObject)Instantiate(_mGameResultWindow, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.zero));
+        _resultWindow.transform.SetParent(_canvasMain.gameObject.transform);
+        _resultWindow.transform.localScale = Vector3.one;
+        _resultWindow.transform.localPosition = Vector3.zero;
+        _resultWindow.transform.name = "Result Window";
 
-        MGameResultWindowUIManager _resultWindowMan = _resWIndow.GetComponent<MGameResultWindowUIManager>();
+        MGameResultWindowUIManager _resultWindowMan = _resultWindow.GetComponent<MGameResultWindowUIManager>();
         _resultWindowMan.ShowResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
 
         _resultWindowMan._butClose.onClick.AddListener(() => { SetState(State.GOTOMAIN); });
@@ -786,17 +786,17 @@ public class G14MManager : MonoBehaviour
     //----------------------------------------------
     private void ShowPausePanel()
     {
-        GameObject _gCPPausePanel = (GameObject)Instantiate(_mGamePausePanel, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.zero));
-        _gCPPausePanel.transform.SetParent(_canvasMain.transform);
-        _gCPPausePanel.transform.localScale =  Vector3.one;
-        _gCPPausePanel.transform.localPosition = Vector3.zero;
-        _gCPPausePanel.transform.name = "Pause panel";
+        GameObject _pausePanel = (GameObject)Instantiate(_mGamePausePanel, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.zero));
+        _pausePanel.transform.SetParent(_canvasMain.transform);
+        _pausePanel.transform.localScale =  Vector3.one;
+        _pausePanel.transform.localPosition = Vector3.zero;
+        _pausePanel.transform.name = "Pause panel";
 
-        MGamePausePanelManager _CPManager = _gCPPausePanel.GetComponent<MGamePausePanelManager>();
-        _CPManager._butStop.onClick.AddListener(() => { SetState(State.GOTOMAIN); });
+        MGamePausePanelManager _pausePanelMan = _pausePanel.GetComponent<MGamePausePanelManager>();
+        _pausePanelMan._butStop.onClick.AddListener(() => { SetState(State.GOTOMAIN); });
         // Resume restores the state saved before PAUSE, which is normally PLAY, without its entry
         // action, so the countdown or the paused tweens continue where they stopped.
-        _CPManager._butResume.onClick.AddListener(() => {
+        _pausePanelMan._butResume.onClick.AddListener(() => {
             iTween.Resume(_panIntroMessage, true);
             for (int n = 0; n < _blockObj.Length; n++) {
                 if (_blockObj[n] != null) { iTween.Resume(_blockObj[n], true); }
