@@ -229,7 +229,7 @@ public class G15MManager : MonoBehaviour
 				pos_y += (5-j) * rect.sizeDelta.y/2;
 				GameObject _blockObj = (GameObject)Instantiate(_blockObject, 
 				                                               new Vector3(pos_x, pos_y, 0), 
-				                                               Quaternion.AngleAxis(0, Vector3.one)) as GameObject;
+				                                               Quaternion.AngleAxis(0, Vector3.one));
 				Sprite spr = GetSpriteByRandom(_flagSprites);
 				 
 				_blockObj.GetComponent<Image>().sprite = spr;
