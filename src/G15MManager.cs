@@ -523,12 +523,12 @@ public class G15MManager : MonoBehaviour
 		if(SCORE<0)
 		{
 			txtFS.text = "" + SCORE.ToString("f0");
-			txtFS.color = new Color32((byte)255, (byte)0, (byte)0, (byte)255);
+			txtFS.color = new Color32(255, 0, 0, 255);
 		}
 		else
 		{
 			txtFS.text = "+" + SCORE.ToString("f0");
-			txtFS.color = new Color32((byte)20, (byte)199, (byte)174, (byte)255);
+			txtFS.color = new Color32(20, 199, 174, 255);
 		}
 
 		GameEffectManager ge = flyingScore.GetComponent<GameEffectManager>();
