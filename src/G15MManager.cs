@@ -167,10 +167,10 @@ public class G15MManager : MonoBehaviour
 	//새로운 src를 세팅한다.
 	void SetLevel()
 	{
-		int i = 3;
-		int j = 3;
+		int cntX = 3;
+		int cntY = 3;
 
-		//스탭에 따라서 위치를 i,j에 세팅한 후
+		//스탭에 따라서 위치를 cntX,cntY에 세팅한 후
 		//_answersPerStep배열의 _level-1의 행을 숫자 스텝만큼 진행하고 난후
 		//스탭에 배정 되어있는 숫자 만큼 가로,세로 선형으로 배치한다.
 		int cntAns = _answersPerStep[_level-1, _step-1];
@@ -178,18 +178,18 @@ public class G15MManager : MonoBehaviour
 		// has more cells than answers, so the pick loop below can finish.
 		if(cntAns < 3)
 		{
-			i = 3;
-			j = 3;
+			cntX = 3;
+			cntY = 3;
 		}
 		else if(cntAns < 4)
 		{
-			i = 4;
-			j = 4;
+			cntX = 4;
+			cntY = 4;
 		}
 		else
 		{
-			i = 5;
-			j = 5;
+			cntX = 5;
+			cntY = 5;
 		}		
 		
 		// Cards from the last round are destroyed before new ones are built. Selected cards are
@@ -217,16 +217,16 @@ public class G15MManager : MonoBehaviour
 		
 		RectTransform rect = _blockObject.GetComponent<RectTransform>();
 		int cntResult = 0;
-		for(int x=0; x<i; x++)
+		for(int x=0; x<cntX; x++)
 		{
-			for(int y =0; y<j; y++)
+			for(int y =0; y<cntY; y++)
 			{
 				float pos_x = _panBoardRT.rect.xMin + (x * rect.sizeDelta.x)  + (rect.sizeDelta.x/2) + 5.0f;
 				float pos_y = _panBoardRT.rect.yMin + (y * rect.sizeDelta.y) + (rect.sizeDelta.y/2) + 5.0f;
-				// This centres a smaller grid in the 5x5 area. For example, i = 3 shifts every
+				// This centres a smaller grid in the 5x5 area. For example, cntX = 3 shifts every
 				// card by (5-3)/2 = one card width.
-				pos_x += (5-i) * rect.sizeDelta.x/2;
-				pos_y += (5-j) * rect.sizeDelta.y/2;
+				pos_x += (5-cntX) * rect.sizeDelta.x/2;
+				pos_y += (5-cntY) * rect.sizeDelta.y/2;
 				GameObject _blockObj = (GameObject)Instantiate(_blockObject, 
 				                                               new Vector3(pos_x, pos_y, 0), 
 				                                               Quaternion.AngleAxis(0, Vector3.one));
@@ -240,7 +240,7 @@ public class G15MManager : MonoBehaviour
 				
 				// Only the last card gets the completion callback. It also has the longest delay
 				// (0.03 s times its count), so pulsing starts after every card has appeared.
-				if(cntResult == i*j)
+				if(cntResult == cntX*cntY)
 				{
 					iTween.ScaleFrom(_blockObj, 
 					                 iTween.Hash( "x", 0.0f,
@@ -276,7 +276,7 @@ public class G15MManager : MonoBehaviour
 		{
 			// Duplicates are rejected and the draw is repeated, so the pulse order holds cntAns
 			// distinct cards.
-			int rdx = Random.Range(0, i*j);
+			int rdx = Random.Range(0, cntX*cntY);
 			GameObject res = _objBuffer[rdx] as GameObject;
 			if(!_objBufferSelected.Contains(res))
 			{
