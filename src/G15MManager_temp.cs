@@ -510,8 +510,8 @@ public class G15MManager_temp : MonoBehaviour {
 		CHATBOX.transform.localScale = Vector3.one;
 		CHATBOX.transform.localPosition = new Vector3(0, -290, 0);
 		CHATBOX.transform.name = "Toast";
-		ChatBoxManager CHATMANA = CHATBOX.GetComponent<ChatBoxManager>();
-		CHATMANA.SetChatBox(MESSAGE, TIME);
+		ChatBoxManager CHATBOX_MAN = CHATBOX.GetComponent<ChatBoxManager>();
+		CHATBOX_MAN.SetChatBox(MESSAGE, TIME);
 	}
 	#endregion
 }
