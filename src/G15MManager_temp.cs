@@ -342,9 +342,9 @@ public class G15MManager_temp : MonoBehaviour {
 		} else if (_objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1) {
 			for (int i = 0; i < _objBuffer.Count; i++) {
 				GameObject BALL = _objBuffer[i] as GameObject;
-				ToggleButton TM = BALL.GetComponent<ToggleButton>();
-				TM.Animate();
-				TM.Pressed(new Color(0, 255, 0, 255));
+				ToggleButton BALL_TB = BALL.GetComponent<ToggleButton>();
+				BALL_TB.Animate();
+				BALL_TB.Pressed(new Color(0, 255, 0, 255));
 			}
 			HideAllBalls(State.PLAY_SETTING);
 		}
