@@ -193,11 +193,11 @@ public class G13MManager : MonoBehaviour
         _blockObj.transform.localPosition = new Vector3(0f, 0f, 900f);
         _blockObj.transform.localScale = new Vector3(1f, 1f, 1f);
 
-        float CENTER_Z = SIZE_OUTLINE * SIZE_HIGHT;
-        float CENTER_X = SIZE_OUTLINE * SIZE_WIDTH;
-        float CENTER_Y = SIZE_OUTLINE * SIZE_TALL;
+        float LENGTH_Z = SIZE_OUTLINE * SIZE_HIGHT;
+        float LENGTH_X = SIZE_OUTLINE * SIZE_WIDTH;
+        float LENGTH_Y = SIZE_OUTLINE * SIZE_TALL;
 
-        int countX = 0;
+        int countCreated = 0;
         
         for (int y = 0; y < SIZE_TALL; y++)
         {
@@ -206,16 +206,16 @@ public class G13MManager : MonoBehaviour
                 for (int z = 0; z < SIZE_HIGHT; z++)
                 {
                     GameObject square = (GameObject)Instantiate(_cubeBlock, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
-                    // Each block is centred on the group. For a width of 3, CENTER_X is 300, so x
+                    // Each block is centred on the group. For a width of 3, LENGTH_X is 300, so x
                     // = 0 gives 150 - 0 - 50 = 100 and x = 2 gives 150 - 200 - 50 = -100. The same
                     // applies on y, and on z around 900.
-                    square.transform.localPosition = new Vector3((CENTER_X/2)-(SIZE_OUTLINE * x)-(SIZE_OUTLINE/2),
-                                                                (CENTER_Y/2)-(SIZE_OUTLINE * y)-(SIZE_OUTLINE/2),
-                                                                900f+(CENTER_Z/2)-(SIZE_OUTLINE * z)-(SIZE_OUTLINE/2)
+                    square.transform.localPosition = new Vector3((LENGTH_X/2)-(SIZE_OUTLINE * x)-(SIZE_OUTLINE/2),
+                                                                (LENGTH_Y/2)-(SIZE_OUTLINE * y)-(SIZE_OUTLINE/2),
+                                                                900f+(LENGTH_Z/2)-(SIZE_OUTLINE * z)-(SIZE_OUTLINE/2)
                                                                 );
                     
-                    // Blocks start at zero scale and pop in one after another. countX adds 0.01s
-                    // per block, so the 27th block starts at 0.76s.
+                    // Blocks start at zero scale and pop in one after another. countCreated adds
+                    // 0.01s per block, so the 27th block starts at 0.76s.
                     square.transform.localScale = new Vector3(0f, 0f, 0f);
                     square.transform.parent = _blockObj.transform;
 
@@ -227,14 +227,14 @@ public class G13MManager : MonoBehaviour
                             "z", 1f,
                             "easeType", iTween.EaseType.easeOutElastic,
                             "time", 0.5f, 
-                            "delay", 0.5f + (0.01f * countX++),
+                            "delay", 0.5f + (0.01f * countCreated++),
                             "oncompletetarget", this.gameObject
                             ));
 
-                    // countX has already been incremented by the delay expression above, so the
-                    // first block has countX 1 and gets red. The colours then cycle red, green,
-                    // blue.
-                    if (countX % 3 == 0)
+                    // countCreated has already been incremented by the delay expression above, so
+                    // the first block has countCreated 1 and gets red. The colours then cycle red,
+                    // green, blue.
+                    if (countCreated % 3 == 0)
                     {
                         iTween.ColorTo(square, iTween.Hash(
                             "color", Color.blue,
@@ -244,7 +244,7 @@ public class G13MManager : MonoBehaviour
                             "oncompletetarget", this.gameObject
                             ));
                     }
-                    else if (countX % 3 == 1)
+                    else if (countCreated % 3 == 1)
                     {
                         iTween.ColorTo(square, iTween.Hash(
                             "color", Color.red,
@@ -269,7 +269,7 @@ public class G13MManager : MonoBehaviour
             }
         } //!< end for
 
-        int countAppeared = 1;
+        int countHidden = 1;
         GameObject blockToKill = null;
 
         
@@ -296,7 +296,7 @@ public class G13MManager : MonoBehaviour
             if (blockToKill != null)
             {
                 // Only the last hidden block carries OnCompleteBlockSelected. Its delay, 1 + 0.1 *
-                // countAppeared, is the largest, so play and the timer start once every hidden
+                // countHidden, is the largest, so play and the timer start once every hidden
                 // block has vanished. Zero missing blocks would never reach PLAY.
                 if(i < (MISSING_BLOCKS-1))
                 {
@@ -306,7 +306,7 @@ public class G13MManager : MonoBehaviour
                         "z", 0f,
                         "easeType", iTween.EaseType.easeOutElastic,
                         "time", 0.5f, 
-                        "delay", 1f + (0.1f * countAppeared),
+                        "delay", 1f + (0.1f * countHidden),
                         "oncompletetarget", this.gameObject
                         ));
                 }
@@ -318,7 +318,7 @@ public class G13MManager : MonoBehaviour
                         "z", 0f,
                         "easeType", iTween.EaseType.easeOutElastic,
                         "time", 0.5f, 
-                        "delay", 1f + (0.1f * countAppeared),
+                        "delay", 1f + (0.1f * countHidden),
                         "oncomplete", "OnCompleteBlockSelected",
                         "oncompletetarget", this.gameObject
                         ));
@@ -326,7 +326,7 @@ public class G13MManager : MonoBehaviour
                 }
                 
 
-                countAppeared++;
+                countHidden++;
             }
         }
 
@@ -393,9 +393,9 @@ public class G13MManager : MonoBehaviour
         _answerButtonBuffer.Clear();
 
         // create a random value in Range.
-        int randVal = UnityEngine.Random.Range(_rangeMin, _rangeMax);
+        int missingCount = UnityEngine.Random.Range(_rangeMin, _rangeMax);
 
-        CreateBlocks(3, 3, 3, randVal);
+        CreateBlocks(3, 3, 3, missingCount);
 
 
         // create three numbers that one of them is a right answer.
@@ -405,9 +405,9 @@ public class G13MManager : MonoBehaviour
         int _answerIndex = UnityEngine.Random.Range(0, _answerGridCount);
 
         // The four buttons show consecutive numbers, with the real count at _answerIndex. For
-        // example, randVal 5 at index 2 shows 3, 4, 5, 6. Because randVal is at least 3 and the
-        // index at most 3, _lower never drops below 0.
-        int _lower = randVal - (_answerIndex);
+        // example, missingCount 5 at index 2 shows 3, 4, 5, 6. Because missingCount is at least 3
+        // and the index at most 3, _lower never drops below 0.
+        int _lower = missingCount - (_answerIndex);
 
         if (_lower <= 0)
         {
@@ -436,7 +436,7 @@ public class G13MManager : MonoBehaviour
                 // _correctAnswer is the button's grid position, not the count. CheckAnswer uses it
                 // to keep the correct button visible after a wrong pick.
                 _correctAnswer = i;
-                _butAnswer.GetComponent<ButtonWithText>().buttonText = "" + randVal;
+                _butAnswer.GetComponent<ButtonWithText>().buttonText = "" + missingCount;
                 _butAnswer.onClick.AddListener(() => { CheckAnswer(_butAnswer, true); });    
             }
             else
@@ -455,12 +455,12 @@ public class G13MManager : MonoBehaviour
                         ));
 
             // _lower also advances on the correct slot, so the numbers shown stay consecutive
-            // around randVal.
+            // around missingCount.
             _lower++;
         }
     }
 
-    void CheckAnswer(ToggleButton GO, bool ISANSWER)
+    void CheckAnswer(ToggleButton BUTTON, bool ISANSWER)
     {
         // 버튼 한번만 동작 하도록 static으로 lock을 걸려 했지만
         // 상태체크로 refactoring
@@ -469,7 +469,7 @@ public class G13MManager : MonoBehaviour
             return;
         }
 
-        GO.Animate();
+        BUTTON.Animate();
 
         _slectedIndex++;
 
@@ -477,11 +477,11 @@ public class G13MManager : MonoBehaviour
         {
             _countAnswerCorrect++;
 
-            GameObject _result = (GameObject)Instantiate(_resultCorrectImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
-            _result.name = "resultO";
-            _result.transform.SetParent(_panBoard.transform);
-             _result.transform.localPosition =  new Vector3(0f, 0f, 0f);
-            GameEffectManager _ge = _result.GetComponent<GameEffectManager>();
+            GameObject _resultO = (GameObject)Instantiate(_resultCorrectImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
+            _resultO.name = "resultO";
+            _resultO.transform.SetParent(_panBoard.transform);
+             _resultO.transform.localPosition =  new Vector3(0f, 0f, 0f);
+            GameEffectManager _ge = _resultO.GetComponent<GameEffectManager>();
             _ge.ShowAndDestroy(0.5f, 0.2f, 1.5f);
 
             // Calculate score
@@ -506,7 +506,7 @@ public class G13MManager : MonoBehaviour
 
                 ToggleButton _tb = go.GetComponent<ToggleButton>();
 
-                if (_tb != GO)
+                if (_tb != BUTTON)
                 {
                     _tb.HideScale();
                 }
@@ -518,11 +518,11 @@ public class G13MManager : MonoBehaviour
 
             _wrongSelectionPerQuiz++;
 
-            GameObject _result = (GameObject)Instantiate(_resultWrongImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
-            _result.name = "resultX";
-            _result.transform.SetParent(_panBoard.transform);
-            _result.transform.localPosition =  new Vector3(0f, 0f, 0f);
-            GameEffectManager _ge = _result.GetComponent<GameEffectManager>();
+            GameObject _resultX = (GameObject)Instantiate(_resultWrongImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
+            _resultX.name = "resultX";
+            _resultX.transform.SetParent(_panBoard.transform);
+            _resultX.transform.localPosition =  new Vector3(0f, 0f, 0f);
+            GameEffectManager _ge = _resultX.GetComponent<GameEffectManager>();
             _ge.ShowAndDestroy(0.5f, 0.2f, 1.5f);
 
             ShowFloatingScore(_panBoard.transform.localPosition, 0);
@@ -569,28 +569,28 @@ public class G13MManager : MonoBehaviour
 
     void ShowFloatingScore(Vector3 V3, float SCORE)
     {
-        GameObject _result = (GameObject)Instantiate(_flyingScore, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
-        _result.name = "gainedScore_" + SCORE;
-        _result.transform.SetParent(_panBoard.transform);
-        _result.transform.localPosition =  V3;
+        GameObject _goScore = (GameObject)Instantiate(_flyingScore, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
+        _goScore.name = "gainedScore_" + SCORE;
+        _goScore.transform.SetParent(_panBoard.transform);
+        _goScore.transform.localPosition =  V3;
         
-        Text _resultScore = _result.GetComponent<Text>();
+        Text _textScore = _goScore.GetComponent<Text>();
 
         // Zero and positive scores get a "+" prefix and the teal colour. Red is used only for
         // negative values.
         if(SCORE < 0)
         {
-            _resultScore.text = "" + SCORE.ToString("f0");    
-            _resultScore.color = new Color32(255, 0, 0, 255);
+            _textScore.text = "" + SCORE.ToString("f0");    
+            _textScore.color = new Color32(255, 0, 0, 255);
         }
         else
         {
-            _resultScore.text = "+" + SCORE.ToString("f0");    
-            _resultScore.color = new Color32(20, 199, 174, 255);
+            _textScore.text = "+" + SCORE.ToString("f0");    
+            _textScore.color = new Color32(20, 199, 174, 255);
         }
         
 
-        GameEffectManager _ge = _result.GetComponent<GameEffectManager>();
+        GameEffectManager _ge = _goScore.GetComponent<GameEffectManager>();
         _ge.FlyUpAndDestroy(100, 1.5f, 0f);
     }
 
@@ -767,11 +767,11 @@ public class G13MManager : MonoBehaviour
 
         _wrongSelectionPerQuiz++;
 
-        GameObject _result = (GameObject)Instantiate(_resultWrongImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
-        _result.name = "resultX";
-        _result.transform.SetParent(_panBoard.transform);
-         _result.transform.localPosition =  new Vector3(0f, 0f, 0f);
-        GameEffectManager _ge = _result.GetComponent<GameEffectManager>();
+        GameObject _resultX = (GameObject)Instantiate(_resultWrongImage, new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(0f, Vector3.one));
+        _resultX.name = "resultX";
+        _resultX.transform.SetParent(_panBoard.transform);
+         _resultX.transform.localPosition =  new Vector3(0f, 0f, 0f);
+        GameEffectManager _ge = _resultX.GetComponent<GameEffectManager>();
         _ge.ShowAndDestroy(0.5f, 0.2f, 0.5f);
 
         _mGameTopUIMan.CurrentQuizCount = _mGameTopUIMan.CurrentQuizCount + 1;

@@ -203,16 +203,16 @@ public class G14MManager : MonoBehaviour
 
         // One random offset shared by all four clusters, so their start poses differ from round to
         // round but stay 90 degrees apart from each other.
-        int idxTempPosNegDir = UnityEngine.Random.Range(0, 10);
+        int turnOffset = UnityEngine.Random.Range(0, 10);
         for (int n = 0; n < 4; n++)
         {
             _blockObj[n] = (GameObject)Instantiate(_blockObjDummy, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.one));
             _blockObj[n].transform.localPosition = new Vector3(0.0F, 0.0F, 900F);
             _blockObj[n].transform.localScale    = new Vector3(1.0F, 1.0F, 1.0F);
 
-            float zPosHalf = scale * hight;
-            float xPosHalf = scale * width;
-            float yPosHalf = scale * tall;
+            float lengthZ = scale * hight;
+            float lengthX = scale * width;
+            float lengthY = scale * tall;
 
             int idxCountCubeObj = 0;
 			for (int j = 0; j < tall; j++) {
@@ -222,7 +222,7 @@ public class G14MManager : MonoBehaviour
                         // Centres the grid on the cluster pivot. With scale 100 and width 3, x =
                         // 150 - 100*i - 50 gives 100, 0 and -100. z is pushed back by 900 in the
                         // same way.
-                        objCube.transform.localPosition = new Vector3(xPosHalf / 2 - scale * i - scale / 2, yPosHalf / 2 - scale * j - scale / 2, 900  + (zPosHalf / 2 - scale * k - scale / 2));
+                        objCube.transform.localPosition = new Vector3(lengthX / 2 - scale * i - scale / 2, lengthY / 2 - scale * j - scale / 2, 900  + (lengthZ / 2 - scale * k - scale / 2));
                         // Cubes start at zero size and grow in with a staggered delay of 0.01s per
                         // cube, so the cluster builds up one cube at a time.
                         objCube.transform.localScale    = new Vector3( 0, 0, 0);
@@ -290,7 +290,7 @@ public class G14MManager : MonoBehaviour
             // AngleAxis normalises the (1,1,1) axis. Cluster n is turned 45 + (n + offset) * 90
             // degrees, so no two clusters face the player the same way and they must be rotated to
             // compare.
-            _blockObj[n].transform.rotation = UnityEngine.Quaternion.AngleAxis(45 + (n+ idxTempPosNegDir) * 90, Vector3.one);
+            _blockObj[n].transform.rotation = UnityEngine.Quaternion.AngleAxis(45 + (n+ turnOffset) * 90, Vector3.one);
 
             // Half scale lets the four clusters fit in the 2x2 layout at plus or minus 160.
             _blockObj[n].transform.localScale = new Vector3( 0.5F, 0.5F, 0.5F);
@@ -347,16 +347,16 @@ public class G14MManager : MonoBehaviour
         
         // Random.Range(int,int) excludes the maximum. With the initial 3..5 each cluster loses 3
         // or 4 cubes.
-        int renRangeLimit = Random.Range(this._rangeMin, this._rangeMax);
+        int missingCount = Random.Range(this._rangeMin, this._rangeMax);
 
         RectTransform rectTrans_panRightBot = this._panUIBotton.GetComponent<RectTransform>();
         RectTransform rectAnswerObj = this._answerObject.GetComponent<RectTransform>();
 
         int positionOfAnswer = Random.Range(0, 4);
         // オブジェクト生成
-        CreateBlocks(3, 3, 3, renRangeLimit, positionOfAnswer);
+        CreateBlocks(3, 3, 3, missingCount, positionOfAnswer);
 
-        int answerValue = (renRangeLimit - positionOfAnswer);
+        int answerValue = (missingCount - positionOfAnswer);
         // Button labels run 1 to 4 left to right whatever the answer position, and the label also
         // sets each button's slide-in delay.
         answerValue = 1;
@@ -398,7 +398,7 @@ public class G14MManager : MonoBehaviour
     
     }
 
-    private void CheckAnswer(ToggleButton GO, bool ISANSWER)
+    private void CheckAnswer(ToggleButton BUTTON, bool ISANSWER)
     {
         // Clicks are ignored outside PLAY, which blocks double answers while hideBlocks runs under
         // PLAY_HOLDTIMER, and blocks input during pause.
@@ -406,18 +406,18 @@ public class G14MManager : MonoBehaviour
         {
             return;
         }
-        GO.Animate();
+        BUTTON.Animate();
 
         _slectedIndex++;
         if (ISANSWER == true)
         {
             _countAnswerCorrect = _countAnswerCorrect + 1;
-            GameObject _imgSubObj2 = (GameObject)Instantiate(_resultCorrectImage, new Vector3(0.0F, 0.0F, 0.0F),
+            GameObject _resultO = (GameObject)Instantiate(_resultCorrectImage, new Vector3(0.0F, 0.0F, 0.0F),
                                      Quaternion.AngleAxis(0.0f, Vector3.one));
-            _imgSubObj2.name = "resultO";
-            _imgSubObj2.transform.SetParent(_panBoard.transform);
-            _imgSubObj2.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
-            GameEffectManager _GameEffectManager = _imgSubObj2.GetComponent<GameEffectManager>();
+            _resultO.name = "resultO";
+            _resultO.transform.SetParent(_panBoard.transform);
+            _resultO.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
+            GameEffectManager _GameEffectManager = _resultO.GetComponent<GameEffectManager>();
             _GameEffectManager.ShowAndDestroy(0.5F, 0.2F, 1.5F);
 
             // Score scales with the time left. A full 10 of 15 seconds gives 6.67, and half of
@@ -435,7 +435,7 @@ public class G14MManager : MonoBehaviour
                 GameObject answerObj   = _answerButtonBuffer[i] as GameObject;
                 ToggleButton _butAnswer = answerObj.GetComponent<ToggleButton>();
                 
-                if (_butAnswer != GO)
+                if (_butAnswer != BUTTON)
                 {
                     // Hides every other button so only the chosen one stays on screen.
                     _butAnswer.HideScale();
@@ -448,11 +448,11 @@ public class G14MManager : MonoBehaviour
             _countAnswerWrong++;
             _wrongSelectionPerQuiz++;
 
-            GameObject _imgSubObj = (GameObject)Instantiate(_resultWrongImage, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.one));
-            _imgSubObj.name = "resultX";
-            _imgSubObj.transform.SetParent(_panBoard.transform);
-            _imgSubObj.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
-            GameEffectManager _GameEffectManager = _imgSubObj.GetComponent<GameEffectManager>();
+            GameObject _resultX = (GameObject)Instantiate(_resultWrongImage, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.one));
+            _resultX.name = "resultX";
+            _resultX.transform.SetParent(_panBoard.transform);
+            _resultX.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
+            GameEffectManager _GameEffectManager = _resultX.GetComponent<GameEffectManager>();
             _GameEffectManager.ShowAndDestroy(0.5F, 0.2F, 1.5F);
 
             ShowFloatingScore(_panBoard.transform.localPosition, 0.0f);
@@ -682,11 +682,11 @@ public class G14MManager : MonoBehaviour
         _countAnswerWrong++;
         _wrongSelectionPerQuiz++;
 
-        GameObject _imgSubObj = (GameObject)Instantiate(_resultWrongImage, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.one));
-        _imgSubObj.name = "resultX";
-        _imgSubObj.transform.SetParent(_panBoard.transform);
-        _imgSubObj.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
-        GameEffectManager _GameEffectManager = _imgSubObj.GetComponent<GameEffectManager>();
+        GameObject _resultX = (GameObject)Instantiate(_resultWrongImage, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.one));
+        _resultX.name = "resultX";
+        _resultX.transform.SetParent(_panBoard.transform);
+        _resultX.transform.localPosition = new Vector3(0.0F, 0.0F, 0.0F);
+        GameEffectManager _GameEffectManager = _resultX.GetComponent<GameEffectManager>();
         _GameEffectManager.ShowAndDestroy(0.5F, 0.2F, 0.5F);
 
         _mGameTopUIMan.CurrentQuizCount = _mGameTopUIMan.CurrentQuizCount + 1;
@@ -747,12 +747,12 @@ public class G14MManager : MonoBehaviour
     {
         _panBoard.SetActive(false);
 
-        string str_CPTitle       = "Result";
-        string str_CPResultScore = string.Empty + _resultScore.ToString("f0");
-        string str_CPNuronGained = "+" + _countAnswerCorrect + " Neuron";
-        string str_CPCollectNum  = ":" + _countAnswerCorrect.ToString("f0");
-        string str_CPMistakeNum  = ":" + _countAnswerWrong.ToString("f0");
-        showResultWindow(str_CPTitle, str_CPResultScore, str_CPNuronGained, str_CPCollectNum, str_CPMistakeNum);
+        string str_Title       = "Result";
+        string str_ResultScore = string.Empty + _resultScore.ToString("f0");
+        string str_NuronGained = "+" + _countAnswerCorrect + " Neuron";
+        string str_CorrectNum  = ":" + _countAnswerCorrect.ToString("f0");
+        string str_MistakeNum  = ":" + _countAnswerWrong.ToString("f0");
+        showResultWindow(str_Title, str_ResultScore, str_NuronGained, str_CorrectNum, str_MistakeNum);
     }
 
     //==============================================================================================================================================
@@ -771,13 +771,13 @@ public class G14MManager : MonoBehaviour
     //----------------------------------------------
     public void showResultWindow(string TITLE, string RESULT_SCORE, string NURON_GAINED, string CNT_CORRECT, string CNT_WRONG)
     {
-        GameObject _resWIndow = (GameObject)Instantiate(_mGameResultWindow, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.zero));
-        _resWIndow.transform.SetParent(_canvasMain.gameObject.transform);
-        _resWIndow.transform.localScale = Vector3.one;
-        _resWIndow.transform.localPosition = Vector3.zero;
-        _resWIndow.transform.name = "Result Window";
+        GameObject _resultWindow = (GameObject)Instantiate(_mGameResultWindow, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.zero));
+        _resultWindow.transform.SetParent(_canvasMain.gameObject.transform);
+        _resultWindow.transform.localScale = Vector3.one;
+        _resultWindow.transform.localPosition = Vector3.zero;
+        _resultWindow.transform.name = "Result Window";
 
-        MGameResultWindowUIManager _resultWindowMan = _resWIndow.GetComponent<MGameResultWindowUIManager>();
+        MGameResultWindowUIManager _resultWindowMan = _resultWindow.GetComponent<MGameResultWindowUIManager>();
         _resultWindowMan.ShowResultWindow(TITLE, RESULT_SCORE, NURON_GAINED, CNT_CORRECT, CNT_WRONG);
 
         _resultWindowMan._butClose.onClick.AddListener(() => { SetState(State.GOTOMAIN); });
@@ -786,17 +786,17 @@ public class G14MManager : MonoBehaviour
     //----------------------------------------------
     private void ShowPausePanel()
     {
-        GameObject _gCPPausePanel = (GameObject)Instantiate(_mGamePausePanel, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.zero));
-        _gCPPausePanel.transform.SetParent(_canvasMain.transform);
-        _gCPPausePanel.transform.localScale =  Vector3.one;
-        _gCPPausePanel.transform.localPosition = Vector3.zero;
-        _gCPPausePanel.transform.name = "Pause panel";
+        GameObject _pausePanel = (GameObject)Instantiate(_mGamePausePanel, new Vector3(0.0F, 0.0F, 0.0F), Quaternion.AngleAxis(0.0f, Vector3.zero));
+        _pausePanel.transform.SetParent(_canvasMain.transform);
+        _pausePanel.transform.localScale =  Vector3.one;
+        _pausePanel.transform.localPosition = Vector3.zero;
+        _pausePanel.transform.name = "Pause panel";
 
-        MGamePausePanelManager _CPManager = _gCPPausePanel.GetComponent<MGamePausePanelManager>();
-        _CPManager._butStop.onClick.AddListener(() => { SetState(State.GOTOMAIN); });
+        MGamePausePanelManager _pausePanelMan = _pausePanel.GetComponent<MGamePausePanelManager>();
+        _pausePanelMan._butStop.onClick.AddListener(() => { SetState(State.GOTOMAIN); });
         // Resume restores the state saved before PAUSE, which is normally PLAY, without its entry
         // action, so the countdown or the paused tweens continue where they stopped.
-        _CPManager._butResume.onClick.AddListener(() => {
+        _pausePanelMan._butResume.onClick.AddListener(() => {
             iTween.Resume(_panIntroMessage, true);
             for (int n = 0; n < _blockObj.Length; n++) {
                 if (_blockObj[n] != null) { iTween.Resume(_blockObj[n], true); }

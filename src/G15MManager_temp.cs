@@ -342,9 +342,9 @@ public class G15MManager_temp : MonoBehaviour {
 		} else if (_objBuffer.Count == _objBufferSelected.Count || _wrongSelectionPerQuiz >= 1) {
 			for (int i = 0; i < _objBuffer.Count; i++) {
 				GameObject BALL = _objBuffer[i] as GameObject;
-				ToggleButton TM = BALL.GetComponent<ToggleButton>();
-				TM.Animate();
-				TM.Pressed(new Color(0, 255, 0, 255));
+				ToggleButton BALL_TB = BALL.GetComponent<ToggleButton>();
+				BALL_TB.Animate();
+				BALL_TB.Pressed(new Color(0, 255, 0, 255));
 			}
 			HideAllBalls(State.PLAY_SETTING);
 		}
@@ -510,8 +510,8 @@ public class G15MManager_temp : MonoBehaviour {
 		CHATBOX.transform.localScale = Vector3.one;
 		CHATBOX.transform.localPosition = new Vector3(0, -290, 0);
 		CHATBOX.transform.name = "Toast";
-		ChatBoxManager CHATMANA = CHATBOX.GetComponent<ChatBoxManager>();
-		CHATMANA.SetChatBox(MESSAGE, TIME);
+		ChatBoxManager CHATBOX_MAN = CHATBOX.GetComponent<ChatBoxManager>();
+		CHATBOX_MAN.SetChatBox(MESSAGE, TIME);
 	}
 	#endregion
 }
