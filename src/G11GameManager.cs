@@ -341,7 +341,7 @@ public class G11GameManager : GameManager
             rightOperand = 1;
             for (int i = 0; i < randCount; i++)
             {
-                rightOperand *= (int)resultOperand_primeList[i];
+                rightOperand *= resultOperand_primeList[i];
             }
         }
         else
