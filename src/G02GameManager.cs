@@ -288,30 +288,30 @@ public class G02GameManager : GameManager {
 		}
 
 		// The divisor is built from prime factors of the left operand, so the division is always
-		// exact. Example: 60 factors to [2, 2, 3, 5]; ran = 2 gives 2*2 = 4, and 60 / 4 = 15.
-		int i, j;
-		int cur = leftOperand;
+		// exact. Example: 60 factors to [2, 2, 3, 5]; randCount = 2 gives 2*2 = 4, and 60 / 4 = 15.
+		int factor, j;
+		int remaining = leftOperand;
 
-		List<int> arrR = new List<int>();
+		List<int> primeFactors = new List<int>();
 
 		//初期値設定
-		i = 2;
+		factor = 2;
 
 		//素因数分解
-		while (cur > 1) 
-			if (cur % i == 0) {
-				cur /= i;
-				arrR.Add (i);
+		while (remaining > 1) 
+			if (remaining % factor == 0) {
+				remaining /= factor;
+				primeFactors.Add (factor);
 			} else
-				i++;
+				factor++;
 
-		if (arrR.Count > 0) {
-			// ran is below the factor count, so the last prime factor is never used and the
-			// divisor is always smaller than the dividend; ran = 0 gives divisor 1.
-			int ran = Random.Range(0, arrR.Count);
+		if (primeFactors.Count > 0) {
+			// randCount is below the factor count, so the last prime factor is never used and the
+			// divisor is always smaller than the dividend; randCount = 0 gives divisor 1.
+			int randCount = Random.Range(0, primeFactors.Count);
 			rightOperand = 1;
-			for (j = 0; j < ran; ++j) {
-				rightOperand *= arrR[j];
+			for (j = 0; j < randCount; ++j) {
+				rightOperand *= primeFactors[j];
 			}
 		} else {
 			rightOperand = 1;

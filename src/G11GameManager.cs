@@ -298,9 +298,9 @@ public class G11GameManager : GameManager
         int leftOperand = 0;
         int rightOperand = 0;
         int resultOperand;
-        int resultOperand_primeCounter = 0;
-        int resultOperand_primeFactor = 2;
-        List<int> resultOperand_primeList = new List<int>();
+        int remaining = 0;
+        int factor = 2;
+        List<int> primeFactors = new List<int>();
         
         switch (level)
         {
@@ -316,32 +316,32 @@ public class G11GameManager : GameManager
         }
 
         // Trial division into prime factors: 60 gives [2,2,3,5].
-        resultOperand_primeCounter = leftOperand;
+        remaining = leftOperand;
         // A left operand of 0 or 1 skips the loop and leaves the list empty, so the divisor
         // becomes 1.
-        while (resultOperand_primeCounter > 1)
+        while (remaining > 1)
         {
-            if (resultOperand_primeCounter % resultOperand_primeFactor == 0)
+            if (remaining % factor == 0)
             {
-                resultOperand_primeCounter /= resultOperand_primeFactor;
-                resultOperand_primeList.Add(resultOperand_primeFactor);
+                remaining /= factor;
+                primeFactors.Add(factor);
             }
             else
             {
-                resultOperand_primeFactor++;
+                factor++;
             }
         }
 
-        if (resultOperand_primeList.Count > 0)
+        if (primeFactors.Count > 0)
         {
             // The divisor is the product of the first randCount factors, so it always divides
             // exactly; for 60 with randCount 2 it is 4, giving 15. The full product is never used,
             // so the result is never 1 unless the operand is 1 or prime.
-            int randCount = Random.Range(0, resultOperand_primeList.Count);
+            int randCount = Random.Range(0, primeFactors.Count);
             rightOperand = 1;
             for (int i = 0; i < randCount; i++)
             {
-                rightOperand *= resultOperand_primeList[i];
+                rightOperand *= primeFactors[i];
             }
         }
         else
