@@ -369,7 +369,7 @@ public class G02GameManager : GameManager {
 			_quizBlock[0].SetNumber(buttonIndex.ToString());
 	}
 
-	public void isCorrectAnwser(bool retVal) {
-		IsCorrect(retVal);
+	public void isCorrectAnwser(bool isCorrect) {
+		IsCorrect(isCorrect);
 	}
 }

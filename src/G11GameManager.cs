@@ -402,8 +402,8 @@ public class G11GameManager : GameManager
         }
     }
     
-    public void isCorrectAnwser(bool retVal)
+    public void isCorrectAnwser(bool isCorrect)
     {
-        IsCorrect(retVal);
+        IsCorrect(isCorrect);
     }
 }
