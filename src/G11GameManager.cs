@@ -365,20 +365,20 @@ public class G11GameManager : GameManager
         
         // The finished front block moves to the back of the list, so index 0 is always the block
         // being answered.
-        G11QuizBlock tempQuiz = _quizBlock[0];
+        G11QuizBlock quizBlock = _quizBlock[0];
         _quizBlock.RemoveAt(0);
-        _quizBlock.Add(tempQuiz);
+        _quizBlock.Add(quizBlock);
         
-        tempQuiz.ResetQuiz();
+        quizBlock.ResetQuiz();
         
         Sequence s = DOTween.Sequence();
-        RectTransform tempRt = tempQuiz.GetComponent<RectTransform>();
-        s.Append(tempRt.DOAnchorPosY(-200f, 0.1f));
-        s.Join(tempQuiz.GetComponent<CanvasGroup>().DOFade(0f, 0.2f));
+        RectTransform firstTf = quizBlock.GetComponent<RectTransform>();
+        s.Append(firstTf.DOAnchorPosY(-200f, 0.1f));
+        s.Join(quizBlock.GetComponent<CanvasGroup>().DOFade(0f, 0.2f));
         // Drops, fades, then snaps at once to the top slot, tiny, before the loop below animates
         // every block into its slot.
-        s.Append(tempRt.DOAnchorPosY(_quizBlockYPos[_quizBlockYPos.Length-1], 0f));
-        s.Join(tempRt.DOScale(0.1f, 0f));
+        s.Append(firstTf.DOAnchorPosY(_quizBlockYPos[_quizBlockYPos.Length-1], 0f));
+        s.Join(firstTf.DOScale(0.1f, 0f));
         
         for (int i = 0; i < _quizBlock.Count; i++)
         {
