@@ -69,30 +69,30 @@ public class G03GameManager : GameManager {
 		for (int i = 0; i < correctCount; ++i) {
 			// set image
 			Sprite sprite;
-			int ran = Random.Range(0, cardImageList.Count);
-			sprite = cardImageList[ran];
-			cardImageList.RemoveAt(ran);
+			int randIndex = Random.Range(0, cardImageList.Count);
+			sprite = cardImageList[randIndex];
+			cardImageList.RemoveAt(randIndex);
 
 			// set tag num
-			ran = Random.Range(0, exampleCardList.Count);
-			exampleCardList[ran].GetComponent<G03Card>().SetCardImage(sprite);
+			randIndex = Random.Range(0, exampleCardList.Count);
+			exampleCardList[randIndex].GetComponent<G03Card>().SetCardImage(sprite);
 			// Both cards of a pair get the same tag; decoys get -1 and can never match.
-			exampleCardList[ran].GetComponent<G03Card>()._tagNum = i;
-			exampleCardList.RemoveAt(ran);
+			exampleCardList[randIndex].GetComponent<G03Card>()._tagNum = i;
+			exampleCardList.RemoveAt(randIndex);
 
-			ran = Random.Range(0, exampleCardList.Count);
-			exampleCardList[ran].GetComponent<G03Card>().SetCardImage(sprite);
-			exampleCardList[ran].GetComponent<G03Card>()._tagNum = i;
-			exampleCardList.RemoveAt(ran);
+			randIndex = Random.Range(0, exampleCardList.Count);
+			exampleCardList[randIndex].GetComponent<G03Card>().SetCardImage(sprite);
+			exampleCardList[randIndex].GetComponent<G03Card>()._tagNum = i;
+			exampleCardList.RemoveAt(randIndex);
 		}
 
 		// 가짜 놈
 		for (int i = 0; i < exampleCardList.Count; ++i) {
-			int ran = Random.Range(0, cardImageList.Count);
+			int randIndex = Random.Range(0, cardImageList.Count);
 			
 			// set image
-			exampleCardList[i].GetComponent<G03Card>().SetCardImage(cardImageList[ran]);
-			cardImageList.RemoveAt(ran);
+			exampleCardList[i].GetComponent<G03Card>().SetCardImage(cardImageList[randIndex]);
+			cardImageList.RemoveAt(randIndex);
 
 			// set tag num
 			exampleCardList[i].GetComponent<G03Card>()._tagNum = -1;

@@ -54,32 +54,32 @@ public class G04GameManager : GameManager {
 		sprList.AddRange(_cardImages);
 
 		// 큰 스프라이트
-		int ran = Random.Range(0, sprList.Count);
-		Sprite spr = sprList[ran];
-		sprList.RemoveAt(ran);
+		int randIndex = Random.Range(0, sprList.Count);
+		Sprite correctSpr = sprList[randIndex];
+		sprList.RemoveAt(randIndex);
 
-		_correctCard.GetComponent<SpriteRenderer>().sprite = spr;
+		_correctCard.GetComponent<SpriteRenderer>().sprite = correctSpr;
 
 		// One random slot shows the target picture; every other slot takes a different unused
 		// image. The image list needs at least as many entries as there are cards.
-		ran = Random.Range(0, _exampleCards.Length);
+		randIndex = Random.Range(0, _exampleCards.Length);
 		for (int i = 0; i < _exampleCards.Length; ++i) {
-			if (i == ran) {
-				_exampleCards[i].GetComponent<SpriteRenderer>().sprite = spr;
+			if (i == randIndex) {
+				_exampleCards[i].GetComponent<SpriteRenderer>().sprite = correctSpr;
 				continue;
 			}
 
 			// 하나 랜덤하게 뽑기
-			int ran2 = Random.Range(0, sprList.Count);
-			Sprite spr2 = sprList[ran2];
-			sprList.RemoveAt(ran2);
+			int decoyIndex = Random.Range(0, sprList.Count);
+			Sprite decoySpr = sprList[decoyIndex];
+			sprList.RemoveAt(decoyIndex);
 
-			_exampleCards[i].GetComponent<SpriteRenderer>().sprite = spr2;
+			_exampleCards[i].GetComponent<SpriteRenderer>().sprite = decoySpr;
 		}
 
 		// The answer is the slot index, which matches the _shapeNum each card was given in
 		// SetCards.
-		_correctNum = ran;
+		_correctNum = randIndex;
 
 
 		for (int i = 0; i < _exampleCards.Length; ++i) {
