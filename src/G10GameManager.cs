@@ -171,14 +171,12 @@ public class G10GameManager : GameManager
             if (posX > 0)
             {
                 float maxX = _rightArea.transform.position.x - _centerArea.transform.position.x;
-                float alpha = 1 - (posX / maxX);
-                return alpha;
+                return 1 - (posX / maxX);
             }
             else //왼쪽에 있으면
             {
                 float maxX = _centerArea.transform.position.x - _rightArea.transform.position.x;
-                float alpha = 1 - (posX / maxX);
-                return alpha;
+                return 1 - (posX / maxX);
             }
         }
 
