@@ -231,8 +231,8 @@ public class G12GameManager : GameManager
     private void removeCardHistory(G12Card.CARD_TYPE type, int startIndex)
     {
         List<G12Card> cardHistory = null;
-        int block = 0;
-        int history = 0;
+        int blockCount = 0;
+        int historyCount = 0;
 
         if (type == G12Card.CARD_TYPE.TYPE1)
         {
@@ -256,20 +256,20 @@ public class G12GameManager : GameManager
 
         if (type == G12Card.CARD_TYPE.TYPE1)
         {
-            block = _stageManager.blockA;
-            history = _cardType1History.Count;
+            blockCount = _stageManager.blockA;
+            historyCount = _cardType1History.Count;
         }
         else if (type == G12Card.CARD_TYPE.TYPE2)
         {
-            block = _stageManager.blockB;
-            history = _cardType2History.Count;
+            blockCount = _stageManager.blockB;
+            historyCount = _cardType2History.Count;
         }
 
         // At least the start card always remains, so the new path end takes back the remaining
         // count.
         G12Card latestCard = cardHistory[cardHistory.Count - 1];
 
-        latestCard._text.text = (block - history).ToString();
+        latestCard._text.text = (blockCount - historyCount).ToString();
 
         // Line k joins card k and card k+1, so removing cards from startIndex drops lines from
         // startIndex - 1.
@@ -329,17 +329,17 @@ public class G12GameManager : GameManager
         int x = _lastSelectedCard._pos.x;
         int y = _lastSelectedCard._pos.y;
 
-        int x1 = x - 1;
-        int x2 = x + 1;
-        int y1 = y - 1;
-        int y2 = y + 1;
+        int minX = x - 1;
+        int maxX = x + 1;
+        int minY = y - 1;
+        int maxY = y + 1;
 
         // Diagonal cells fail both tests because one coordinate must match exactly.
-        if (card._pos.y == _lastSelectedCard._pos.y && card._pos.x >= x1 && card._pos.x <= x2)
+        if (card._pos.y == _lastSelectedCard._pos.y && card._pos.x >= minX && card._pos.x <= maxX)
         {
             isAvaliable = true;
         }
-        else if (card._pos.x == _lastSelectedCard._pos.x && card._pos.y >= y1 && card._pos.y <= y2)
+        else if (card._pos.x == _lastSelectedCard._pos.x && card._pos.y >= minY && card._pos.y <= maxY)
         {
             isAvaliable = true;
         }
