@@ -43,11 +43,11 @@ public class G12StageManager
         string levelData = levelDataText.text;
 
         // Only the first '-' matters as a separator; a '-' anywhere else would shift the parts.
-        string[] colonSplit = levelData.Split('-');
+        string[] dashSplit = levelData.Split('-');
 
         // Split with no arguments splits on whitespace, so keys may be separated by spaces or line
         // breaks.
-        string[] spaceSplit = colonSplit[0].Split();
+        string[] spaceSplit = dashSplit[0].Split();
 
         foreach(string strVal in spaceSplit)
         {
@@ -74,7 +74,7 @@ public class G12StageManager
             }
         }
 
-        string[] lineSplit = colonSplit[1].Split('\n');
+        string[] lineSplit = dashSplit[1].Split('\n');
         CardMaxLen cardMaxLen = GetCardMatrixMaxLen();
         stagePosition = new string[cardMaxLen.x, cardMaxLen.y];
 
