@@ -37,10 +37,10 @@ public class G12Card : MonoBehaviour
     // card position on playing board.
     public CardPos _pos;
     public struct CardPos {
-        public CardPos(int p1, int p2)
+        public CardPos(int posX, int posY)
         {
-            x = p1;
-            y = p2;
+            x = posX;
+            y = posY;
         }
         public int x;
         public int y;
