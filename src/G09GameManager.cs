@@ -104,13 +104,13 @@ public class G09GameManager : GameManager
         }
         
         // Half the cards must be tapped, rounded down: 9 cards give 4 and 16 cards give 8.
-        int num = _exampleCards.Length / 2;
+        int tapCount = _exampleCards.Length / 2;
 			
         List<GameObject> cards = new List<GameObject>();
         cards.AddRange(_exampleCards);
 
         //탭해야할 수
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < tapCount; i++)
         {
             // Removing each pick from the list means no card is picked twice.
             int index = UnityEngine.Random.Range(0, cards.Count);
@@ -128,7 +128,7 @@ public class G09GameManager : GameManager
 
         // _correctNum counts the hits still needed; OnClickShape lowers it and the round is won at
         // zero.
-        _correctNum = num;
+        _correctNum = tapCount;
         
         // The turned cards stay visible for 2 s, then ResetCards hides which ones they were.
         DOVirtual.DelayedCall(2f, ResetCards);
@@ -149,13 +149,13 @@ public class G09GameManager : GameManager
 
     void MakeQuestion()
     {
-        int num = _exampleCards.Length / 2;
+        int tapCount = _exampleCards.Length / 2;
 			
         List<GameObject> cards = new List<GameObject>();
         cards.AddRange(_exampleCards);
 
         //탭해야할 수
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < tapCount; i++)
         {
             int index = UnityEngine.Random.Range(0, cards.Count);
             cards[index].GetComponent<G09Card>().CardBack();
@@ -170,7 +170,7 @@ public class G09GameManager : GameManager
             cards[i].GetComponent<G09Card>()._tagNum = -1;
         }
 
-        _correctNum = num;
+        _correctNum = tapCount;
     }
 
     private void SetCards(int gameLevel)
