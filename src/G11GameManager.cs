@@ -298,9 +298,9 @@ public class G11GameManager : GameManager
         int leftOperand = 0;
         int rightOperand = 0;
         int resultOperand;
-        int resultOperand_primeCounter = 0;
-        int resultOperand_primeFactor = 2;
-        List<int> resultOperand_primeList = new List<int>();
+        int remaining = 0;
+        int factor = 2;
+        List<int> primeFactors = new List<int>();
         
         switch (level)
         {
@@ -316,32 +316,32 @@ public class G11GameManager : GameManager
         }
 
         // Trial division into prime factors: 60 gives [2,2,3,5].
-        resultOperand_primeCounter = leftOperand;
+        remaining = leftOperand;
         // A left operand of 0 or 1 skips the loop and leaves the list empty, so the divisor
         // becomes 1.
-        while (resultOperand_primeCounter > 1)
+        while (remaining > 1)
         {
-            if (resultOperand_primeCounter % resultOperand_primeFactor == 0)
+            if (remaining % factor == 0)
             {
-                resultOperand_primeCounter /= resultOperand_primeFactor;
-                resultOperand_primeList.Add(resultOperand_primeFactor);
+                remaining /= factor;
+                primeFactors.Add(factor);
             }
             else
             {
-                resultOperand_primeFactor++;
+                factor++;
             }
         }
 
-        if (resultOperand_primeList.Count > 0)
+        if (primeFactors.Count > 0)
         {
             // The divisor is the product of the first randCount factors, so it always divides
             // exactly; for 60 with randCount 2 it is 4, giving 15. The full product is never used,
             // so the result is never 1 unless the operand is 1 or prime.
-            int randCount = Random.Range(0, resultOperand_primeList.Count);
+            int randCount = Random.Range(0, primeFactors.Count);
             rightOperand = 1;
             for (int i = 0; i < randCount; i++)
             {
-                rightOperand *= (int)resultOperand_primeList[i];
+                rightOperand *= primeFactors[i];
             }
         }
         else
@@ -365,20 +365,20 @@ public class G11GameManager : GameManager
         
         // The finished front block moves to the back of the list, so index 0 is always the block
         // being answered.
-        G11QuizBlock tempQuiz = _quizBlock[0];
+        G11QuizBlock quizBlock = _quizBlock[0];
         _quizBlock.RemoveAt(0);
-        _quizBlock.Add(tempQuiz);
+        _quizBlock.Add(quizBlock);
         
-        tempQuiz.ResetQuiz();
+        quizBlock.ResetQuiz();
         
         Sequence s = DOTween.Sequence();
-        RectTransform tempRt = tempQuiz.GetComponent<RectTransform>();
-        s.Append(tempRt.DOAnchorPosY(-200f, 0.1f));
-        s.Join(tempQuiz.GetComponent<CanvasGroup>().DOFade(0f, 0.2f));
+        RectTransform firstTf = quizBlock.GetComponent<RectTransform>();
+        s.Append(firstTf.DOAnchorPosY(-200f, 0.1f));
+        s.Join(quizBlock.GetComponent<CanvasGroup>().DOFade(0f, 0.2f));
         // Drops, fades, then snaps at once to the top slot, tiny, before the loop below animates
         // every block into its slot.
-        s.Append(tempRt.DOAnchorPosY(_quizBlockYPos[_quizBlockYPos.Length-1], 0f));
-        s.Join(tempRt.DOScale(0.1f, 0f));
+        s.Append(firstTf.DOAnchorPosY(_quizBlockYPos[_quizBlockYPos.Length-1], 0f));
+        s.Join(firstTf.DOScale(0.1f, 0f));
         
         for (int i = 0; i < _quizBlock.Count; i++)
         {
@@ -402,8 +402,8 @@ public class G11GameManager : GameManager
         }
     }
     
-    public void isCorrectAnwser(bool retVal)
+    public void isCorrectAnwser(bool isCorrect)
     {
-        IsCorrect(retVal);
+        IsCorrect(isCorrect);
     }
 }
