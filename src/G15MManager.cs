@@ -43,7 +43,7 @@ public class G15MManager : MonoBehaviour
 	
 	public GameObject _blockObject;
 	public GameObject _answerObject;
-	Sprite[] _flagSprites;
+	Sprite[] _cardSprites;
 	
 	RectTransform _panBoardRT;
 	
@@ -230,7 +230,7 @@ public class G15MManager : MonoBehaviour
 				GameObject _blockObj = (GameObject)Instantiate(_blockObject, 
 				                                               new Vector3(pos_x, pos_y, 0), 
 				                                               Quaternion.AngleAxis(0, Vector3.one));
-				Sprite spr = GetSpriteByRandom(_flagSprites);
+				Sprite spr = GetSpriteByRandom(_cardSprites);
 				 
 				_blockObj.GetComponent<Image>().sprite = spr;
 				_blockObj.name = "numberObj_" + cntResult++;
@@ -354,7 +354,7 @@ public class G15MManager : MonoBehaviour
 	void OnCompleteLevelSetting()
 	{
 		int cntDelay = 0;
-		Sprite spr = GetSpriteByRandom(_flagSprites);
+		Sprite spr = GetSpriteByRandom(_cardSprites);
 		for(int idx=0; idx<_objBufferSelected.Count; idx++)
 		{
 			GameObject obj = _objBufferSelected[idx] as GameObject;
@@ -668,7 +668,7 @@ public class G15MManager : MonoBehaviour
 		string path = "uiCards";
 		// Every sprite under Resources/uiCards is used as a card face. This must not be empty, or
 		// GetSpriteByRandom will fail.
-		_flagSprites = Resources.LoadAll<Sprite>(path); //모든 이미지를 로드
+		_cardSprites = Resources.LoadAll<Sprite>(path); //모든 이미지를 로드
 	}
 	
 	public Sprite GetSpriteByName(string SPRNAME, Sprite[] SPRARRAY)
