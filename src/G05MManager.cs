@@ -82,6 +82,8 @@ public class G05MManager : MonoBehaviour
 
     void ShowUI()
     {
+        RectTransform AA_RT = _panUITop.GetComponent<RectTransform>();
+
         // This slide and the intro punch below run at the same time; the punch's completion, not
         // this one, moves the intro on to "START".
         iTween.MoveBy(_panUITop, iTween.Hash("y", -75f, "easeType", iTween.EaseType.linear, "time", 0.6f, "oncomplete", "OnCompleteShowUI", "oncompletetarget", gameObject));
@@ -523,6 +525,7 @@ public class G05MManager : MonoBehaviour
             // The line is as long as the local-space distance between the two centres, and 10
             // units thick.
             float fDist = Vector3.Distance(GO_S.transform.localPosition, GO_E.transform.localPosition);
+            float angle = Vector3.Angle(GO_S.transform.position, GO_E.transform.position);
 
             DRAW_LINE.GetComponent<RectTransform>().sizeDelta = new Vector2(fDist, 10);
 

@@ -109,6 +109,8 @@ public class G07MManager : MonoBehaviour {
 	}
 
 	void ShowUI(){
+		RectTransform rt = _panUITop.GetComponent<RectTransform>();
+
 		iTween.MoveBy (_panUITop, iTween.Hash (
 			"y", -75f,
 			"easeType", iTween.EaseType.linear, 
@@ -270,6 +272,7 @@ public class G07MManager : MonoBehaviour {
 			}
 		}
 
+		RectTransform rtUIBottom = _panUIBotton.GetComponent<RectTransform>();
 		RectTransform rtRefAnswer = _answerObject.GetComponent<RectTransform>();
 
 		int rVal = UnityEngine.Random.Range (selectedCount-4, selectedCount);

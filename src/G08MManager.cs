@@ -120,6 +120,7 @@ public class G08MManager : MonoBehaviour {
   }
 
   void ShowUI() {
+    var rt = _panUITop.GetComponent<RectTransform>();
     iTween.MoveBy(_panUITop, iTween.Hash("y", -75, "easeType", iTween.EaseType.easeOutExpo, "time", 0.6f, "oncomplete", "OnCompleteShowUI", "oncompletetarget", gameObject));
     iTween.PunchPosition(_panIntroMessage, iTween.Hash("y", 0.5f, "easeType", iTween.EaseType.spring, "time", 0.5f, "delay", 0.5f,
       "oncomplete", "OnCompleteIntroReady", "oncompletetarget", gameObject));
@@ -229,6 +230,7 @@ public class G08MManager : MonoBehaviour {
 
   void MakeFackBall() {
     int i = 0;
+    var rt = _ballObject.GetComponent<RectTransform>();
     GameObject roundObj = null;
     var x = UnityEngine.Random.Range(_panBoardRT.rect.xMin + 70, _panBoardRT.rect.xMax - 70);
     var y = UnityEngine.Random.Range(_panBoardRT.rect.yMin + 70, _panBoardRT.rect.yMax - 70);
