@@ -1129,9 +1129,7 @@ public class PlusConnector : PlusDefine {
 
 	public string getMarketCodeName () {
 
-		MarketCodeToName convert = new MarketCodeToName();
-
-		return convert.getMarketName(m_MarketCode);
+		return new MarketCodeToName().getMarketName(m_MarketCode);
 	}
 
 	/// <summary>
