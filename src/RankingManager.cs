@@ -812,8 +812,7 @@ public class RankingManager : MonoBehaviour {
 		uiObj.transform.localScale = Vector3.one;
 		uiObj.transform.localPosition = Vector3.zero;
 
-		UIWindowInfoBox uiInfoBox = uiObj.GetComponent<UIWindowInfoBox>();
-		uiInfoBox.ShowWindow(TITLE, MESSAGE, ICONTYPE, "" + VALUE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
+		uiObj.GetComponent<UIWindowInfoBox>().ShowWindow(TITLE, MESSAGE, ICONTYPE, "" + VALUE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
 	}
 
 	public void showWindowInfoBox(string TITLE, string MESSAGE, UIWindowInfoBox.IconType ICONTYPE)
@@ -823,7 +822,6 @@ public class RankingManager : MonoBehaviour {
 		uiObj.transform.localScale = Vector3.one;
 		uiObj.transform.localPosition = Vector3.zero;
 
-		UIWindowInfoBox uiInfoBox = uiObj.GetComponent<UIWindowInfoBox>();
-		uiInfoBox.ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
+		uiObj.GetComponent<UIWindowInfoBox>().ShowWindow(TITLE, MESSAGE, ICONTYPE, UIWindowInfoBox.ButtonType.CANCEL_ONLY);
 	}
 }
